@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum EventViewType
+{
+	Idle,
+	Event,
+	Notic,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum FiliationIdentifier
+{
+    PCOriginal,
+    AndroidOriginal,
+    IosOriginal,
+    AndroidWIFI,
+    IosWIFI,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct FiliationWithGameObject
+{
+    public FiliationIdentifier identifier;
+    public GameObject go;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum FishFormationGroupArrayType
+{
+    Single,
+    Alternate,
+    Ordered,
+    CenterAlternate,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum FishFormationGroupDirection
+{
+    ToTop,
+    ToBottom,
+    ToLeft,
+    ToRight
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum FishFormationGroupRangeType
+{
+    SingleLine,
+    Circle,
+    Cube,
+    Cruise,
+}

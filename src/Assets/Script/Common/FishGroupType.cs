@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum FishGroupType
+{
+    Line,
+    Square,
+    Circle
+}

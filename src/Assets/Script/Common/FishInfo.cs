@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct FishInfo
+{
+    public string id;
+    public string name;
+    public string desc;
+    public FishSizeType size;
+    public float speed;
+    public int value;
+    public string icon;
+    public bool isPrizeFish;
+    public GameObject prefab;
+}

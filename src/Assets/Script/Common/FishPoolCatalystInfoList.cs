@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct FishPoolCatalystInfoList
+{
+    public FishPoolCatalystInfo[] list;
+}

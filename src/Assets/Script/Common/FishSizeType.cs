@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum FishSizeType
+{
+    Small,
+    Middle,
+    Large,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum ForkOnLobbyEscape
+{
+    Normal,
+    DoNothing,
+    CallSdkQuit,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ForkWithDesc
+{
+    public ForkIdentifier identifier;
+    public string desc;
+}

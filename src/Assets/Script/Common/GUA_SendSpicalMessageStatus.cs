@@ -1,0 +1,7 @@
+using UnityEngine;
+
+enum GUA_SendSpicalMessageStatus
+{
+	Idle,
+	Working,
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum GameCenterHttpClientParamType
+{
+    IsPost,
+    PostData,
+    TimeOut,
+    DownloadBlockSize,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum GameCenterLoadingStatus
+{
+	Entrance,
+	Idle,
+	CheckVersion,
+	CheckSetting,
+	FinishLoading,
+}

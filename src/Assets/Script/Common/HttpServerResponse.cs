@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct HttpServerResponse
+{
+    public string type;
+    public string respones;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct IdWithSprite
+{
+    public string id;
+    public Sprite sprite;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct IdWithTexture
+{
+    public string id;
+    public Texture texture;
+}

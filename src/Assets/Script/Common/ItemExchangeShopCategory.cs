@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ItemExchangeShopCategory
+{
+    public string categoryName;
+    public ItemExchangeShopItem[] itemList;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct LocalEventStatus
+{
+    public string userId;
+    public string[] eventsList;
+}

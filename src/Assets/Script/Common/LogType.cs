@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum LogType
+{
+	System,
+	PostInBox,
+	PostOutBox,
+	HttpRequest,
+}

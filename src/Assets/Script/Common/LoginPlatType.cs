@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public enum LoginPlatType
+{
+    System = 0,
+    EvroTix = 1,
+    SMS = 2,
+    Visitor = 3,
+    WeChat = 4,
+    Mobile = 5,
+    SelteLorVisitor = 21,
+    Five126Visitor = 31,
+    QQ = 6,
+    WechatCode = 7,
+    Baidu = 51,
+    TencentWeChat = 52,
+    TencentQQ = 53,
+    Lenovo = 54,
+    U360 = 55,
+    XiaoMi = 56,
+    Oppo = 57,
+    Vivo = 58,
+    Huawei = 59,
+    Coolpad = 60,
+    Meizu = 61,
+    Qianbao = 62,
+    AliPlatform = 63,
+    SollaRenVisitor = 105,
+    SollaRenQQ = 101,
+    SollaRenWeibo = 102,
+    SollaRenWeChat = 107,
+    AppScan = 200,
+}

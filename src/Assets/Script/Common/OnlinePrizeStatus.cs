@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum OnlinePrizeStatus
+{
+    Idle,
+    Cooldown,
+    Ready,
+    Finish
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum PKFishDeadHpType
+{
+    Heal,
+    Hit,
+    HitAll,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum PathControlType
+{
+    NormalGame,
+    PKGame,
+    TestIssue,
+}

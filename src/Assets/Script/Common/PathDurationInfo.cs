@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct PathDurationInfo
+{
+    public string pathId;
+    public float duration;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum PoolFishMotionType
+{
+    Normal,
+    Lazy,
+    Active,
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class OrderCheckStatusList
+{
+	public OrderCheckStatus[] list = null;
+}

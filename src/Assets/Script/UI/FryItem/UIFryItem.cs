@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UIFryItem : UIItem 
+{
+
+	void Start () 
+	{
+	
+	}
+
+
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+
+public class UIPKTopBoardItem : MonoBehaviour
+{
+	public UISprite rankSp;
+	public UISprite frameIcon;
+	public UILabel rankLabel;
+	public GameObject noRank;
+	public UILabel nameLabel;
+	public UISprite rankNameIcon;
+	public UILabel valueLabel;
+	public UISprite rewardIcon;
+	public UILabel rewardValueLabel;
+	public int nowIndex;
+	public TopBoardInfo nowInfo;
+	public IdWithCount nowIwc;
+
+	private void Start()
+	{
+	}
+
+	public void UpdateItem(GameObject go, int index, int realIndex, TopBoardInfo info, IdWithCount iwc)
+	{
+		this.nowIndex = realIndex;
+		this.UpdateItem(info, iwc);
+	}
+
+	public void UpdateItem(TopBoardInfo info, IdWithCount iwc)
+	{
+		this.nowInfo = info;
+		this.nowIwc = iwc;
+		if (info.index > 0)
+		{
+			this.noRank.gameObject.SetActive(false);
+			if (info.index <= 3)
+			{
+				this.rankSp.gameObject.SetActive(true);
+				this.rankSp.spriteName = "PVPranking" + info.index.ToString();
+				this.rankLabel.gameObject.SetActive(false);
+			}
+			else
+			{
+				this.rankSp.gameObject.SetActive(false);
+				this.rankLabel.gameObject.SetActive(true);
+				this.rankLabel.text = info.index.ToString();
+			}
+			this.rewardIcon.gameObject.SetActive(true);
+			this.rewardIcon.spriteName = GameCenter.GD.GetItemIcon(iwc.id);
+			this.rewardIcon.MakePixelPerfect();
+			this.rewardValueLabel.text = iwc.count.ToString();
+		}
+		else if (info.index == -1)
+		{
+			this.noRank.gameObject.SetActive(true);
+			this.rankSp.gameObject.SetActive(false);
+			this.rankLabel.gameObject.SetActive(false);
+			this.rewardIcon.gameObject.SetActive(false);
+			this.rewardValueLabel.text = "无";
+		}
+		this.nameLabel.text = info.nickName;
+		PKScoreTitleInfo pKScoreTitleInfo = GameCenter.GD.GetPKScoreTitleInfo(info.value);
+		this.rankNameIcon.spriteName = pKScoreTitleInfo.titleIcon;
+		this.frameIcon.spriteName = pKScoreTitleInfo.titleFrameName;
+		this.valueLabel.text = info.value.ToString();
+	}
+}

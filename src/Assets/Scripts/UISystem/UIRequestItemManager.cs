@@ -1,0 +1,56 @@
+using UnityEngine;
+
+public class RequestItemManager : UIWrapContent
+{
+    public RequestInfo[] infos;
+    protected override void Start()
+    {
+        onInitializeItem = InitItem;
+		SortBasedOnScrollMovement();
+        WrapContent();
+        if (mScroll != null)
+        {
+            mScroll.GetComponent<UIPanel>().onClipMove = OnMove;
+        }
+        mFirstTime = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+	public void SetRequestInfos(RequestInfo[] _infos)
+	{
+		infos = _infos;
+		minIndex = -(infos.Length - 1);
+		gameObject.SetActive(infos.Length == 0 ? false : true);
+	}
+
+
+	protected override void UpdateItem(Transform item, int index)
+	{
+		if (onInitializeItem != null)
+		{
+			int realIndex = mScroll.movement == UIScrollView.Movement.Vertical ?
+				Mathf.RoundToInt(item.localPosition.y / itemSize) :
+				Mathf.RoundToInt(item.localPosition.x / itemSize);
+			onInitializeItem(item.gameObject, index, realIndex);
+		}
+	}
+
+	public void InitItem(GameObject go, int index, int realIndex)
+	{
+        UIFriendItem item = go.GetComponentInChildren<UIFriendItem>();
+        RequestInfo info = infos[Mathf.Abs(realIndex)];
+        item.UpdateItem(go, index, realIndex, info);
+	}
+	public void RefreshAllChildren(bool delInEnd = false)
+	{
+		for (int i = 0, imax = mChildren.Count; i < imax; ++i)
+        {
+            Transform t = mChildren[i];
+            UpdateItem(t, i);
+		}
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class UIGetItem : UIItem {
+
+    public GameObject bgr;
+
+    void Start ()
+	{
+	
+	}
+
+    void Update()
+    {
+    
+    }
+}

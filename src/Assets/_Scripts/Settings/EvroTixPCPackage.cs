@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EvroTixPCPackage : ScriptableObject
+{
+	public BranchSetting MainBranchSetting;
+
+
+
+
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct FishPoolCapacityCost
+{
+    public int capacity;
+    public int cost;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum FishPoolCatalystPayType
+{
+    Item,
+    Coin,
+    Diamond,
+    Coupons,
+    Dust,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum FriendViewType
+{
+    Friend,
+    Message,
+    Request,
+    AddFriend,
+    ItemBox,
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum GameControlPingStatus
+{
+    Idle,
+    Active,
+    Start,
+    Done
+}

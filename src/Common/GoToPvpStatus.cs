@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum GoToPvpStatus
+{
+    NotGoingPVP,
+    OnGotoPVP,
+    AlreadyInPVP
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct HttpServerResponseWithCodeMessage
+{
+    public string type;
+    public HttpServerCodeMsgRespones respones;
+}

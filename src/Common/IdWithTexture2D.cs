@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct IdWithTexture2D
+{
+	public string id;
+	public Texture2D texture;
+}

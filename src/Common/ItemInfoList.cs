@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public struct ItemInfoList
+{
+    public ItemInfo[] list;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct LoginPlatTypeBranchSetting
+{
+    public BranchLoginType type;
+    public LoginPlatType platType;
+}

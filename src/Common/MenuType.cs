@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum MenuType
+{
+    SelectBattery,
+    BatteryUpgrade,
+    Chat,
+    Setting,
+    Exit,
+}

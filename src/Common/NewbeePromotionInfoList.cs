@@ -1,0 +1,8 @@
+using UnityEngine;
+using System;
+
+[System.Serializable]
+public struct NewbeePromotionInfoList
+{
+    public NewbeePromotionInfo[] list;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public struct PKSkillInfoList
+{
+    public PKSkillInfo[] list;
+}

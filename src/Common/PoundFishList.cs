@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct PoundFishList
+{
+    public PoundFish[] list;
+}

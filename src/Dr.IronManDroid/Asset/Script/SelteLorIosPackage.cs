@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class SelteLorIosPackage : ScriptableObject {
+
+    public BranchSetting MainBranchSetting;
+
+    public SelteLorIosPackage() {
+
+    }
+}

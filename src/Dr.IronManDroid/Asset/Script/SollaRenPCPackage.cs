@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SollaRenPCPackage : ScriptableObject {
+
+    public BranchSetting MainBranchSetting;
+    public FiliationInfo[] FiliationInfoList;
+
+    public SollaRenPCPackage() {
+
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class NGBulletControl : MonoBehaviour {
+
+    void Start()
+    {
+
+    }
+
+    void Update()
+    {
+
+    }
+}

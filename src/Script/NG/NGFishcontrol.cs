@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class NGFishcontrol : MonoBehaviour {
+    
+    void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

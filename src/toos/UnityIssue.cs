@@ -1,0 +1,22 @@
+using UnityEngine;
+
+namespace Zalretec{
+	public class UnityIssue {
+		public static Transform[] GetFirstChildren(Transform parent, bool hasInactive = false){
+			Transform[] children = parent.GetComponentsInChildren<Transform> (hasInactive);
+
+			Transform[] directChildren = new Transform[parent.childCount];
+
+			int i = 0;
+
+			foreach(Transform child in children){
+				if(child.parent == parent){
+					directChildren[i] = child;
+					i++;
+				}
+			}
+
+			return directChildren;
+		}
+	}
+}
