@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Threading;
 using System.Xml;
-using QRCode;
 using System.Net;
 using System.Net.Security;
 

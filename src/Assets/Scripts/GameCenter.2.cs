@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using QRCode;
 using System.Linq;
 using System.Text;
 using Zalretec;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Xml;
 using Zalretec;
-using Zalretec.EventDispatcher;
 using Zalretec.NetTools;
 using DG.Tweening;
 

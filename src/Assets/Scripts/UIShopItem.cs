@@ -1,4 +1,3 @@
-using User;
 using UnityEngine;
 
 public class UIShopItem : MonoBehaviour

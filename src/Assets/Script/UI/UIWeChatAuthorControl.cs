@@ -1,6 +1,5 @@
 using UnityEngine;
 using ZXing;
-using QRCode;
 using ZXing.QrCode.Internal;
 
 public class UIWeChatAuthorControl : MonoBehaviour {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using QRCode;
 using Zalretec;
 
 public partial class GameCenter : MonoBehaviour

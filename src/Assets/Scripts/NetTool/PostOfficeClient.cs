@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using LaySocket;
 
 public class PostOfficeClient : MonoBehaviour {
 

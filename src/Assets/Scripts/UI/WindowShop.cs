@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using QRCode;
 
 
 public class WindowShop : MonoBehaviour 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 
-public delegate bool PKBatteryOnChangeGunValueDelegate(bool isPlus, out int gunValue);
-public delegate bool PKBatteryOnCheckLockFish(int batteryIndex, out FishControl lockFish);
 
 public class PKBatteryControl : MonoBehaviour
 {
