@@ -153,13 +153,15 @@ namespace UnityEngine
 			return copy;
 		}
 
-		// the fields the scripts declare, with references inside the copied hierarchy pointed at the copies
+		// the serialized fields the scripts declare (public or [SerializeField], no delegates), with references
+		// inside the copied hierarchy pointed at the copies
 		static void CopyFields(object from, object to, Dictionary<object, object> map)
 		{
 			for (Type t = from.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					object value = f.GetValue(from);
 					f.SetValue(to, Remap(value, map));
 				}
@@ -204,13 +206,8 @@ namespace UnityEngine
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
-	public enum HideFlags { None = 0 }
-
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Field)]
-	public sealed class HideInInspector : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Field)]
 	public class PropertyAttribute : Attribute { }
@@ -219,12 +216,6 @@ namespace UnityEngine
 	{
 		public readonly string tooltip;
 		public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-	}
-
-	public sealed class HeaderAttribute : PropertyAttribute
-	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
