@@ -4,12 +4,12 @@ public class RobotData
 {
     public string id;
     public UserData user;
-    private RobotOnActionDelegateWithId _onDeactive;
+    private OnRobotActionWithIdDelegate _onDeactive;
     public RobotData()
     {
     }
 
-    public void init(UserData _user, RobotOnActionDelegateWithId ondeactive)
+    public void init(UserData _user, OnRobotActionWithIdDelegate ondeactive)
     {
         id = _user.userId;
         user = _user;

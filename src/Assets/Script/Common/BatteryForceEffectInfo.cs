@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct BatteryForceEffectInfo
+{
+    public bool isRageOn;
+    public bool isDiamondOn;
+}

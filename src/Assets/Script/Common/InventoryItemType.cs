@@ -1,0 +1,8 @@
+using UnityEngine;
+
+//道具ID，以ToString()使用
+public enum InventoryItemType
+{
+    COIN,
+    JACKPOT,
+}

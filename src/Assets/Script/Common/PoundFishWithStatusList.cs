@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct PoundFishWithStatusList
+{
+    public PoundFishWithStatus[] list;
+}

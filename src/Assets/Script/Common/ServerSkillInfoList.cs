@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ServerSkillInfoList
+{
+    public ServerSkillInfo[] infos;
+}

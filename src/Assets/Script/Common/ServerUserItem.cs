@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ServerUserItem
+{
+    public string propId;
+    public int count;
+}

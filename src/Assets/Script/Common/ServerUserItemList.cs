@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ServerUserItemList
+{
+    public ServerUserItem[] item_user;
+}

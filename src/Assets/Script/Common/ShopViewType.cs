@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum ShopViewType
+{
+    Idle,
+    Coin,
+    CoinIAP,
+    Diamond,
+    Vip,
+    Package,
+}

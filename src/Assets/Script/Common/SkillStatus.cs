@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public enum SkillStatus
+{
+    Default,
+    Ready,
+    Enabled,
+    Disabled,
+    Locked,
+    Visiable,
+    OnSelected,
+    OnEntered,
+    InUse,
+    Cooldown,
+    OnCooldown,
+}

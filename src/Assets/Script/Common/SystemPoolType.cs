@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum SystemPoolType
+{
+    FishPool,
+    BulletPool,
+    ParticlePool,
+    AnimationPool,
+    UIPool,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct VIPInfoes
+{
+    public VIPInfo[] vipInfoList;
+}

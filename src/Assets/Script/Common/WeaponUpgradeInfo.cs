@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct WeaponUpgradeInfo
+{
+    public int needGunValue;
+    public int resultGunValue;
+    public int needDiamond;
+    public int coinPrize;
+    public float pvpAddition;
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public struct AndroidTransActionResult
+{
+    public int result;
+    public string payOrder;
+    public string errorText;
+}

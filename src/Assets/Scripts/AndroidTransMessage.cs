@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct AndroidTransMessage
+{
+    public int type;
+    public string message;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public struct WebTransActionResult
+{
+    public int result;
+    public string error;
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void SkillOnClick(UISkill skill, SkillType type, params object[] list);

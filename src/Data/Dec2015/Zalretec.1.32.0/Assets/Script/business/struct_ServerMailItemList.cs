@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct ServerMailItemList
+{
+    public IdWithCount[] items;
+}
