@@ -733,7 +733,7 @@ public class GameControl : MonoBehaviour
 				if(!GameCenter.IsShowedPromoEventsAfterStart)
 				{
 					GameCenter.IsShowedPromoEventsAfterStart = true;
-					GameCenter.onUserInternalAction(GameCenter.NowBranchSetting.systemSetting.promoEventsDefaultShowNotice?InternalActionType.PromoEventNoticeShow:InternalActionType.PromoEventListShow);
+					GameCenter.onUserInternalAction(GameCenter.NowBranchSetting.systemSetting.promoEventsDefaultShowNotice?InternalActionType.OpenPromoEventsNotice:InternalActionType.OpenPromoEvents);
 				}
 			}
 			executeStateExit(SystemLobbyStatus.DailyPopup);
@@ -756,7 +756,7 @@ public class GameControl : MonoBehaviour
 					if(!GameCenter.IsShowedPromoEventsAfterStart)
 					{
 						GameCenter.IsShowedPromoEventsAfterStart = true;
-						GameCenter.onUserInternalAction(GameCenter.NowBranchSetting.systemSetting.promoEventsDefaultShowNotice?InternalActionType.PromoEventNoticeShow:InternalActionType.PromoEventListShow);
+						GameCenter.onUserInternalAction(GameCenter.NowBranchSetting.systemSetting.promoEventsDefaultShowNotice?InternalActionType.OpenPromoEventsNotice:InternalActionType.OpenPromoEvents);
 					}
 				}
 				break;
@@ -766,7 +766,7 @@ public class GameControl : MonoBehaviour
 					if(!GameCenter.IsShowedPromoEventsAfterStart)
 					{
 						GameCenter.IsShowedPromoEventsAfterStart = true;
-						GameCenter.onUserInternalAction(GameCenter.NowBranchSetting.systemSetting.promoEventsDefaultShowNotice?InternalActionType.PromoEventNoticeShow:InternalActionType.PromoEventListShow);
+						GameCenter.onUserInternalAction(GameCenter.NowBranchSetting.systemSetting.promoEventsDefaultShowNotice?InternalActionType.OpenPromoEventsNotice:InternalActionType.OpenPromoEvents);
 					}
 				}
 				break;

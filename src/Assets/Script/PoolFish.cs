@@ -49,7 +49,7 @@ public class PoolFish
 				fishStage = PoolFishStage.Baby;
 				break;
 			default:
-				fishStage = (isOld == 1 ? PoolFishStage.Teen : PoolFishStage.Adult);
+				fishStage = (isOld == 1 ? PoolFishStage.Old : PoolFishStage.Adult);
 				break;
 		}
 

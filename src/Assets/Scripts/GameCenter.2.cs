@@ -370,8 +370,8 @@ public partial class GameCenter:MonoBehaviour
 	public static void GetLocalAuthStatus(){
 		Debug.Log ("[GAMECENTER] Get Local Auth Status.");
 		if (IsNowBranch (BranchIdentifier.Sollaren)) {
-			IsStoredQQAuth = LocalUserAuth.IsHaveAuth (LoginPlatType.QQ);
-			IsStoredWeiboAuth = LocalUserAuth.IsHaveAuth (LoginPlatType.Weibo);
+			IsStoredQQAuth = LocalUserAuth.IsHaveAuth ((int)LoginPlatType.SollaRenQQ);
+			IsStoredWeiboAuth = LocalUserAuth.IsHaveAuth ((int)LoginPlatType.SollaRenWeibo);
 		} else {
 			//其他的渠道目前暂无开放DIY储存授权功能
 		}

@@ -851,7 +851,7 @@ public partial class GameCenter : MonoBehaviour {
         bool isResult = false;
         foreach (KeyValuePair<string, MailInfo> keyInfo in NowUserMailList) {
             MailInfo info = keyInfo.Value;
-            if (info.mailType == MailType.System && !info.isRead) {
+            if (info.mailType == MailType.SystemMail && !info.isRead) {
                 isResult = true;
                 break;
             }

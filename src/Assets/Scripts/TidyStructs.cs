@@ -314,22 +314,22 @@ public class FishPoolCatalystInfo{
                     switch (payType)
                     {
                         //none
-                        case (int)FishPoolCatalystPayType.none:
+                        case (int)FishPoolCatalystPayType.Item:
                             break;
                         //coin
-                        case (int)FishPoolCatalystPayType.coin:
+                        case (int)FishPoolCatalystPayType.Coin:
                             lst.Add(new IdWithCount("COIN", prize_list[0]));
                             break;
                         //diamond
-                        case (int)FishPoolCatalystPayType.diamond:
+                        case (int)FishPoolCatalystPayType.Diamond:
                             lst.Add(new IdWithCount("DIAMOND", prize_list[1]));
                             break;
                         //coupons
-                        case (int)FishPoolCatalystPayType.coupons:
+                        case (int)FishPoolCatalystPayType.Coupons:
                             lst.Add(new IdWithCount("COUPONS", prize_list[2]));
                             break;
                         //dust
-                        case (int)FishPoolCatalystPayType.dust:
+                        case (int)FishPoolCatalystPayType.Dust:
                             lst.Add(new IdWithCount("DUST", prize_list[3]));
                             break;
                     }

@@ -980,7 +980,7 @@ public partial class GameCenter : MonoBehaviour
 			}
 			else
 			{
-				UserOnGetTopDayList(type, storage.allData, storage.selfData, isNeedSetStorage: false);
+				UserOnGetTopDayList(type, storage.allData, storage.selfData, renewTime: false);
 			}
 		}
 		else
@@ -1060,7 +1060,7 @@ public partial class GameCenter : MonoBehaviour
 			}
 			else
 			{
-				UserOnGetGiveRecorder(UserGiveListStorage, isNeedSetStorage: false);
+				UserOnGetGiveRecorder(UserGiveListStorage, renewTime: false);
 			}
 		}
 		else
@@ -1082,7 +1082,7 @@ public partial class GameCenter : MonoBehaviour
 			}
 			else
 			{
-				UserOnGetRequestList(UserRequestListStorage, isNeedSetStorage: false);
+				UserOnGetRequestList(UserRequestListStorage, renewTime: false);
 			}
 		}
 		else
@@ -1105,7 +1105,7 @@ public partial class GameCenter : MonoBehaviour
 			}
 			else
 			{
-				UserOnGetFriendsList(UserFriendsListStorage, isNeedSetStorage: false);
+				UserOnGetFriendsList(UserFriendsListStorage, renewTime: false);
 			}
 		}
 		else

@@ -4,14 +4,14 @@ using System.Collections;
 using System.Collections.Generic;
 
 namespace Zalretec{
-	public class Base{
+	public static class Base{
 		/// <summary>
 		/// 用於查詢陣列中的index
 		/// </summary>
 		/// <returns>The array index.</returns>
 		/// <param name="list">List.</param>
 		/// <param name="item">Item.</param>
-		public static int GetArrayIndex(object[] list, object item)
+		public static int GetArrayIndex(this object[] list, object item)
 		{
 			int index = -1;
 			if(item != null && list.Length > 0)
@@ -25,7 +25,7 @@ namespace Zalretec{
 			return index;		
 		}
 
-		public static int GetArrayIndex(int[] list, int item)
+		public static int GetArrayIndex(this int[] list, int item)
 		{
 			int index = -1;
 			if(list.Length > 0)
@@ -261,7 +261,7 @@ namespace Zalretec{
 		/// </summary>
 		/// <returns>The list.</returns>
 		/// <param name="array">Array.</param>
-		public static List<T> GetListFromArray<T>(T[] array)
+		public static List<T> GetListFromArray<T>(this T[] array)
 		{
 			List<T> list = new List<T>();
 			if(array.Length > 0)
@@ -280,7 +280,7 @@ namespace Zalretec{
 		/// <returns>The item array.</returns>
 		/// <param name="array">Array.</param>
 		/// <param name="item">Item.</param>
-		public static T[] AddItemToArray<T>(T[] array, T item)
+		public static T[] AddItemToArray<T>(this T[] array, T item)
 		{
 			List<T> list = GetListFromArray(array);
 			list.Add (item);
@@ -296,7 +296,7 @@ namespace Zalretec{
 			return list.ToArray();
 		}
 
-		public static int GetRangeIndexOfTarget(float[] array, float target)
+		public static int GetRangeIndexOfTarget(this float[] array, float target)
 		{
 			return System.Array.BinarySearch<float>(array, target);
 		}

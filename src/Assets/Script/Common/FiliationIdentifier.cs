@@ -8,4 +8,5 @@ public enum FiliationIdentifier
     IosOriginal,
     AndroidWIFI,
     IosWIFI,
+    Aserver,
 }

@@ -10,6 +10,7 @@ public enum LoginPlatType
     Mobile = 5,
     SelteLorVisitor = 21,
     Five126Visitor = 31,
+    TortezaVisitor = 41,
     QQ = 6,
     WechatCode = 7,
     Baidu = 51,

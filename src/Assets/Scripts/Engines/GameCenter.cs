@@ -83,7 +83,7 @@ public partial class GameCenter : MonoBehaviour {
                 UserOnErrorRespones(NetMessageType.Buy, error);
                 break;
             case -2:
-                UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_CANCEL));
+                UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_CANCEL));
                 break;
             default:
                 UserOnErrorRespones(NetMessageType.Buy, error);
@@ -94,7 +94,7 @@ public partial class GameCenter : MonoBehaviour {
     public static void onUserChargeMoneyAli(int buyRmb, int buyType)
     {
             string orderId = System.Guid.NewGuid().ToString();
-            POST.MsgOut(Zalretec.NetMessageType.EvroTixOrder, new object[] { buyRmb, buyType, orderId, "2" });
+            POST.MsgOut(NetMessageType.EvroTixOrder, new object[] { buyRmb, buyType, orderId, "2" });
             onCheckOrderFail(orderId,null, buyRmb * 100,2);
             AndroidTransWeChatAuthLocalPayInfo payInfo = new AndroidTransWeChatAuthLocalPayInfo(orderId, buyRmb, buyType);
             string json = JsonUtility.ToJson(payInfo);
@@ -110,7 +110,7 @@ public partial class GameCenter : MonoBehaviour {
         catch (System.Exception ex)
         {
             Debug.Log("[GAMECENTER] Get Message :: Pay Money Result :: JSON Error :" + ex.ToString());
-            UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_FAIL));
+            UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_FAIL));
         }
     }
 
@@ -151,33 +151,33 @@ public partial class GameCenter : MonoBehaviour {
                 case 0:
                     Debug.Log("[GAMECENTER] Get Message :: Pay Money Succeess");
                     onSendCheckRequest(result.payOrder, null);
-                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_DONE));
+                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_DONE));
                     break;
                 case -1:
                     Debug.Log("[GAMECENTER] Get Message :: Pay Money Fail");
-                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_FAIL));
+                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_FAIL));
                     break;
                 case -2:
                     Debug.Log("[GAMECENTER] Get Message :: Pay Money Cancel");
-                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_CANCEL));
+                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_CANCEL));
                     break;
                 case -3:
                     Debug.Log("[GAMECENTER] Get Message :: Pay Money Inprogress");
                     onSendCheckRequest(result.payOrder, null);
-                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_INPROGRESS));
+                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_INPROGRESS));
                     break;
                 case -4:
                     Debug.Log("[GAMECENTER] Get Message :: Pay Money Can Not Start");
-                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_CANNOTSTART));
+                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_CANNOTSTART));
                     break;
                 case -5:
                     Debug.Log("[GAMECENTER] Get Message :: Pay Money Web Fishished");
                     onSendCheckRequest(result.payOrder, null);
-                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_WEB_FINISH));
+                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_WEB_FINISH));
                     break;
                 case -6:
                     Debug.Log("[GAMECENTER] Get Message :: Pay Money UnKnow Result");
-                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_UNKNOW_RESULT));
+                    UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_UNKNOW_RESULT));
                     break;
                 case -10:
                     Debug.Log("[GAMECENTER] Get Message :: Pay Money Return Error Text");
@@ -200,15 +200,15 @@ public partial class GameCenter : MonoBehaviour {
         {
             case 0:
                 Debug.Log("[GAMECENTER] Get Message :: Pay Money Succeess");
-                UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_DONE));
+                UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_DONE));
                 break;
             case -1:
                 Debug.Log("[GAMECENTER] Get Message :: Pay Money Fail");
-                UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_FAIL));
+                UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_FAIL));
                 break;
             case -2:
                 Debug.Log("[GAMECENTER] Get Message :: Pay Money Cancel");
-                UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_CANCEL));
+                UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_CANCEL));
                 break;
             case -10:
                 Debug.Log("[GAMECENTER] Get Message :: Pay Money Return Error Text");
@@ -228,7 +228,7 @@ public partial class GameCenter : MonoBehaviour {
         catch (System.Exception ex)
         {
             Debug.Log("[GAMECENTER] Get Message :: Web Charge :: JSON Error :" + ex.ToString());
-            UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(Zalretec.ErrorDefine.PAY_MONEY_FAIL));
+            UserOnErrorRespones(NetMessageType.Buy, DD.GetErrorText(ErrorDefine.PAY_MONEY_FAIL));
         }
     }
 

@@ -24,7 +24,11 @@ public enum CommandLineArgsKey{
 	DatabaseURL = 1,
 	ServerURL = 2,
 	NetManagerURL = 3,
-	NetManagerPort = 4
+	NetManagerPort = 4,
+	UserName = 5,
+	UserSign = 6,
+	MacUUID = 7,
+	LoginType = 8
 }
 
 [System.Serializable]

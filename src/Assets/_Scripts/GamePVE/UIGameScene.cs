@@ -100,7 +100,7 @@ public class UIGameScene : MonoBehaviour
 		UIEventListener.Get(buttonMenuArrow.gameObject).onClick = CheckMenuState;
 		UIEventListener.Get(buttonYHMenuArrow.gameObject).onClick = CheckMenuState;
 		
-		if(GameCenter.NowBranchSetting.type == BranchType.YH)
+		if(GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
 		{
 			menuHolder = YHMenuHolder;
 			buttonMenuArrow = buttonYHMenuArrow;
@@ -195,7 +195,7 @@ public class UIGameScene : MonoBehaviour
 	{
 		if(menuHolder.transform.localPosition == new Vector3(-75f,menuHolder.transform.localPosition.y,0f))
 		{
-			if(GameCenter.NowBranchSetting.type == BranchType.YH)
+			if(GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
 			{
 				for(int i=0;i<YHMenus.Length;i++)
 				{
@@ -219,7 +219,7 @@ public class UIGameScene : MonoBehaviour
 	{
 		leftMenuHolder.SetActive(false);
 		
-		if(GameCenter.NowBranchSetting.type == BranchType.YH)
+		if(GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
 		{
 			for(int i=0;i<YHMenus.Length;i++)
 			{
@@ -448,7 +448,7 @@ public class UIGameScene : MonoBehaviour
 		
 	public void checkUpgradeTip()
 	{
-		if(GameCenter.NowBranchSetting.type == BranchType.YH)
+		if(GameCenter.NowBranchSetting.type == BranchIdentifier.Sollaren)
 		{
 			notifyTriple.transform.localPosition = menuHolder.transform.localPosition.x < 0 ? new Vector3(0,-182,0) :new Vector3(-75,190,0);
 		}

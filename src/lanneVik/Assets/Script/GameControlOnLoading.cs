@@ -142,7 +142,7 @@ public class GameControlOnLoading : MonoBehaviour {
     private IEnumerator onCheckXMLTimeOut(SystemLoadingStatus state) {
         yield return new WaitForSeconds(5.0f);
 
-        if (GameCenter.IsState<SystemLoadingStatus>(state)) {
+        if (GameCenter.IsState(state)) {
             Debug.Log("XML TIME OUT : @ " + state.ToString());
 
             versionXmlHasResponsed = true;

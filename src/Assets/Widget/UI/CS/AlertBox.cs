@@ -42,7 +42,7 @@ public class AlertBox : MonoBehaviour
         creatBox(_desc, _action, _cancelAction, "确认信息", "确定", "取消", true);
     }
 
-    public void CreatWarningBox(string _desc, System.Action _action, string _title = "确认信息", string _confirm = "确定")
+    public void CreatWarningBox(string _desc, System.Action _action = null, string _title = "确认信息", string _confirm = "确定")
     {
         creatBox(_desc, _action, null, _title, _confirm, string.Empty, false);
     }

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct BranchWithGameObject
+{
+    public BranchIdentifier identifier;
+    public GameObject go;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public enum BuildTargetPlat
+{
+	Android,
+	IOS,
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public enum ConnectionHTTPType
+{
+	//配置文件
+	GetOnlineVersion,
+	GetOnlineSetting,
+	//登陆
+	Login,
+	LoginPC,
+	EvroTixLoginNotice,
+	EvroTixSMSLoginSendPhoneCode,
+	EvroTixLoginFromMobile,
+	//注册
+	SendPhoneCode,
+	RegisterFast,
+	RegisterNormal,
+	EvroTixFastRegisterSendPhoneCode,
+	EvroTixNormalRegisterSendPhoneCode,
+	EvroTixFastRegister,
+	EvroTixNormalRegister,
+	//用户信息
+	EvroTixChangeNickName,
+	EvroTixModifyLoginPassword,
+	EvroTixModifySceondPassword,
+	EvroTixGetBindPhoneStatus,
+	EvroTixBindPhoneSendPhoneCode,
+	EvroTixBindPhone,
+	EvroTixIDVerify,
+	EvroTixIDVerifySubmit,
+	//充值
+	EvroTixGetPayOrder,
+	EvroTixIosPayMoney,
+	EvroTixIosPayCheck,
+	EvroTixTencentPayMoney,
+	EvroTixUnionGoodsGetGoods,
+	EvroTixUnionGoodsGetOrder,
+	EvroTixUnionGoodsGetStatus,
+	//SollaRen
+	SollaRenGetAuth,
+	SollaRenQueryAuth,
+	SollaRenGetGoodsList,
+	SollaRenGetPayOrder,
+	SollaRenIosPayMoney,
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+public enum PrefsSettingKey
+{
+	//用户
+	IsStoreUserInfo,
+	StoreUserName,
+	StoreUserPass,
+	StoreUserAuth,
+	IsUserAutoLogin,
+	UserAutoLoginType,
+	StoreMid,
+	StoreSid,
+	GeTuiCID,
+	UserSignRecorder,
+	LocalEventsReaded,
+	LastOpenFirstCharge,
+	LoginNoticeVersion,
+	OrderCheckList,
+	//声音
+	SoundMusicOn,
+	SoundEffectOn,
+	SoundBulletOn,
+	//服务器配置
+	MainDomain,
+	ServerAddress,
+	WechatPublicService,
+	AllowSystemBroadcastInLobby,
+	PreDiamondCostCoin,
+	NewBossComingList,
+	NewbeeGiftList,
+	PvpInfoJSON,
+	LotteryInfoJSON,
+	BatteryUpgradeInfoJSON,
+	UserLevelInfoJSON,
+	UserLevelExp,
+	VipInfoJSON,
+	ItemInfoList,
+	WeaponViewInfoList,
+	PKSkillInfoList,
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public enum PuppetIdentifier
+{
+	OriginalVersion,
+	ArcadeVersion,
+	ClassVersion,
+	ThousandVersion,
+}

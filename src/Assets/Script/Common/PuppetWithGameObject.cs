@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public struct PuppetWithGameObject
+{
+    public PuppetIdentifier identifier;
+    public GameObject go;
+}

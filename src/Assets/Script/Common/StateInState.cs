@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum StateInState
+{
+	Enter,
+	Update,
+	Exit,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SystemGameStatus
+{
+	InitEnvironment,
+	InGame,
+	GameGetGameServer,
+}

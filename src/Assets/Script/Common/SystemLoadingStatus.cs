@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum SystemLoadingStatus
+{
+	Idle,
+	CheckNetConnection,
+	NetConnenctionFail,
+	CheckVersion,
+	CheckSettings,
+}

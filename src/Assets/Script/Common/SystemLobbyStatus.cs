@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum SystemLobbyStatus
+{
+	Idle,
+	InitEnvironment,
+	DailyPopup,
+	Tutorial,
+	InLobby,
+	LobbyGetGameServer,
+}

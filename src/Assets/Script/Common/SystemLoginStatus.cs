@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum SystemLoginStatus
+{
+	Idle,
+	GetAuth,
+	GetGameServer,
+	LoginUser,
+	ConnectToServer,
+	PCLoginFail,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum SystemSignupPKStatus
+{
+	Idle,
+	Waiting,
+	Done,
+}

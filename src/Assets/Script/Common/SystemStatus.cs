@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum SystemStatus
+{
+	Loading,
+	Login,
+	Lobby,
+	Game,
+	Transfer,
+	Bank,
+	FishPool,
+	SignupPK,
+	SmallGame,
+	Tutorial,
+}

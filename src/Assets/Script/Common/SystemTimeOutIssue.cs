@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public enum SystemTimeOutIssue
+{
+	WeChatIssue,
+	WechatAuth,
+	QQAuth,
+	ForkAuth,
+	PayMoneyAli,
+	PayMoneyWechat,
+	PayMoneyWechatHeePay,
+	PayMoneyIos,
+	PayMoneyFork,
+	UnionGoodsGetGoods,
+}

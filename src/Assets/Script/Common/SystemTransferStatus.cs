@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public enum SystemTransferStatus
+{
+	Init,
+	Transfer,
+	LoginServer,
+	GameServer,
+}
