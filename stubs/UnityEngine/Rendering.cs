@@ -72,6 +72,11 @@ namespace UnityEngine
 
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) { return RaycastAll(ray, maxDistance, -1); }
 
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+		{
+			return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
+		}
+
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
 		{
 			var hits = new List<RaycastHit>();
@@ -163,7 +168,20 @@ namespace UnityEngine
 		public Avatar avatar;
 		public RuntimeAnimatorController runtimeAnimatorController;
 
-		public static int StringToHash(string name) { return name.GetHashCode(); }
+		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+
+		public static int StringToHash(string name)
+		{
+			int hash = name.GetHashCode();
+			names[hash] = name;
+			return hash;
+		}
+
+		public void Play(int stateNameHash, int layer, float normalizedTime)
+		{
+			string name;
+			Play(names.TryGetValue(stateNameHash, out name) ? name : stateNameHash.ToString(), layer, normalizedTime);
+		}
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 
