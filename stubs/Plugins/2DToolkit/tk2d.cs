@@ -1,5 +1,5 @@
 // Stand-in for 2D Toolkit (Unikron): tk2dBaseSprite/tk2dSprite show the sprite named with SetSprite,
-// tk2dSpriteAnimator (Stop), tk2dTextMesh has its color. Nothing is drawn here; the state is kept.
+// tk2dSpriteAnimator (Stop), tk2dTextMesh has its text and color. Nothing is drawn here; the state is kept.
 using UnityEngine;
 
 public class tk2dBaseSprite : MonoBehaviour
@@ -19,5 +19,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
 public class tk2dTextMesh : MonoBehaviour
 {
+	public string text { get; set; }
 	public Color color { get; set; } = Color.white;
 }
