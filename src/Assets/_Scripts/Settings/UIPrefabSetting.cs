@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIPrefabSetting : ScriptableObject
+{
+    public GameObject UISlefFish;
+}
