@@ -177,6 +177,8 @@ namespace UnityEngine
 			return hash;
 		}
 
+		public void Play(int stateNameHash) { Play(stateNameHash, -1, 0f); }
+
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			string name;
