@@ -36,6 +36,16 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>The account of this user name, or null.</summary>
+		public static Account OfName(string userName)
+		{
+			lock (gate)
+			{
+				Account a;
+				return userName != null && byName.TryGetValue(userName, out a) ? a : null;
+			}
+		}
+
 		/// <summary>The account that holds this token, or null.</summary>
 		public static Account OfToken(string token)
 		{

@@ -23,6 +23,7 @@ namespace GameServer
 		public static void Reset()
 		{
 			Accounts.Reset();
+			WebServer.Reset();
 			SocketServer.Reset();
 		}
 	}

@@ -1,9 +1,315 @@
-// Stand-in for the game's login web server (HTTP), on 127.0.0.1.
+// Stand-in for the game's login web server (HTTP), on 127.0.0.1: the version and settings XML, login (the token and the
+// socket address), the login notice, SMS codes, phone binding, password changes, scan-to-login, the images named in
+// the game data, and the pay calls, which answer unpaid. Requests signed with a key of the branch setting
+// (src/Assets/Resources/Database/EvroTixPCPackage.json) are checked against the same key.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
 namespace GameServer
 {
 	public static class WebServer
 	{
-		public static void Start(int port) { }
-		public static void Stop() { }
+		// the keys of the branch setting's serverSettings
+		const string MobileLoginKey = "mlk-3d9f2a7c";
+		const string MobileIosRechargeKey = "irk-5c0e9b13";
+		const string ScanDirectKey = "ScanKey0Local127Fish3dPC";
+
+		static HttpListener listener;
+		static string web;
+		static readonly object gate = new object();
+		static readonly Random random = new Random();
+		static readonly Dictionary<string, string> sentCodes = new Dictionary<string, string>();		// phone -> SMS code
+		static readonly Dictionary<string, string> boundPhones = new Dictionary<string, string>();		// puid -> phone
+		static readonly Dictionary<string, string> secondPasswords = new Dictionary<string, string>();	// user name -> md5
+
+		public static void Start(int port)
+		{
+			web = "http://127.0.0.1:" + port + "/";
+			listener = new HttpListener();
+			listener.Prefixes.Add(web);
+			listener.Start();
+			HttpListener running = listener;
+			new Thread(() =>
+			{
+				while (true)
+				{
+					HttpListenerContext context;
+					try { context = running.GetContext(); }
+					catch (Exception) { return; }	// stopped
+					try { Answer(context); }
+					catch (Exception e)
+					{
+						Console.WriteLine("[WebServer] " + context.Request.Url + ": " + e);
+						try { Send(context, 500, "text/plain", Encoding.UTF8.GetBytes(e.Message)); } catch (Exception) { }
+					}
+				}
+			}) { IsBackground = true, Name = "WebServer" }.Start();
+		}
+
+		public static void Stop()
+		{
+			if (listener != null) listener.Close();
+			listener = null;
+		}
+
+		/// <summary>The code that the SMS to this phone carried (the stand-in sends no SMS), or null.</summary>
+		public static string SentCode(string phone)
+		{
+			lock (gate) { string code; return sentCodes.TryGetValue(phone, out code) ? code : null; }
+		}
+
+		internal static void Reset()
+		{
+			lock (gate)
+			{
+				sentCodes.Clear();
+				boundPhones.Clear();
+				secondPasswords.Clear();
+			}
+		}
+
+		static void Answer(HttpListenerContext context)
+		{
+			HttpListenerRequest request = context.Request;
+			var p = Parameters(request.Url.Query.TrimStart('?'));
+			if (request.HttpMethod == "POST")
+			{
+				using (var body = new StreamReader(request.InputStream, Encoding.UTF8))
+				{
+					foreach (var pair in Parameters(body.ReadToEnd())) p[pair.Key] = pair.Value;
+				}
+			}
+			string path = request.Url.AbsolutePath;
+			int status = 200;
+			string type = "text/plain";
+			string reply;
+			lock (gate)
+			{
+				switch (path)
+				{
+				case "/version.xml": type = "text/xml"; reply = Resource("Version.xml").Replace("{web}", web); break;
+				case "/settings.xml": type = "text/xml"; reply = Resource("Settings.xml"); break;
+				case "/login":
+				case "/login_pc": type = "application/json"; reply = Login(p, request.RemoteEndPoint.Address.ToString()); break;
+				case "/getLoginNotice": type = "application/json"; reply = "{\"flag\":0}"; break;	// no notice
+				case "/mobile_login": reply = SendCode(p); break;
+				case "/get_phone_number":
+					type = "application/json";
+					if (Get(p, "m") != Md5(Get(p, "userid"), MobileLoginKey)) { status = 403; reply = "sign error"; break; }
+					string phone;
+					reply = boundPhones.TryGetValue(Get(p, "userid"), out phone)
+						? new JObject { ["phonenum"] = phone, ["bind"] = 1 }.ToString(Formatting.None)
+						: new JObject { ["phonenum"] = "", ["bind"] = 0 }.ToString(Formatting.None);
+					break;
+				case "/bind_phone": type = "application/json"; reply = BindPhone(p); break;
+				case "/modify_user_info": reply = ModifyPassword(p); break;
+				case "/scan_direct": reply = ScanLogin(p); break;
+				case "/union_charge": type = "application/json"; reply = UnionCharge(p); break;
+				case "/ios_recharge": type = "application/json"; reply = IosRecharge(p); break;
+				case "/tencent_recharge":
+					type = "application/json";
+					reply = string.IsNullOrEmpty(Get(p, "billno"))
+						? "{\"code\":-1,\"msg\":\"参数错误\"}"
+						: "{\"code\":-2,\"msg\":\"余额不足，请先充值\"}";	// never paid
+					break;
+				default:
+					if (path.StartsWith("/images/"))
+					{
+						Send(context, 200, "image/png", Convert.FromBase64String(BlankPng));
+						return;
+					}
+					status = 404;
+					reply = "not found";
+					break;
+				}
+			}
+			Send(context, status, type + "; charset=utf-8", Encoding.UTF8.GetBytes(reply));
+		}
+
+		// login?user_name&password&mac&plat_type&nickname&mid&sid&deviceType&version&loginType: a LoginServerStatus
+		static string Login(Dictionary<string, string> p, string clientIp)
+		{
+			string userName = Get(p, "user_name");
+			Accounts.Account a = string.IsNullOrEmpty(userName) ? null : Accounts.Login(userName, Get(p, "password") ?? "");
+			if (a == null) return new JObject { ["status"] = -3, ["desc"] = "用户名或密码错误" }.ToString(Formatting.None);
+			return new JObject
+			{
+				["status"] = 0,
+				["desc"] = "",
+				["token"] = a.token,
+				["loginname"] = a.userName,
+				["loginip"] = clientIp,
+				["ipcheck"] = "0",
+				["puid"] = a.puid,
+				["reg_time"] = "",
+				["loginType"] = Get(p, "loginType") == "1" ? "1" : "0",
+				["info"] = new JObject
+				{
+					["jettyPort"] = "",
+					["serverName"] = "local",
+					["socketIp"] = "127.0.0.1",
+					["socketPort"] = Servers.SocketPort.ToString(),
+					["webSocketPort"] = "",
+				},
+			}.ToString(Formatting.None);
+		}
+
+		// mobile_login?type=1 (SMS login) | 3 (bind phone)&uid&phone&md5=md5(phone+key): "1|..." or "-1|..."
+		static string SendCode(Dictionary<string, string> p)
+		{
+			string phone = Get(p, "phone");
+			if (Get(p, "md5") != Md5(phone, MobileLoginKey)) return "-1|签名错误";
+			if (string.IsNullOrEmpty(phone)) return "-1|手机号码错误";
+			sentCodes[phone] = random.Next(100000, 1000000).ToString();
+			return "1|验证码已发送";
+		}
+
+		// bind_phone: account, userID, pwd, phonenum, code, m=md5(userID+pwd+key)
+		static string BindPhone(Dictionary<string, string> p)
+		{
+			string puid = Get(p, "userID"), phone = Get(p, "phonenum");
+			string content;
+			string code;
+			Accounts.Account a = Accounts.OfName(Get(p, "account"));
+			if (Get(p, "m") != Md5(puid, Get(p, "pwd"), MobileLoginKey)) content = "签名错误";
+			else if (a == null || a.puid != puid) content = "用户不存在";
+			else if (phone == null || !sentCodes.TryGetValue(phone, out code) || code != Get(p, "code")) content = "验证码错误";
+			else
+			{
+				sentCodes.Remove(phone);
+				boundPhones[puid] = phone;
+				return new JObject { ["content"] = "绑定成功", ["result"] = true }.ToString(Formatting.None);
+			}
+			return new JObject { ["content"] = content, ["result"] = false }.ToString(Formatting.None);
+		}
+
+		// modify_user_info: type (3 login, 2 second password), account, param=md5(new), pwd=md5(old), m=md5(type+account+param+key).
+		// The login password itself changes when the client sends password_update to the socket server.
+		static string ModifyPassword(Dictionary<string, string> p)
+		{
+			string kind = Get(p, "type"), account = Get(p, "account");
+			if (Get(p, "m") != Md5(kind, account, Get(p, "param"), MobileLoginKey)) return "-1|签名错误";
+			Accounts.Account a = Accounts.OfName(account);
+			if (a == null) return "-1|用户不存在";
+			switch (kind)
+			{
+			case "3":
+				return Get(p, "pwd") == Md5(a.password) ? "1|密码修改成功" : "-1|原密码错误";
+			case "2":
+				string now;
+				if (!secondPasswords.TryGetValue(account, out now)) now = Md5(a.password);	// none set yet: the login password
+				if (Get(p, "pwd") != now) return "-1|原二级密码错误";
+				secondPasswords[account] = Get(p, "param");
+				return "1|二级密码修改成功";
+			}
+			return "-1|参数错误";
+		}
+
+		// scan_direct: key=3DES("<scanClientId>|<gameid>|<unix seconds>", key), valid for five minutes
+		static string ScanLogin(Dictionary<string, string> p)
+		{
+			string[] parts;
+			try
+			{
+				using (TripleDES des = TripleDES.Create())
+				{
+					des.Key = Encoding.ASCII.GetBytes(ScanDirectKey);
+					des.Mode = CipherMode.ECB;
+					byte[] data = Convert.FromBase64String(Get(p, "key") ?? "");
+					parts = Encoding.ASCII.GetString(des.CreateDecryptor().TransformFinalBlock(data, 0, data.Length)).Split('|');
+				}
+			}
+			catch (Exception) { return "-1|参数错误"; }
+			long seconds;
+			if (parts.Length != 3 || parts[0].Length == 0 || !long.TryParse(parts[2], out seconds)
+				|| Math.Abs(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - seconds) > 300) return "-1|二维码已失效";
+			return "1|扫码登录成功";
+		}
+
+		// union_charge: act=configs (the shop's pay setting; no goods) | order (no goods, so no order)
+		static string UnionCharge(Dictionary<string, string> p)
+		{
+			switch (Get(p, "act"))
+			{
+			case "configs":
+				if (Get(p, "sign") != Md5(MobileIosRechargeKey, Get(p, "mjid"), Get(p, "psId"), Get(p, "gameid")))
+					return "{\"code\":-1,\"msg\":\"签名错误\",\"status\":-1,\"data\":[],\"remark\":\"\"}";
+				return "{\"code\":0,\"msg\":\"\",\"status\":1,\"data\":[],\"remark\":\"\"}";	// status 1: WeChat pays natively
+			case "order":
+				if (Get(p, "sign") != Md5(MobileIosRechargeKey, Get(p, "mjid"), Get(p, "psId"), Get(p, "version"), Get(p, "goodsid"),
+					Get(p, "payType"), Get(p, "versdk"), Get(p, "gameid"), Get(p, "usrid"), Get(p, "deviceType")))
+					return "{\"code\":-1,\"msg\":\"签名错误\"}";
+				return "{\"code\":-1,\"msg\":\"商品不存在\"}";
+			}
+			return "{\"code\":-1,\"msg\":\"参数错误\"}";
+		}
+
+		// ios_recharge: the App Store receipt check; the stand-in has no App Store, so no receipt is ever paid
+		static string IosRecharge(Dictionary<string, string> p)
+		{
+			Accounts.Account a = Accounts.OfName(Get(p, "userid"));
+			if (Get(p, "sign") != Md5(MobileIosRechargeKey, Get(p, "majianame"), Get(p, "psId"), Get(p, "gameid"), Get(p, "version"))
+				|| Get(p, "key") != Md5(Get(p, "userid"), Get(p, "pwd"), Get(p, "iosordernum"), Get(p, "receiptdata"), Get(p, "orderid"), MobileIosRechargeKey))
+				return "{\"code\":-1,\"msg\":\"签名错误\"}";
+			if (a == null || Get(p, "pwd") != Md5(a.password)) return "{\"code\":-1,\"msg\":\"用户名或密码错误\"}";
+			return "{\"code\":-2,\"msg\":\"支付未完成\"}";
+		}
+
+		// a 1x1 transparent PNG: the game's images are not here
+		const string BlankPng = "iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==";
+
+		static void Send(HttpListenerContext context, int status, string type, byte[] body)
+		{
+			HttpListenerResponse response = context.Response;
+			response.StatusCode = status;
+			response.ContentType = type;
+			response.ContentLength64 = body.Length;
+			response.OutputStream.Write(body, 0, body.Length);
+			response.Close();
+		}
+
+		// a=1&b=2 (url-encoded; the client's "&&" leaves empty pieces)
+		static Dictionary<string, string> Parameters(string text)
+		{
+			var p = new Dictionary<string, string>();
+			foreach (string piece in text.Split('&'))
+			{
+				if (piece.Length == 0) continue;
+				int eq = piece.IndexOf('=');
+				if (eq < 0) p[WebUtility.UrlDecode(piece)] = "";
+				else p[WebUtility.UrlDecode(piece.Substring(0, eq))] = WebUtility.UrlDecode(piece.Substring(eq + 1));
+			}
+			return p;
+		}
+
+		static string Get(Dictionary<string, string> p, string key)
+		{
+			string value;
+			return p.TryGetValue(key, out value) ? value : null;
+		}
+
+		static string Resource(string name)
+		{
+			using (Stream stream = typeof(WebServer).Assembly.GetManifestResourceStream(name))
+			using (var reader = new StreamReader(stream, Encoding.UTF8))
+				return reader.ReadToEnd();
+		}
+
+		// lower-case hex MD5 of the UTF-8 concatenation, as the client signs
+		static string Md5(params string[] parts)
+		{
+			using (MD5 md5 = MD5.Create())
+			{
+				byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(string.Concat(parts)));
+				return BitConverter.ToString(hash).Replace("-", "").ToLowerInvariant();
+			}
+		}
 	}
 }
