@@ -161,7 +161,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsNotSerialized || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
+					if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || (f.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
 					object value = f.GetValue(from);
 					f.SetValue(to, Remap(value, map));
 				}

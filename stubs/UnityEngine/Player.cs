@@ -65,6 +65,67 @@ namespace UnityEngine.StandIn
 			quitting = false;
 		}
 
+		/// <summary>Makes a scene object: a GameObject with the script, whose inspector references the scene would set
+		/// (objects, widgets, other scripts, art) are blank objects under it, filled the same way; then wakes it.</summary>
+		public static T Build<T>(string name = null) where T : MonoBehaviour
+		{
+			var go = new GameObject(name ?? typeof(T).Name);
+			go.SetActive(false);
+			var script = go.AddComponent<T>();
+			Fill(script, new List<Type> { typeof(T) });
+			go.SetActive(true);
+			return script;
+		}
+
+		static void Fill(Component script, List<Type> path)
+		{
+			foreach (FieldInfo f in SerializedFields(script.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.GetValue(script) != null || !typeof(Object).IsAssignableFrom(t) || t.IsAbstract || path.Contains(t)) continue;
+				object blank;
+				if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+				{
+					var child = new GameObject(f.Name);
+					child.transform.SetParent(script.transform, false);
+					blank = t == typeof(GameObject) ? child : t == typeof(Transform) ? (object)child.transform : child.AddComponent(t);
+					var component = blank as MonoBehaviour;
+					if (component != null)
+					{
+						path.Add(t);
+						Fill(component, path);
+						path.Remove(t);
+					}
+				}
+				else blank = Activator.CreateInstance(t, true);
+				f.SetValue(script, blank);
+			}
+		}
+
+		static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (Type t = type; t != null && t.Assembly != typeof(Player).Assembly; t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+				{
+					if (!f.IsInitOnly && (f.Attributes & FieldAttributes.NotSerialized) == 0) yield return f;
+				}
+			}
+		}
+
+		// as Unity's serializer leaves them: no serialized array, list or [Serializable] class is null
+		internal static void SerializedDefaults(object script)
+		{
+			foreach (FieldInfo f in SerializedFields(script.GetType()))
+			{
+				Type t = f.FieldType;
+				if (f.GetValue(script) != null) continue;
+				if (t.IsArray) f.SetValue(script, Array.CreateInstance(t.GetElementType(), 0));
+				else if ((t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || t.IsDefined(typeof(SerializableAttribute), false) && t.IsClass)
+					&& t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(script, Activator.CreateInstance(t));
+			}
+		}
+
 		/// <summary>Runs one frame.</summary>
 		public static void Step()
 		{

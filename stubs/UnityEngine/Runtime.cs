@@ -177,7 +177,7 @@ namespace UnityEngine
 				for (Type t = objectType; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				{
 					fields.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly)
-						.Where(f => !f.IsNotSerialized && !f.IsInitOnly && !typeof(Object).IsAssignableFrom(f.FieldType)
+						.Where(f => (f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly && !typeof(Object).IsAssignableFrom(f.FieldType)
 							&& !(f.FieldType.IsArray && typeof(Object).IsAssignableFrom(f.FieldType.GetElementType()))));
 				}
 				return fields;
