@@ -1,7 +1,8 @@
-// Stand-in for the game's login web server (HTTP), on 127.0.0.1: the version and settings XML, login (the token and the
-// socket address), the login notice, SMS codes, phone binding, password changes, scan-to-login, the images named in
-// the game data, and the pay calls, which answer unpaid. Requests signed with a key of the branch setting
-// (src/Assets/Resources/Database/EvroTixPCPackage.json) are checked against the same key.
+// Stand-in for the game's login web server (HTTP), on 127.0.0.1: the version XML (with the servers it names) and the
+// settings XML, login (the token and the socket address), the login notice (if one is put up), SMS codes, phone
+// binding, password changes, scan-to-login, the images named in the game data, and the pay calls, which answer unpaid.
+// Requests signed with a key of the branch setting (src/Assets/Resources/Database/EvroTixPCPackage.json) are checked
+// against the same key.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +29,9 @@ namespace GameServer
 		static readonly Dictionary<string, string> sentCodes = new Dictionary<string, string>();		// phone -> SMS code
 		static readonly Dictionary<string, string> boundPhones = new Dictionary<string, string>();		// puid -> phone
 		static readonly Dictionary<string, string> secondPasswords = new Dictionary<string, string>();	// user name -> md5
+		static JObject notice;			// the login notice put up, or null
+		static string[] loginServers;	// what the version XML names, null: this server alone
+		static string[] gameServers;	// null: 127.0.0.1
 
 		public static void Start(int port)
 		{
@@ -65,6 +69,20 @@ namespace GameServer
 			lock (gate) { string code; return sentCodes.TryGetValue(phone, out code) ? code : null; }
 		}
 
+		/// <summary>Puts up the login notice that getLoginNotice serves, as the operator would: its text, its version and its
+		/// showCount (1: once for each version).</summary>
+		public static void PostLoginNotice(string content, int version, int showCount)
+		{
+			lock (gate) notice = new JObject { ["flag"] = 1, ["content"] = content, ["showCount"] = showCount, ["version"] = version };
+		}
+
+		/// <summary>Sets the servers that the version XML names, as the operator would: the login servers (the first is
+		/// publicloginserver, the others its backups) and the game servers, the first of which a login hands out.</summary>
+		public static void SetServers(string[] login, string[] game)
+		{
+			lock (gate) { loginServers = login; gameServers = game; }
+		}
+
 		internal static void Reset()
 		{
 			lock (gate)
@@ -72,7 +90,22 @@ namespace GameServer
 				sentCodes.Clear();
 				boundPhones.Clear();
 				secondPasswords.Clear();
+				notice = null;
+				loginServers = null;
+				gameServers = null;
 			}
+		}
+
+		// the version XML with the servers put in
+		static string VersionXml()
+		{
+			string[] login = loginServers ?? new[] { web };
+			string[] game = gameServers ?? new[] { "127.0.0.1" };
+			var backups = new StringBuilder();
+			for (int i = 1; i < login.Length; i++) backups.Append("<loginserver>").Append(login[i]).Append("</loginserver>");
+			var games = new StringBuilder();
+			foreach (string g in game) games.Append("<gameserver>").Append(g).Append("</gameserver>");
+			return Resource("Version.xml").Replace("{login}", login[0]).Replace("{backups}", backups.ToString()).Replace("{games}", games.ToString());
 		}
 
 		static void Answer(HttpListenerContext context)
@@ -94,11 +127,11 @@ namespace GameServer
 			{
 				switch (path)
 				{
-				case "/version.xml": type = "text/xml"; reply = Resource("Version.xml").Replace("{web}", web); break;
+				case "/version.xml": type = "text/xml"; reply = VersionXml(); break;
 				case "/settings.xml": type = "text/xml"; reply = Resource("Settings.xml"); break;
 				case "/login":
 				case "/login_pc": type = "application/json"; reply = Login(p, request.RemoteEndPoint.Address.ToString()); break;
-				case "/getLoginNotice": type = "application/json"; reply = "{\"flag\":0}"; break;	// no notice
+				case "/getLoginNotice": type = "application/json"; reply = notice == null ? "{\"flag\":0}" : notice.ToString(Formatting.None); break;
 				case "/mobile_login": reply = SendCode(p); break;
 				case "/get_phone_number":
 					type = "application/json";
@@ -154,7 +187,7 @@ namespace GameServer
 				{
 					["jettyPort"] = "",
 					["serverName"] = "local",
-					["socketIp"] = "127.0.0.1",
+					["socketIp"] = gameServers == null ? "127.0.0.1" : gameServers[0],
 					["socketPort"] = Servers.SocketPort.ToString(),
 					["webSocketPort"] = "",
 				},

@@ -1,0 +1,109 @@
+using System;
+using System.Reflection;
+using System.Reflection.Emit;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using GameServer;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The login tests' side of the host. Unity starts every play with the game's static state new; here all tests share one
+// process, so Fresh() also sets the game's static fields back to their first values (as a new play would find them):
+// the fields to their defaults, then each class's static initializer run again.
+static class LoginHost
+{
+	public static void Fresh()
+	{
+		Host.Fresh();
+		foreach (Type t in typeof(GameCenter).Assembly.GetTypes())
+		{
+			if (t.ContainsGenericParameters || t.IsDefined(typeof(CompilerGeneratedAttribute), false)) continue;
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+			}
+			if (t.TypeInitializer != null) runAgain(t.TypeInitializer);
+		}
+	}
+
+	// runs a type initializer once more (reflection's Invoke runs it only the first time)
+	static void runAgain(ConstructorInfo initializer)
+	{
+		var call = new DynamicMethod("again", null, Type.EmptyTypes, typeof(LoginHost).Module, true);
+		ILGenerator il = call.GetILGenerator();
+		il.Emit(OpCodes.Ldc_I8, (long)initializer.MethodHandle.GetFunctionPointer());
+		il.Emit(OpCodes.Conv_I);
+		il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, Type.EmptyTypes, null);
+		il.Emit(OpCodes.Ret);
+		((Action)call.CreateDelegate(typeof(Action)))();
+	}
+
+	/// <summary>The start, as the example runs it, with these launcher arguments.</summary>
+	public static void Start(params string[] launcherArgs)
+	{
+		Fresh();
+		Program.LoadFirstScene(launcherArgs.Length > 0 ? launcherArgs : Program.LauncherArgs);
+	}
+
+	/// <summary>The start as Program.LoadFirstScene makes it, on a machine that keeps the PlayerPrefs of the plays before
+	/// (LoadFirstScene starts from cleared ones): earlierPlays writes them, then the same first scene is made, with the
+	/// example's handler that makes the Login scene's scripts.</summary>
+	public static void StartKeeping(Action earlierPlays)
+	{
+		Fresh();
+		earlierPlays();
+		var onLoaded = (Action<Scene, LoadSceneMode>)Delegate.CreateDelegate(typeof(Action<Scene, LoadSceneMode>),
+			typeof(Program).GetMethod("OnSceneLoaded", BindingFlags.NonPublic | BindingFlags.Static));
+		SceneManager.sceneLoaded -= onLoaded;
+		SceneManager.sceneLoaded += onLoaded;
+
+		var control = new GameObject("GameControl");
+		control.SetActive(false);
+		GameControl gc = control.AddComponent<GameControl>();
+		gc.GCHTTP = control.AddComponent<GameControlHttpHelper>();
+		gc.GCHTTP.GC = gc;
+		control.AddComponent<GameControlDataViewer>().GC = gc;
+		new GameObject("IntentControl").AddComponent<IntentControl>();
+		control.SetActive(true);
+
+		GameCenter.CommandLineArgsList = Program.LauncherArgs;
+		GameCenter.isHasCommandLineArgs = true;
+	}
+
+	/// <summary>Runs frames at the pace of the wall clock until done() holds, for at most the given seconds.</summary>
+	public static bool Until(Func<bool> done, float seconds = 15f) { return Player.RunUntil(done, seconds); }
+
+	/// <summary>Runs frames without holding them back to the wall clock, for a phase where the game only waits out one of
+	/// its own time-outs (nothing of the servers' is pending), until done() holds or the given game seconds pass.</summary>
+	public static bool WaitOut(Func<bool> done, float seconds = 30f)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		for (int frame = 0; !done() && !Player.HasQuit && frame * Player.FrameTime <= seconds && clock.ElapsedMilliseconds < 20000; frame++)
+		{
+			Player.Step();
+			Thread.Sleep(1);
+		}
+		return done();
+	}
+
+	public static bool InLobby() { return SceneManager.GetActiveScene().name == "Lobby"; }
+
+	/// <summary>The start while the game server is down: the HTTP login passes, the socket fails on every game server and
+	/// the login worker falls back to the login interface (UILogin) with the time-out alert. Then the game server is up again.</summary>
+	public static void ToLoginInterface()
+	{
+		Fresh();
+		SocketServer.Stop();
+		Program.LoadFirstScene(Program.LauncherArgs);
+		Assert.True(Until(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.ConnectUser), "the HTTP login did not pass");
+		Assert.True(WaitOut(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(ErrorDefine.SOCKET_SERVER_TIMEOUT)
+			&& GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle), "the login interface was not shown");
+		SocketServer.Start(Servers.SocketPort);
+		GameCenter.ALERT.OnAction();
+	}
+
+	/// <summary>What the login server's account now holds for the user that the launcher names.</summary>
+	public static Accounts.Account Fisher() { return Accounts.OfName("fisher"); }
+}

@@ -1,0 +1,268 @@
+using System;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using Zalretec;
+
+// Group A of jobs.md: account and login, on the active branch, EvroTix PC. There every login request is the launcher's
+// login_pc (GameCenterLoginWorker's LoginUser state), so the Login scene's buttons (UILogin) log in again as the
+// launcher's user, each keeping its own kind of login (visitor, account, SMS, WeChat ...). The buttons are reached as a
+// player reaches them: the start falls back to the login interface when the game server is down.
+public class LoginTests : IDisposable
+{
+	const string Phone = "13800138000";
+
+	// the next test, of whatever class, finds the game's static state as a new play would
+	public void Dispose() { LoginHost.Fresh(); }
+
+	[Fact]
+	public void GuestLoginFromTheLoginInterfaceReachesTheLobbyAsAVisitor()
+	{
+		LoginHost.ToLoginInterface();
+
+		GameCenter.UILOGIN.RandomLogin();
+
+		Assert.True(LoginHost.Until(LoginHost.InLobby), "the guest login did not reach the Lobby");
+		Assert.True(GameCenter.SystemConnectionStatus.isVisitorLogin);
+		Assert.Equal(1, PlayerPrefs.GetInt("IsUserAutoLogin"));
+		Assert.Equal((int)LoginPlatType.Visitor, PlayerPrefs.GetInt("UserAutoLoginType"));
+	}
+
+	[Fact]
+	public void AccountLoginKeepsTheAccountDesEncryptedAndReachesTheLobby()
+	{
+		LoginHost.ToLoginInterface();
+		UILogin ui = GameCenter.UILOGIN;
+		ui.accountInput.value = "fisher";
+		ui.passwordInput.value = "fish123";
+		ui.toggleSaveInfo.value = true;
+
+		ui.UserLogin();
+
+		Assert.True(LoginHost.Until(LoginHost.InLobby), "the account login did not reach the Lobby");
+		Assert.False(GameCenter.SystemConnectionStatus.isVisitorLogin);
+		Assert.NotEqual("fish123", PlayerPrefs.GetString("StoreUserPass"));
+		Assert.Equal("fisher", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserName"), GameCenter.GS.LocalStorageMD5Key));
+		Assert.Equal("fish123", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserPass"), GameCenter.GS.LocalStorageMD5Key));
+		Assert.Equal((int)LoginPlatType.EvroTix, PlayerPrefs.GetInt("UserAutoLoginType"));
+	}
+
+	[Fact]
+	public void TheNextStartFillsTheLoginFormWithTheKeptAccount()
+	{
+		LoginHost.StartKeeping(() =>
+		{
+			PlayerPrefs.SetInt("IsStoreUserInfo", 1);
+			PlayerPrefs.SetString("StoreUserName", EncryptIssue.DesEncrypt("fisher", "f3dLocalStorage"));
+			PlayerPrefs.SetString("StoreUserPass", EncryptIssue.DesEncrypt("fish123", "f3dLocalStorage"));
+		});
+
+		Assert.True(LoginHost.Until(() => GameCenter.UILOGIN != null), "the Login scene was not loaded");
+		Assert.Equal("fisher", GameCenter.UILOGIN.accountInput.value);
+		Assert.Equal("fish123", GameCenter.UILOGIN.passwordInput.value);
+		Assert.True(GameCenter.UILOGIN.toggleSaveInfo.value);
+	}
+
+	[Fact]
+	public void SmsLoginSendsTheCodeToThePhoneThenReachesTheLobby()
+	{
+		LoginHost.ToLoginInterface();
+		UILogin ui = GameCenter.UILOGIN;
+		ui.phoneInputSMS.value = Phone;
+		ui.CorrectInput();
+		Assert.True(ui.buttonPhoneCodeSMS.isEnabled);
+
+		ui.onEvroTixUserSendPhoneCodeForComfirmLogin();
+
+		Assert.True(LoginHost.Until(() => GameCenter.ALERT.alertLabel.text == "验证码已发送"), "the code was not sent");
+		Assert.False(ui.buttonPhoneCodeSMS.isEnabled);
+		ui.captchaInputSMS.value = WebServer.SentCode(Phone);
+		ui.SMSLogin();
+		Assert.True(LoginHost.Until(LoginHost.InLobby), "the SMS login did not reach the Lobby");
+		Assert.Equal(LoginPlatType.SMS, GameCenter.SystemConnectionStatus.storePlatType);
+	}
+
+	[Fact]
+	public void SmsLoginWantsElevenDigitsAndASixDigitCode()
+	{
+		LoginHost.ToLoginInterface();
+		UILogin ui = GameCenter.UILOGIN;
+
+		ui.phoneInputSMS.value = "1380013800";
+		ui.captchaInputSMS.value = "123456";
+		ui.SMSLogin();
+		Assert.Equal("验证错误，请输正确的手机号码！", GameCenter.ALERT.alertLabel.text);
+
+		ui.phoneInputSMS.value = Phone;
+		ui.captchaInputSMS.value = "1234";
+		ui.SMSLogin();
+		Assert.Equal("验证错误，请输入手机验证码！", GameCenter.ALERT.alertLabel.text);
+		Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);
+	}
+
+	// Registering is dead in this tree: the register calls only set ConnectionStatus.isHaveTryHTTPRequest, which nothing
+	// polls in the Login state (and the version XML hides the buttons). What runs is the form's own checks.
+	[Fact]
+	public void RegisterFormsRejectBadEntriesBeforeAnyRequest()
+	{
+		LoginHost.ToLoginInterface();
+		UILogin ui = GameCenter.UILOGIN;
+		Assert.False(ui.normalRegButton.activeSelf);
+		Assert.False(ui.fastRegButton.activeSelf);
+
+		ui.accountInputReg.value = "abc";
+		ui.RegisterNewUser();
+		Assert.Equal("注册信息错误，账号长度不足4位！", GameCenter.ALERT.alertLabel.text);
+
+		ui.accountInputReg.value = "fisher2";
+		ui.passwordInputReg.value = "fish1234";
+		ui.passwordInputRegRepeat.value = "fish1234";
+		ui.nickNameInputReg.value = "渔夫";
+		ui.phoneInputReg.value = Phone;
+		ui.captchaInputReg.value = "123456";
+		ui.mailInputReg.value = "fisher@example.com";
+		ui.cardInputReg.value = "11010519491231A02X";
+		ui.RegisterNewUser();
+		Assert.Equal("注册信息错误，请输入正确的身份证号码！", GameCenter.ALERT.alertLabel.text);
+
+		ui.captchaInputRegFast.value = "123456";
+		ui.passwordInputRegFast.value = "fish1234";
+		ui.passwordInputRegFastRepeat.value = "fish4321";
+		ui.FastRegisterNewUser();
+		Assert.Equal("注册信息错误，新密码输入不一致！", GameCenter.ALERT.alertLabel.text);
+	}
+
+	[Fact]
+	public void WechatLoginGoesOnWhenTheNativeAuthReplyArrives()
+	{
+		LoginHost.ToLoginInterface();
+		GameCenter.UILOGIN.WXLogin();
+
+		// what the WeChat SDK's plug-in sends back (UnitySendMessage to the IntentControl object)
+		GameObject.Find("IntentControl").SendMessage("OnMessageWechatAuth", "{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-open-1\",\"nick_name\":\"微信渔夫\"}");
+
+		Assert.True(LoginHost.Until(LoginHost.InLobby), "the WeChat login did not reach the Lobby");
+		Assert.True(GameCenter.SystemConnectionStatus.isWechatLogin);
+		Assert.Equal((int)LoginPlatType.WeChat, PlayerPrefs.GetInt("UserAutoLoginType"));
+	}
+
+	[Fact]
+	public void AFailedOrCancelledNativeAuthAlertsAndLogsNobodyIn()
+	{
+		LoginHost.ToLoginInterface();
+		GameObject intent = GameObject.Find("IntentControl");
+
+		GameCenter.UILOGIN.QQLogin();
+		intent.SendMessage("OnMessageQQAuth", "{\"result\":-2}");
+		Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.QQ_AUTH_CACEL), GameCenter.ALERT.alertLabel.text);
+
+		GameCenter.UILOGIN.ForkLogin();
+		intent.SendMessage("OnMessageForkAuth", "{\"result\":0,\"access_token\":\"\",\"openid\":\"fork-1\"}");
+		Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.FORK_AUTH_FAIL), GameCenter.ALERT.alertLabel.text);
+
+		LoginHost.Until(() => false, 1f);
+		Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);
+		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "check_token");
+	}
+
+	// The real-name check (EvroTixIDVerify / EvroTixIDVerifySubmit) is sent to a host written into the code, which a
+	// test must not call; the settings keep needIdVerify false. What runs here is the form's own checks.
+	[Fact]
+	public void IdVerifyFormRejectsAMissingNameOrABadIdCard()
+	{
+		LoginHost.ToLoginInterface();
+		UILogin ui = GameCenter.UILOGIN;
+
+		ui.idVerifyName.value = "";
+		ui.idVerifyId.value = "110105194912310021";
+		ui.submitIdVerify();
+		Assert.Equal("姓名信息不正确！", GameCenter.ALERT.alertLabel.text);
+
+		ui.idVerifyName.value = "张三";
+		ui.idVerifyId.value = "1101051949";
+		ui.submitIdVerify();
+		Assert.Equal("身份证信息不正确！", GameCenter.ALERT.alertLabel.text);
+	}
+
+	[Fact]
+	public void ANewLoginNoticeIsShownAtTheStartAndRemembered()
+	{
+		LoginHost.Fresh();
+		WebServer.PostLoginNotice("今晚十点停服维护", 3, 0);
+
+		Program.LoadFirstScene(Program.LauncherArgs);
+
+		Assert.True(LoginHost.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.noticAlertLabel.text == "今晚十点停服维护"), "the notice was not shown");
+		Assert.Equal(GameCenter.DD.GetText("T_LoginNotice"), GameCenter.ALERT.noticTitleLabel.text);
+		Assert.Equal(3, PlayerPrefs.GetInt("LoginNoticeVersion"));
+		Assert.True(LoginHost.Until(LoginHost.InLobby), "the start did not go on to the Lobby");
+	}
+
+	[Fact]
+	public void ANoticeToShowOnceIsNotShownAgainForTheSameVersion()
+	{
+		LoginHost.StartKeeping(() => PlayerPrefs.SetInt("LoginNoticeVersion", 3));
+		WebServer.PostLoginNotice("今晚十点停服维护", 3, 1);
+
+		Assert.True(LoginHost.Until(LoginHost.InLobby), "the start did not reach the Lobby");
+		Assert.True(string.IsNullOrEmpty(GameCenter.ALERT.noticAlertLabel.text));
+	}
+
+	[Fact]
+	public void LogOutFromTheLobbyAsksThenQuitsAndForgetsTheAutoLogin()
+	{
+		LoginHost.StartKeeping(() => PlayerPrefs.SetInt("IsUserAutoLogin", 1));
+		Assert.True(LoginHost.Until(LoginHost.InLobby), "the start did not reach the Lobby");
+		Player.Build<UIRoot>();
+		Player.Build<AlertBox>();
+		UILobby lobby = Player.Build<UILobby>();
+		Player.Step();
+
+		lobby.LoginOut();
+
+		Assert.Equal(GameCenter.DD.GetText("S_QuitGameComfirm"), GameCenter.ALERT.alertLabel.text);
+		Assert.Equal(0, PlayerPrefs.GetInt("IsUserAutoLogin"));
+		Assert.False(Player.HasQuit);
+		GameCenter.ALERT.OnAction();
+		Assert.True(Player.HasQuit);
+	}
+
+	[Fact]
+	public void TheLauncherLoginWithoutArgumentsOrWithAWrongPasswordAlertsAndQuits()
+	{
+		LoginHost.Start("-batchmode");
+		Assert.True(LoginHost.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetText("S_PCNoUserInfo")), "no alert for a start without the launcher");
+		GameCenter.ALERT.OnAction();
+		Assert.True(Player.HasQuit);
+
+		LoginHost.Fresh();
+		Accounts.Login("fisher", "fish123");
+		Program.LoadFirstScene(new[] { "username=fisher", "usersign=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("wrong")), "logintype=0" });
+		Assert.True(LoginHost.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetText("S_PCLoginFail") + " 用户名或密码错误"), "no alert for the wrong password");
+		LoginHost.Until(() => false, 1f);
+		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "check_token");
+		GameCenter.ALERT.OnAction();
+		Assert.True(Player.HasQuit);
+	}
+
+	// BranchSetting: after the version XML, the login servers are its publicloginserver then its backups, and the game
+	// servers its list; GameCenterLoginWorker goes on to the next when one fails.
+	[Fact]
+	public void TheLoginGoesOverTheVersionXmlsLoginAndGameServersUntilOneAnswers()
+	{
+		LoginHost.Fresh();
+		WebServer.SetServers(new[] { "http://127.0.0.1:18752/", "http://127.0.0.1:" + Servers.HttpPort + "/" }, new[] { "127.0.0.2", "127.0.0.1" });
+
+		Program.LoadFirstScene(Program.LauncherArgs);
+
+		Assert.True(LoginHost.Until(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.ConnectUser), "the backup login server did not log in");
+		Assert.Equal("http://127.0.0.1:18752/", GameCenter.NowBranchSetting.GetServerAddress());
+		Assert.Equal(new[] { "127.0.0.2", "127.0.0.1" }, GameCenter.NowBranchSetting.nowGameServerAddress);
+		Assert.Equal("127.0.0.2", GameCenter.SystemConnectionStatus.storeServer.serverHost);
+		Assert.True(LoginHost.WaitOut(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.GetUserInfo), "no game server was reached");
+		Assert.Equal("127.0.0.1", GameCenter.SystemConnectionStatus.storeServer.serverHost);
+		Assert.True(LoginHost.Until(LoginHost.InLobby), "the login did not reach the Lobby");
+	}
+}
