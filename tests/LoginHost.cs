@@ -72,6 +72,25 @@ static class LoginHost
 		GameCenter.isHasCommandLineArgs = true;
 	}
 
+	/// <summary>Runs a play built with another branch package active: the PackageSetting asset beside the program names
+	/// that branch while the play runs (as the asset of such a build would), and is put back after.</summary>
+	public static void WithBranch(BranchIdentifier branch, Action play)
+	{
+		string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Database", "PackageSetting.json");
+		string asset = System.IO.File.ReadAllText(file);
+		DateTime written = System.IO.File.GetLastWriteTimeUtc(file);
+		try
+		{
+			System.IO.File.WriteAllText(file, asset.Replace("\"ActiveBranchSetting\": 1,", "\"ActiveBranchSetting\": " + (int)branch + ","));
+			play();
+		}
+		finally
+		{
+			System.IO.File.WriteAllText(file, asset);
+			System.IO.File.SetLastWriteTimeUtc(file, written);
+		}
+	}
+
 	/// <summary>Runs frames at the pace of the wall clock until done() holds, for at most the given seconds.</summary>
 	public static bool Until(Func<bool> done, float seconds = 15f) { return Player.RunUntil(done, seconds); }
 

@@ -167,6 +167,24 @@ public class LoginTests : IDisposable
 		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "check_token");
 	}
 
+	// SollaRen ("YH") is another branch: its visitor login runs when the SollaRen package is active. Its QQ and Weibo
+	// logins open the third party's authorisation page (Application.OpenURL), which cannot be run here.
+	[Fact]
+	public void SollaRenVisitorLoginLogsTheDeviceInOverHttpAndReachesTheLobby()
+	{
+		LoginHost.WithBranch(BranchIdentifier.Sollaren, () =>
+		{
+			LoginHost.Start();
+			Assert.True(LoginHost.Until(() => GameCenter.UILOGIN != null && GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle), "the login interface was not shown");
+
+			GameCenter.UILOGIN.YHRandomLogin();
+
+			Assert.True(LoginHost.Until(LoginHost.InLobby), "the SollaRen visitor login did not reach the Lobby");
+			Assert.Equal(LoginPlatType.SollaRenVisitor, GameCenter.SystemConnectionStatus.storePlatType);
+			Assert.Equal(Accounts.OfName(GameCenter.GetUDID()).puid, GameCenter.NowUser.puid);
+		});
+	}
+
 	// The real-name check (EvroTixIDVerify / EvroTixIDVerifySubmit) is sent to a host written into the code, which a
 	// test must not call; the settings keep needIdVerify false. What runs here is the form's own checks.
 	[Fact]
