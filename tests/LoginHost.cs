@@ -122,7 +122,4 @@ static class LoginHost
 		SocketServer.Start(Servers.SocketPort);
 		GameCenter.ALERT.OnAction();
 	}
-
-	/// <summary>What the login server's account now holds for the user that the launcher names.</summary>
-	public static Accounts.Account Fisher() { return Accounts.OfName("fisher"); }
 }
