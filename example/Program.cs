@@ -25,7 +25,6 @@ public static class Program
 	/// inspector links set before Awake; then the launcher's arguments, where GameControl keeps them.</summary>
 	public static void LoadFirstScene(string[] launcherArgs)
 	{
-		Player.Reset();
 		SceneManager.sceneLoaded -= OnSceneLoaded;
 		SceneManager.sceneLoaded += OnSceneLoaded;
 

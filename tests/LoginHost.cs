@@ -1,7 +1,4 @@
 using System;
-using System.Reflection;
-using System.Reflection.Emit;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using GameServer;
 using UnityEngine;
@@ -9,67 +6,22 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The login tests' side of the host. Unity starts every play with the game's static state new; here all tests share one
-// process, so Fresh() also sets the game's static fields back to their first values (as a new play would find them):
-// the fields to their defaults, then each class's static initializer run again.
+// The login tests' side of the host.
 static class LoginHost
 {
-	public static void Fresh()
-	{
-		Host.Fresh();
-		foreach (Type t in typeof(GameCenter).Assembly.GetTypes())
-		{
-			if (t.ContainsGenericParameters || t.IsDefined(typeof(CompilerGeneratedAttribute), false)) continue;
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			}
-			if (t.TypeInitializer != null) runAgain(t.TypeInitializer);
-		}
-	}
-
-	// runs a type initializer once more (reflection's Invoke runs it only the first time)
-	static void runAgain(ConstructorInfo initializer)
-	{
-		var call = new DynamicMethod("again", null, Type.EmptyTypes, typeof(LoginHost).Module, true);
-		ILGenerator il = call.GetILGenerator();
-		il.Emit(OpCodes.Ldc_I8, (long)initializer.MethodHandle.GetFunctionPointer());
-		il.Emit(OpCodes.Conv_I);
-		il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, Type.EmptyTypes, null);
-		il.Emit(OpCodes.Ret);
-		((Action)call.CreateDelegate(typeof(Action)))();
-	}
-
 	/// <summary>The start, as the example runs it, with these launcher arguments.</summary>
 	public static void Start(params string[] launcherArgs)
 	{
-		Fresh();
+		Host.Fresh();
 		Program.LoadFirstScene(launcherArgs.Length > 0 ? launcherArgs : Program.LauncherArgs);
 	}
 
-	/// <summary>The start as Program.LoadFirstScene makes it, on a machine that keeps the PlayerPrefs of the plays before
-	/// (LoadFirstScene starts from cleared ones): earlierPlays writes them, then the same first scene is made, with the
-	/// example's handler that makes the Login scene's scripts.</summary>
+	/// <summary>The start on a machine that keeps the PlayerPrefs of the plays before: earlierPlays writes them.</summary>
 	public static void StartKeeping(Action earlierPlays)
 	{
-		Fresh();
+		Host.Fresh();
 		earlierPlays();
-		var onLoaded = (Action<Scene, LoadSceneMode>)Delegate.CreateDelegate(typeof(Action<Scene, LoadSceneMode>),
-			typeof(Program).GetMethod("OnSceneLoaded", BindingFlags.NonPublic | BindingFlags.Static));
-		SceneManager.sceneLoaded -= onLoaded;
-		SceneManager.sceneLoaded += onLoaded;
-
-		var control = new GameObject("GameControl");
-		control.SetActive(false);
-		GameControl gc = control.AddComponent<GameControl>();
-		gc.GCHTTP = control.AddComponent<GameControlHttpHelper>();
-		gc.GCHTTP.GC = gc;
-		control.AddComponent<GameControlDataViewer>().GC = gc;
-		new GameObject("IntentControl").AddComponent<IntentControl>();
-		control.SetActive(true);
-
-		GameCenter.CommandLineArgsList = Program.LauncherArgs;
-		GameCenter.isHasCommandLineArgs = true;
+		Program.LoadFirstScene(Program.LauncherArgs);
 	}
 
 	/// <summary>Runs a play built with another branch package active: the PackageSetting asset beside the program names
@@ -113,7 +65,7 @@ static class LoginHost
 	/// the login worker falls back to the login interface (UILogin) with the time-out alert. Then the game server is up again.</summary>
 	public static void ToLoginInterface()
 	{
-		Fresh();
+		Host.Fresh();
 		SocketServer.Stop();
 		Program.LoadFirstScene(Program.LauncherArgs);
 		Assert.True(Until(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.ConnectUser), "the HTTP login did not pass");

@@ -14,7 +14,7 @@ public class LoginTests : IDisposable
 	const string Phone = "13800138000";
 
 	// the next test, of whatever class, finds the game's static state as a new play would
-	public void Dispose() { LoginHost.Fresh(); }
+	public void Dispose() { Host.Fresh(); }
 
 	[Fact]
 	public void GuestLoginFromTheLoginInterfaceReachesTheLobbyAsAVisitor()
@@ -206,7 +206,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void ANewLoginNoticeIsShownAtTheStartAndRemembered()
 	{
-		LoginHost.Fresh();
+		Host.Fresh();
 		WebServer.PostLoginNotice("今晚十点停服维护", 3, 0);
 
 		Program.LoadFirstScene(Program.LauncherArgs);
@@ -254,7 +254,7 @@ public class LoginTests : IDisposable
 		GameCenter.ALERT.OnAction();
 		Assert.True(Player.HasQuit);
 
-		LoginHost.Fresh();
+		Host.Fresh();
 		Accounts.Login("fisher", "fish123");
 		Program.LoadFirstScene(new[] { "username=fisher", "usersign=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("wrong")), "logintype=0" });
 		Assert.True(LoginHost.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetText("S_PCLoginFail") + " 用户名或密码错误"), "no alert for the wrong password");
@@ -269,7 +269,7 @@ public class LoginTests : IDisposable
 	[Fact]
 	public void TheLoginGoesOverTheVersionXmlsLoginAndGameServersUntilOneAnswers()
 	{
-		LoginHost.Fresh();
+		Host.Fresh();
 		WebServer.SetServers(new[] { "http://127.0.0.1:18752/", "http://127.0.0.1:" + Servers.HttpPort + "/" }, new[] { "127.0.0.2", "127.0.0.1" });
 
 		Program.LoadFirstScene(Program.LauncherArgs);
