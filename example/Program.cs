@@ -14,6 +14,7 @@ public static class Program
 	static int Main(string[] args)
 	{
 		GameServer.Servers.Start();
+		Player.Reset();
 		LoadFirstScene(args.Length > 0 ? args : LauncherArgs);
 		bool inLobby = Player.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby", 60f);
 		Console.WriteLine(inLobby ? "== In the Lobby as " + GameCenter.NowUser.userNickname : "== Did not reach the Lobby (scene " + SceneManager.GetActiveScene().name + ")");
