@@ -239,9 +239,9 @@ namespace GameServer
 					"month", DateTime.Now.Month, "day", DateTime.Now.Day, "day_name_list", string.Join(",", names), "day_score_list", "0,0,0"));
 				break;
 			}
-			case "pk_match_check_ticket":   // the PK rooms 5..7 and their fees
+			case "pk_match_check_ticket":   // the PK rooms 5..7 and their fees; status -1 lacks the coin, -2 the ticket
 				send(s, M(type, "list", J(pvpInfos.Skip(1).Select(p => new { roomType = p.room, type = p.room, tickets = new[] { new { id = p.item, count = p.fee } },
-					status = has(u, p.item, p.fee) ? 0 : 1, pvpSignupInfoIndex = p.index, count = p.item == "COIN" ? u.coin : count(u, p.item), desc = "", roomMinDesc = "" }))));
+					status = has(u, p.item, p.fee) ? 0 : p.item == "COIN" ? -1 : -2, pvpSignupInfoIndex = p.index, count = p.item == "COIN" ? u.coin : count(u, p.item), desc = "", roomMinDesc = "" }))));
 				break;
 			case "pk_match_apply":   // MatchPlayers signed up for one room type are matched
 			case "pk_match_cancel":   // gives the fee back

@@ -261,7 +261,7 @@ public class FishPoolInterface : MonoBehaviour
 
     public void onFishPoolActionChangeName(string fishId, string newName)
     {
-        onFishPoolAction(PoolFishActionType.ChangeName, fishId);
+        onFishPoolAction(PoolFishActionType.ChangeName, fishId, newName);
     }
 
     public void onFishPoolActionChangeMark(string fishId)

@@ -752,8 +752,8 @@ public partial class GameCenter : MonoBehaviour {
     }
     public static void OnPKSignupCancel()
     {
-        EndPKRoute();
         POST.MsgOut(NetMessageType.PKSignupCancel, new object[] { (int)NowPKSceneInfo.type , PKSignupCacelState});
+        EndPKRoute();
     }
     public static void OnUserPKDead(string userId,bool showWait = true)
     {
