@@ -130,4 +130,311 @@ public class SceneTests : System.IDisposable
 		Assert.Equal("2", bank.bankCharm.leftCountLabel.text);
 	}
 	#endregion
+
+	#region Fish pound and aquarium
+	static UIFishPound OpenFishPound()
+	{
+		Scenes.ToLobby();
+		GameCenter.UILOBBY.GoToFishPool();
+		Scenes.Reach("FishPound");
+		UIFishPound pound = Object.FindObjectOfType<UIFishPound>();
+		Scenes.Until(() => pound.fishPoundInterface.isInit, "the fish pound did not load");
+		Player.Step();
+		return pound;
+	}
+
+	[Fact]
+	public void FishPoundHatchesAFryFeedsTheFishAndSellsIt()
+	{
+		UIFishPound ui = OpenFishPound();
+		FishPoundManager pound = ui.fishPoundInterface.fishPoundManger;
+		Assert.Equal("0/10", ui.poolCapacityLabel.text);
+		Assert.Equal("20", ui.foodLabel.text);
+
+		UICamera.Notify(ui.fryItems[0].gameObject, "OnClick", null);   // FRY_E, the one fry the user has
+		GameCenter.ALERT.OnAction();
+		Scenes.Until(() => ui.poolCapacityLabel.text == "1/10", "the fry did not hatch");
+		Assert.Equal(0, pound.fryItemCountList[0].count);
+		Assert.True(ui.hungryTip.activeSelf);
+
+		PoundFish fish = pound.getAllPoolFish()[0];
+		ui.fishPoundInterface.onActionFeedOne(fish);
+		GameCenter.ALERT.OnAction();
+		Scenes.Until(() => ui.foodLabel.text == "10", "the fish was not fed");
+		Assert.Equal(fish.fullHunger, fish.curHunger);
+		Assert.False(ui.hungryTip.activeSelf);
+
+		ui.fishPoundInterface.onActionSaleOne(fish);
+		GameCenter.ALERT.OnAction();
+		Scenes.Until(() => ui.poolCapacityLabel.text == "0/10", "the fish was not sold");
+		Scenes.Until(() => ui.coinLabel.text == "10500", "the sale brought no coin");
+	}
+
+	[Fact]
+	public void FishPoundRefusesAHatchWithoutFryAFeedWithoutHungerAndAnUpgradeBeyondTheDiamonds()
+	{
+		UIFishPound ui = OpenFishPound();
+		FishPoundInterface pound = ui.fishPoundInterface;
+		UICamera.Notify(ui.fryItems[1].gameObject, "OnClick", null);   // FRY_F: none
+		Assert.Equal(GameCenter.DD.GetText("S_FishPoundNewFewCount"), GameCenter.ALERT.alertLabel.text);
+		GameCenter.ALERT.OnAction();
+		pound.onActionFeedAll();
+		Assert.Equal(GameCenter.DD.GetText("S_FishPoundNoFish"), GameCenter.ALERT.alertLabel.text);
+		GameCenter.ALERT.OnAction();
+		Player.Run(0.3f);
+		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "fry_new_use" || m["type"] == "fry_new_feed_all");
+
+		ui.onFishPoolCapactiyUpgrade();   // 100 diamonds for 15: the user has 100
+		GameCenter.ALERT.OnAction();
+		Scenes.Until(() => ui.poolCapacityLabel.text == "0/15", "the pound was not upgraded");
+		ui.onFishPoolCapactiyUpgrade();   // 300 diamonds for 20
+		GameCenter.ALERT.OnAction();
+		Scenes.Until(() => GameCenter.ALERT.IsOnAlert(), "an upgrade beyond the diamonds was not refused");
+		Assert.Equal("钻石不足", GameCenter.ALERT.alertLabel.text);
+		Assert.Equal("0/15", ui.poolCapacityLabel.text);
+		Assert.Equal(15, pound.fishPoundManger.poolCapacity);
+	}
+
+	[Fact]
+	public void AquariumHatchesAFrySpeedsItUpWithDiamondsGrowsItAndNamesIt()
+	{
+		Scenes.ToLobby();
+		GameCenter.UILOBBY.GoToOldFishPool();
+		Scenes.Reach("Aquarium");
+		UIAquarium ui = Object.FindObjectOfType<UIAquarium>();
+		FishPoolInterface pool = GameCenter.InterfaceForFishPool;
+		Scenes.Until(() => ui.poolCapacityLabel.text == "0/2", "the aquarium did not load");
+
+		UICamera.Notify(ui.fryItems[0].gameObject, "OnClick", null);   // FRY_A
+		Scenes.Until(() => ui.poolCapacityLabel.text == "1/2", "the fry did not hatch");
+		PoolFish fish = pool.fishPoolManager.getAllPoolFish()[0];
+		Assert.Equal(PoolFishStage.Baby, fish.fishStage);
+		Assert.False(fish.isCanGrownUp);
+
+		var window = (AquariumWindowControl)GameCenter.WINDOW;
+		window.LookFish(fish);
+		WindowFishPool list = window.windowFishPool;
+		list.onFishPoolActionFeed(pool.fishPoolManager.catalystInfoList[0]);   // no catalyst: pays diamonds
+		GameCenter.ALERT.OnAction();
+		Scenes.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).isCanGrownUp, "the speed-up did not arrive");
+		Scenes.Until(() => ui.diamondLabel.text == "90", "the speed-up cost no diamonds");
+
+		list.onFishPoolActionGrownUp();
+		Scenes.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).fishStage == PoolFishStage.Adult, "the fish did not grow up");
+		Assert.True(list.buttonEquip.isEnabled);
+
+		list.nameInputLabel.value = "阿福";
+		list.onFishPoolActionChangeName();
+		Scenes.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).name == "阿福", "the new name did not arrive");
+		Assert.Equal("阿福", list.fishNameLabel.text);
+	}
+	#endregion
+
+	#region Slot machine
+	static PostOfficeClientForSmallGameSlotMachines OpenSlotMachine()
+	{
+		var window = (LobbyWindowControl)GameCenter.WINDOW;
+		window.openWindowMiniGame();
+		window.windowMiniGame.gotoGame(1);
+		Scenes.Reach("MiniGames");
+		var slots = Object.FindObjectOfType<PostOfficeClientForSmallGameSlotMachines>();
+		Scenes.Until(() => slots.isInit, "the slot machine did not load");
+		return slots;
+	}
+
+	[Fact]
+	public void SlotMachineTakesABetInTheBettingStageAndGoesBackToTheLobby()
+	{
+		Scenes.ToLobby();
+		Scenes.Charge(6);   // 60000 coin: the smallest bet is 20000
+		var slots = OpenSlotMachine();
+		Assert.Equal("1", Host.Sent("samllGame_into")["game_type"]);
+		Assert.Equal("押注时间", slots.timeTip.text);   // the server opens with the 15 s betting stage
+		Assert.Equal("70000", slots.userCoin.text);
+
+		slots.onPositionTypeSelectionChange("FISH_2");   // the FISH_2 bet with the first bet kind (20000)
+		var position = Object.FindObjectsOfType<SmallGameSlotMachinesBetPosition>().First(p => p.myType == "FISH_2");
+		Scenes.Until(() => position.labelConut.text == "20000", "the bet was not taken");
+		Scenes.Until(() => slots.userCoin.text == "50000", "the bet cost no coin");
+		Assert.Equal("1", Host.Sent("smallGame_bet_put")["worth_type"]);
+
+		slots.closeMiniGame();
+		Scenes.Reach("Lobby");
+	}
+
+	[Fact]
+	public void SlotMachineBetBeyondThePurseIsNotSentAndOffersTheFirstCharge()
+	{
+		Scenes.ToLobby();
+		var slots = OpenSlotMachine();   // 10000 coin
+		slots.onPositionTypeSelectionChange("FISH_1");
+		Assert.True(GameCenter.WINDOW.firstPayHolder.activeSelf);
+		Player.Run(0.3f);
+		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "smallGame_bet_put");
+		Assert.Equal(0, slots.getUserBetList().Sum(b => b.count));
+	}
+	#endregion
+
+	#region PK, PvP and the PK jackpot
+	static UIPKGame OpenPKWindow()
+	{
+		var window = (LobbyWindowControl)GameCenter.WINDOW;
+		window.openPVPFast();
+		Scenes.Until(() => window.windowPVP.pkGame.gameObject.activeSelf, "the PK window did not open");
+		Player.Step();
+		return window.windowPVP.pkGame;
+	}
+
+	[Fact]
+	public void PKTicketCheckOpensThePKWindowAndItsRouteSignsUpInTheSignupPKSceneUntilTheMatchGoesIntoAPKRoom()
+	{
+		Scenes.ToLobby();
+		UIPKGame pk = OpenPKWindow();
+		Assert.Equal("fisher", pk.userNameLabel.text);
+		Assert.True(pk.buttonJoin.isEnabled);   // the free room (sign-up 6, room 5) asks gun value 1
+		pk.PKStart();
+		Scenes.Reach("Login");   // the PK route logs in again
+		Scenes.Reach("SignupPK", 15f);
+		Scenes.Until(() => GameCenter.UISIGNUPPK.waitLabel.text.StartsWith(GameCenter.DD.GetText("S_SignupPKSignuped")), "the sign-up was not confirmed");
+		Assert.Equal("5", Host.Sent("pk_match_apply")["room_type"]);
+		Assert.Equal(GameCenter.GD.GetSceneInfo(SceneDetailType.PKFree).name, GameCenter.UISIGNUPPK.titleLabel.text);
+
+		Rival[] others = { new Rival("pk1"), new Rival("pk2"), new Rival("pk3") };   // the match is made with four
+		foreach (Rival other in others) other.Ask("pk_match_apply", "room_type", "5");
+		Assert.Equal("5", Host.Sent("into_ship")["room_type"]);
+		Scenes.Reach("Game");
+		Assert.True(GameCenter.IsPKGameScene());
+		foreach (Rival other in others) other.Dispose();
+	}
+
+	[Fact]
+	public void PKSignupCancelReachesTheServerBeforeTheRouteGoesBackToTheLobby()
+	{
+		Scenes.ToLobby();
+		OpenPKWindow().PKStart();
+		Scenes.Reach("SignupPK", 15f);
+		Host.Sent("pk_match_apply");
+		GameCenter.UISIGNUPPK.CancelSignUp();
+		Assert.Equal("5", Host.Sent("pk_match_cancel")["room_type"]);
+		Scenes.Reach("Lobby", 15f);
+	}
+
+	[Fact]
+	public void PKRoomsAboveTheUsersGunValueCannotBeJoinedAndShowTheirFee()
+	{
+		Scenes.ToLobby();
+		UIPKGame pk = OpenPKWindow();
+		pk.UpdatePKInfo3();   // room 7: gun value 50, 100000 coin
+		Assert.False(pk.buttonJoin.isEnabled);
+		Assert.Equal("PKupTip_01", pk.buttonJoinTipSp.spriteName);
+		Assert.Equal("10万", pk.coinItem.countLabel.text);
+		pk.UpdatePKInfo1();
+		Assert.True(pk.buttonJoin.isEnabled);
+	}
+
+	[Fact]
+	public void PvpFastMatchSignsUpAndCountsThePlayersUntilFourGoIntoTheRoom()
+	{
+		Scenes.ToLobby();
+		UIPKGame pk = OpenPKWindow();
+		pk.PVPStart();
+		Assert.True(pk.waitJoinHolder.activeSelf);
+		Assert.Equal("6", Host.Sent("signup_pvp")["pvp_type"]);
+		Scenes.Until(() => pk.playerCountLabel.text == "加入人数： 1/4", "the count did not arrive");
+
+		Rival[] others = { new Rival("pvp1"), new Rival("pvp2"), new Rival("pvp3") };
+		others[0].Ask("signup_pvp", "pvp_type", "6");
+		others[1].Ask("signup_pvp", "pvp_type", "6");
+		Scenes.Until(() => pk.playerCountLabel.text == "加入人数： 3/4", "the count did not follow");
+		others[2].Ask("signup_pvp", "pvp_type", "6");
+		Assert.Equal("5", Host.Sent("into_ship")["room_type"]);
+		Scenes.Reach("Game");
+		foreach (Rival other in others) other.Dispose();
+	}
+
+	[Fact]
+	public void PvpSignupCancelLeavesTheQueue()
+	{
+		Scenes.ToLobby();
+		UIPKGame pk = OpenPKWindow();
+		pk.PVPStart();
+		Scenes.Until(() => pk.playerCountLabel.text == "加入人数： 1/4", "the count did not arrive");
+		pk.CancelJoinPVP();
+		Assert.False(pk.waitJoinHolder.activeSelf);
+		Assert.Equal("6", Host.Sent("signup_pvp_cancel")["pvp_type"]);
+		using (var other = new Rival("pvp1")) Assert.Equal("1", other.Ask("signup_pvp", "pvp_type", "6")["count"]);
+	}
+
+	[Fact]
+	public void PvpGrandQueryShowsTheDaysBoardAndKeepsTheJoinShutBelowItsGunValue()
+	{
+		Scenes.ToLobby();
+		using (var first = new Rival("grand1"))
+		{
+			first.Ask("signup_grand");
+			var window = (LobbyWindowControl)GameCenter.WINDOW;
+			window.openPVPGrand();
+			UIPVPGrand grand = window.windowPVP.pvpgrand;
+			Scenes.Until(() => grand.gameObject.activeSelf, "the grand match window did not open");
+			Assert.Equal("fisher", grand.nameLabel.text);
+			Assert.Equal("未排名", grand.rankLabel.text);
+			Assert.Equal("10000", grand.costLabel.text);
+			Assert.Equal("grand1", grand.items[0].nameLabel.text);
+			Assert.False(grand.buttonJoin.isEnabled);
+			Assert.Equal("需解锁100倍炮台", grand.buttonJoinLabel.text);
+		}
+	}
+
+	[Fact]
+	public void PKJackpotShowsThePoolTheServerHoldsFromTheShotsFired()
+	{
+		Scenes.ToLobby();
+		using (var shooter = new Rival("shooter"))   // 5000 coin shot in a room: the pool is 1% of it
+		{
+			shooter.Ask("into_ship", "room_type", "0");
+			for (int i = 0; i < 5; i++) shooter.Send("shoot", "bullet_type", "1000", "direction", "0,0", "bullet_id", "b" + i);
+			shooter.Ask("ping");
+		}
+		GameCenter.TIMER.getPrizePool();   // the prize-pool timer's tick
+		Scenes.Until(() => GameCenter.NowPKPrizePool == 50, "the prize pool did not arrive");
+		UIPKGame pk = OpenPKWindow();
+		Assert.Equal("50", pk.prizePoolLabel.text);
+		Assert.Equal(GameCenter.jackPotprogress, pk.progressbar.value);
+		Assert.True(pk.progressbar.value > 0f);
+	}
+	#endregion
+
+	#region New-player guide
+	[Fact]
+	public void NewGuideWelcomesStartsItsFirstStepAndGoesBackToTheLobbyMarkedDone()
+	{
+		Scenes.ToLobby();
+		GameCenter.UILOBBY.TestNewGuide();
+		Scenes.Reach("NewGuide");
+		UINewGuide guide = Object.FindObjectOfType<UINewGuide>();
+		Assert.Equal(NewGuideType.Idle, guide.ngType);
+		Assert.StartsWith("欢迎来到新手场", guide.hitWindow.textLabel.text);
+		Scenes.Until(() => guide.hitWindow.hitWindowCanClose, "the welcome could not be closed", 4f);
+		UICamera.Notify(guide.hitWindow.holder, "OnClick", null);
+		Assert.False(guide.hitWindow.holder.activeSelf);
+		Assert.Equal("点击屏幕向鱼儿开炮吧", guide.tipsLabel1.text);
+
+		guide.GotoLobby();
+		Assert.Equal("5", Host.Sent("newtask")["seq"]);
+		Scenes.Reach("Lobby");
+	}
+
+	[Fact]
+	public void AFinishedGuideIsRememberedAtTheNextStart()
+	{
+		Scenes.ToLobby();
+		GameCenter.UILOBBY.SkipGuide();
+		Host.Sent("newtask");
+		Scenes.Reach("Lobby");
+		Scenes.Restart();
+		Assert.Equal(1, GameCenter.NowUser.taskSign[4]);
+		Assert.True(GameCenter.IsNowUserFinishTutorial);
+		Assert.False(GameCenter.IsNowUserNewbee);
+	}
+	#endregion
 }

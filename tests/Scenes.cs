@@ -8,6 +8,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
+using Object = UnityEngine.Object;
 using Xunit;
 
 // The scenes of the separate-scene jobs: when a scene loads, its scripts are made as the scene holds them
@@ -42,6 +43,15 @@ static class Scenes
 			il.Emit(OpCodes.Ret);
 			init.Invoke(null, null);
 		}
+	}
+
+	/// <summary>The program started again, as the example starts it, the server keeping what it holds; until the lobby is up.</summary>
+	public static void Restart()
+	{
+		Player.Reset();
+		FreshStatics();
+		Program.LoadFirstScene(Program.LauncherArgs);
+		Assert.True(Player.RunUntil(() => GameCenter.IsState(SystemLobbyStatus.InLobby), 30f), "the second start did not reach the lobby");
 	}
 
 	/// <summary>Runs frames until the scene is loaded and its scripts are up.</summary>
@@ -93,7 +103,7 @@ static class Scenes
 			MiniGames();
 			break;
 		case "NewGuide":
-			Player.Build<UINewGuide>();
+			NewGuide();
 			break;
 		case "SignupPK":
 			Hide(Player.Build<UISignUpPK>().buttonCancel);
@@ -104,11 +114,22 @@ static class Scenes
 
 	static void Lobby()
 	{
-		if (SoundManager.getInstance() == null) Player.Build<SoundManager>();   // kept from the first lobby on
+		if (SoundManager.getInstance() == null)   // kept from the first lobby on; its clip lists hold one (blank) clip each
+		{
+			SoundManager sound = Player.Build<SoundManager>();
+			sound.bgMusic = sound.fire = sound.rage = sound.torpedo = sound.pkSkillEffect = sound.bossSoundEffect = new[] { new AudioClip() };
+		}
 		Root<UILobby>();
 		LobbyWindowControl window = Window<LobbyWindowControl>();
+		UIPKGame pk = window.windowPVP.pkGame;   // three PK rooms, four opening times, three prize ranks
+		pk.buttons = Items<UIButton>(pk.transform, 3);
+		pk.rewards = Items<UIPKReward>(pk.transform, 3);
+		pk.timeLabels = Items<UILabel>(pk.transform, 4);
+		pk.ruleTimeLabels = Items<UILabel>(pk.transform, 4);
+		UIPVPGrand grand = window.windowPVP.pvpgrand;   // the day's board: three ranks
+		grand.items = Items<UIGrandRankItem>(grand.manager.transform, 3);
 		Hide(window.windowMail, window.windowBag, window.windowRank, window.windowEvent, window.windowFriend, window.windowMart, window.windowMiniGame,
-			window.windowEventBox, window.windowPVP.pkGame, window.windowPVP.pvpgrand, window.windowPVP);
+			window.windowEventBox, pk, grand, window.windowPVP);
 		Alert();
 	}
 
@@ -116,7 +137,6 @@ static class Scenes
 	static void FishPound()
 	{
 		FishPoundWindowControl window = Window<FishPoundWindowControl>();
-		Hide(window.windowFishPound);
 		FishPoundInterface pound = window.windowFishPound.interfaceForFishPound;
 		UIFishPound ui = pound.UIFISHPOUND;
 		ui.fishPoundInterface = pound;
@@ -124,26 +144,28 @@ static class Scenes
 		ui.transform.SetParent(null);
 		ui.gameObject.AddComponent<UIRoot>();
 		ui.fryItems = Items<UIFryItem>(ui.fryGrid.transform, 3);
-		Hide(ui.fishPoundTipHolder, ui.selectFishItem);
+		Hide(window.windowFishPound, ui.fishPoundTipHolder, ui.selectFishItem);
 		Nodes(pound.nodeSetForSmallFish, pound.nodeSetForMiddleFish, pound.nodeSetForBigFish);
 		FishPrefabs();
 		Alert();
 	}
 
+	// the same for the old pool, whose window lists the fish with their catalysts
 	static void Aquarium()
 	{
 		AquariumWindowControl window = Window<AquariumWindowControl>();
 		WindowFishPool list = window.windowFishPool;
-		list.catalystItems = Items<UICatalystItem>(list.transform, 1);
-		list.fishItems = Items<UIPoolFishItem>(list.itemGrid.transform, 6);
-		Hide(window.windowFishPool);
-		FishPoolInterface pool = window.windowFishPool.InterfaceForFishPool;
+		FishPoolInterface pool = list.InterfaceForFishPool;
 		UIAquarium ui = pool.UIAQUARIUM;
 		pool.transform.SetParent(null);
 		ui.transform.SetParent(null);
 		ui.gameObject.AddComponent<UIRoot>();
 		ui.fryItems = Items<UIFryItem>(ui.fryGrid.transform, 4);
-		Hide(ui.fishPoolTipHolder, ui.dustTip);
+		pool.fishSignList = new[] { new Sprite(), new Sprite() };   // the earn and grow-up signs over a fish
+		list.catalystItems = Items<UICatalystItem>(list.transform, 1);
+		list.fishItems = Items<UIPoolFishItem>(list.itemGrid.transform, 6);
+		list.scrollView.gameObject.AddComponent<UIPanel>();   // a scroll view is a panel
+		Hide(list, ui.fishPoolTipHolder, ui.dustTip);
 		Nodes(pool.nodeSetForSmallFish, pool.nodeSetForMiddleFish, pool.nodeSetForBigFish);
 		FishPrefabs();
 		Alert();
@@ -155,6 +177,15 @@ static class Scenes
 		PostOfficeClientForSmallGameSlotMachines slots = Root<PostOfficeClientForSmallGameSlotMachines>();
 		Transform t = slots.transform;
 		slots.betTypeSeletorList = Items<SmallGameSlotMachinesBetTypeSeletor>(t, 6);
+		for (int i = 0; i < 6; i++) slots.betTypeSeletorList[i].myType = i + 1;
+		foreach (string at in new[] { "FISH_1", "FISH_2", "FISH_3", "FISH_4", "FISH_5", "FISH_6", "SW" })   // the bets on the table
+		{
+			SmallGameSlotMachinesBetPosition position = new GameObject(at).AddComponent<SmallGameSlotMachinesBetPosition>();
+			position.myType = at;
+			position.dataSource = slots;
+			position.labelConut = new GameObject("labelConut").AddComponent<UILabel>();
+			position.labelConut.transform.SetParent(position.transform, false);
+		}
 		slots.fishRecordControl.fishRecordList = Items<SmallGameSlotMachinesRecordsFishes>(slots.fishRecordControl.transform, 6);
 		slots.torpedoSpriteList = Items<UISprite>(t, 6);
 		slots.resultHalo = Items<UISprite>(t, 6);
@@ -178,16 +209,33 @@ static class Scenes
 		}).ToArray();
 	}
 
-	// the fish prefabs that the GameDatabase asset points at: art, blank here
+	// the fish prefabs that the GameDatabase asset points at (a fish: FishControl, its drop item ...; the art blank), made
+	// once a run under an inactive kept holder, as assets are: never in play themselves
+	static GameObject assets;
+
 	static void FishPrefabs()
 	{
+		if (assets) return;
+		assets = new GameObject("Assets");
+		assets.SetActive(false);
+		Object.DontDestroyOnLoad(assets);
 		List<FishInfo> fish = GameCenter.GD.fishInfoes;
 		for (int i = 0; i < fish.Count; i++)
 		{
 			FishInfo f = fish[i];
-			if (!f.prefab) f.prefab = new GameObject(f.id);
+			f.prefab = Player.Build<FishControl>(f.id).gameObject;
+			f.prefab.transform.SetParent(assets.transform, false);
 			fish[i] = f;
 		}
+	}
+
+	// the guide's upgrade window is the one its window control opens; the pointer, the tips and the windows start hidden
+	static void NewGuide()
+	{
+		UINewGuide guide = Player.Build<UINewGuide>();
+		Object.Destroy(guide.windowUpgrade.gameObject);
+		guide.windowUpgrade = guide.gameWindowControl.windowUpgrade;
+		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder);
 	}
 
 	/// <summary>A list of n items under a parent, as a scene lays them out.</summary>
@@ -257,29 +305,17 @@ static class Scenes
 sealed class Rival : IDisposable
 {
 	readonly TcpClient client = new TcpClient("127.0.0.1", GameServer.Servers.SocketPort) { ReceiveTimeout = 5000 };
-	public readonly string puid;
 
 	/// <summary>Logs in with an account of its own (made on the first login).</summary>
 	public Rival(string name)
 	{
-		puid = Ask("login", "user_name", name, "password", "pw" + name)["user_id"];
+		Ask("login", "user_name", name, "password", "pw" + name);
 	}
 
 	/// <summary>Sends a message and reads until its reply (pushes before it are skipped).</summary>
 	public Dictionary<string, string> Ask(string type, params string[] kv)
 	{
 		Send(type, kv);
-		return Read(type);
-	}
-
-	public void Send(string type, params string[] kv)
-	{
-		byte[] body = new[] { "type", type }.Concat(kv).SelectMany(s => { byte[] b = Encoding.UTF8.GetBytes(s); return Int(b.Length).Concat(b); }).ToArray();
-		client.GetStream().Write(Int(body.Length).Concat(body).ToArray());
-	}
-
-	public Dictionary<string, string> Read(string type)
-	{
 		while (true)
 		{
 			byte[] body = Full(ToInt(Full(4), 0));
@@ -295,10 +331,20 @@ sealed class Rival : IDisposable
 		}
 	}
 
+	public void Send(string type, params string[] kv)
+	{
+		byte[] body = new[] { "type", type }.Concat(kv).SelectMany(s => { byte[] b = Encoding.UTF8.GetBytes(s); return Int(b.Length).Concat(b); }).ToArray();
+		client.GetStream().Write(Int(body.Length).Concat(body).ToArray());
+	}
+
 	byte[] Full(int n)
 	{
 		byte[] b = new byte[n];
-		for (int got = 0; got < n; ) got += client.GetStream().Read(b, got, n - got);
+		for (int got = 0, read; got < n; got += read)
+		{
+			read = client.GetStream().Read(b, got, n - got);
+			if (read <= 0) throw new System.IO.EndOfStreamException();
+		}
 		return b;
 	}
 
