@@ -19,6 +19,12 @@ static class Host
 		if (!serversUp) Servers.Start();
 		serversUp = true;
 		Servers.Reset();
+		NewPlay();
+	}
+
+	/// <summary>A new play of the program, the servers keeping what they hold.</summary>
+	public static void NewPlay()
+	{
 		Player.Reset();
 		// Unity starts each play with the scripts' static fields new: here the tests share one process, so the fields
 		// go back to their defaults and each class's static initializer runs again

@@ -9,12 +9,9 @@ using Zalretec;
 // login_pc (GameCenterLoginWorker's LoginUser state), so the Login scene's buttons (UILogin) log in again as the
 // launcher's user, each keeping its own kind of login (visitor, account, SMS, WeChat ...). The buttons are reached as a
 // player reaches them: the start falls back to the login interface when the game server is down.
-public class LoginTests : IDisposable
+public class LoginTests
 {
 	const string Phone = "13800138000";
-
-	// the next test, of whatever class, finds the game's static state as a new play would
-	public void Dispose() { Host.Fresh(); }
 
 	[Fact]
 	public void GuestLoginFromTheLoginInterfaceReachesTheLobbyAsAVisitor()

@@ -7,15 +7,8 @@ using Xunit;
 
 // The separate-scene jobs (jobs.md 2.D, 40-47): the bank, the fish pound, the aquarium, the slot machine, PK, PvP,
 // the PK jackpot and the new-player guide, each from the lobby into its scene and back, against the server stand-in.
-public class SceneTests : System.IDisposable
+public class SceneTests
 {
-	// the next test (of any class) starts as a fresh program
-	public void Dispose()
-	{
-		Player.Reset();
-		Scenes.FreshStatics();
-	}
-
 	const string SafePassword = "135790";
 
 	#region Bank

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Reflection.Emit;
 using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -18,38 +16,16 @@ static class Scenes
 	/// <summary>The start to the Lobby (as the example runs it), the Lobby's scripts made, until the lobby is up.</summary>
 	public static void ToLobby()
 	{
-		Player.Reset();
-		FreshStatics();
 		SceneManager.sceneLoaded -= OnLoaded;
 		SceneManager.sceneLoaded += OnLoaded;
 		Host.ToLobby();
 		Assert.True(Player.RunUntil(() => GameCenter.IsState(SystemLobbyStatus.InLobby), 10f), "the lobby did not come up");
 	}
 
-	// a new run of the program: the game's static state (GameCenter's states and flags, the workers' ...) as a fresh
-	// process has it: every static field cleared, then each type's static initializer run again
-	public static void FreshStatics()
-	{
-		foreach (Type t in typeof(GameCenter).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-		{
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			}
-			if (t.TypeInitializer == null) continue;
-			var init = new DynamicMethod("init", null, Type.EmptyTypes, t.Module, true);
-			ILGenerator il = init.GetILGenerator();
-			il.Emit(OpCodes.Call, t.TypeInitializer);
-			il.Emit(OpCodes.Ret);
-			init.Invoke(null, null);
-		}
-	}
-
 	/// <summary>The program started again, as the example starts it, the server keeping what it holds; until the lobby is up.</summary>
 	public static void Restart()
 	{
-		Player.Reset();
-		FreshStatics();
+		Host.NewPlay();
 		Program.LoadFirstScene(Program.LauncherArgs);
 		Assert.True(Player.RunUntil(() => GameCenter.IsState(SystemLobbyStatus.InLobby), 30f), "the second start did not reach the lobby");
 	}
