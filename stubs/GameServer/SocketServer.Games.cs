@@ -20,7 +20,7 @@ namespace GameServer
 		static readonly int[] slotWorth = { 0, 20000, 100000, 500000, 1000000, 2000000, 4000000 };   // worth_type 1..6
 		static readonly int[] slotOdds = { 0, 2, 3, 5, 8, 12, 20 }, slotWeights = { 0, 30, 20, 12, 8, 5, 3 };   // FISH_1..6
 		static readonly (string id, string name, int cost, string category)[] exchangeShop = { ("EX1", "鱼雷", 10, "道具"), ("EX2", "话费10元", 100, "话费"), ("EX3", "京东卡50元", 500, "实物") };   // coupons
-		static readonly int[] missionKills = { 10, 50, 200 };
+		static readonly int[] missionKills = { 10, 30, 50, 100, 200, 500, 1000 };   // one mission a day
 		static readonly List<User> slotUsers = new List<User>();
 		static readonly List<object> slotHistory = new List<object>();
 		static int slotStage = 1;
@@ -238,7 +238,7 @@ namespace GameServer
 				send(s, M(type, "status", 0, "my_exchange_list", J(u.exchanges)));
 				break;
 			case "seven_init":
-				send(s, M(type, "seven_switch", 1, "login_progress", loginDays(u), "seven_makeup_count", 0, "data", J(sevenEvents(u))));
+				send(s, M(type, "seven_switch", 1, "login_progress", loginDays(u) - 1, "seven_makeup_count", 0, "data", J(sevenEvents(u))));
 				break;
 			case "seven_oper":   // claims a reached day or mission
 			{
@@ -379,7 +379,7 @@ namespace GameServer
 			return Math.Min(7, (DateTime.Today - u.created).Days + 1);
 		}
 
-		/// <summary>Seven login days (reached by the days since the account was made) and three fish-killing missions.</summary>
+		/// <summary>Seven login days (reached by the days since the account was made) and seven fish-killing missions; seq counts from 0.</summary>
 		static List<Seven> sevenEvents(User u)
 		{
 			List<Seven> list = new List<Seven>();
@@ -391,7 +391,7 @@ namespace GameServer
 		static Seven seven(User u, string kind, string id, int seq, int target, int progress, string item, int n, string desc)
 		{
 			bool done = progress >= target;
-			return new Seven { sevenEventType = kind, sevenEventId = id, seq = seq, target = target, progressBar = progress, isActivity = done ? 1 : 0,
+			return new Seven { sevenEventType = kind, sevenEventId = id, seq = seq - 1, target = target, progressBar = progress, isActivity = done ? 1 : 0,
 				buttonType = u.sevenClaimed.Contains(id) ? 4 : done ? 2 : kind == "SEVENLOGIN" ? 0 : 1, prize = new object[] { new { id = item, count = n } },
 				makeupCost = new object[] { new { id = "DIAMOND", count = 10 } }, loginPrize = desc, item = item, count = n };
 		}

@@ -53,7 +53,9 @@ namespace GameServer
 					new { eventId = "2", startDate = "2020-01-01", endDate = "2030-12-31", mainTitle = "捕鱼达人", subTitle = "捕鱼领奖", eventDesc = "捕到足够的鱼即可领奖", imgAddress = "", webUrl = "",
 						actionButtonText = "领取", isHotEvent = "1", imageSize = "0", actionType = "0", eventType = "4", isReady = promoReady(u) ? "1" : "0",
 						nowTarget = promoTarget(u).ToString(), nowProgress = u.kills.ToString(), targetList = string.Join(",", promoTargets),
-						prizeList = string.Join(",", promoPrizes.Select(p => p.item + "|" + p.count)) } })));
+						prizeList = string.Join(",", promoPrizes.Select(p => p.item + "|" + p.count)) },
+					new { eventId = "3", startDate = "2020-01-01", endDate = "2030-12-31", mainTitle = "首充礼包", subTitle = "首充", eventDesc = "首次充值送好礼", imgAddress = "", webUrl = "",
+						actionButtonText = "前往", isHotEvent = "0", imageSize = "0", actionType = "1", eventType = "3", isReady = "0", nowTarget = "0", nowProgress = "0", targetList = "0", prizeList = "" } })));
 				break;
 			case "promo_event_draw":   // event 2 pays the prize of its reached target and moves to the next
 				if (m["event_id"] == "2" && u.promoStep >= promoTargets.Length) { fail(s, type, 331); break; }
@@ -187,8 +189,10 @@ namespace GameServer
 				break;
 			}
 			case "switch_scence_notify":
-			case "is_bind_wx3D":
 				send(s, M(type));
+				break;
+			case "is_bind_wx3D":   // the code the user sends to the official account to bind: the game id ("0" once bound, which happens in WeChat)
+				send(s, M(type, "bind_code", u.puid));
 				break;
 			default:
 				return false;

@@ -28,6 +28,7 @@ namespace GameServer
 		static readonly Dictionary<string, string> sentCodes = new Dictionary<string, string>();		// phone -> SMS code
 		static readonly Dictionary<string, string> boundPhones = new Dictionary<string, string>();		// puid -> phone
 		static readonly Dictionary<string, string> secondPasswords = new Dictionary<string, string>();	// user name -> md5
+		static readonly Dictionary<string, string> scanLogins = new Dictionary<string, string>();		// scanned PC client id -> gameid
 
 		public static void Start(int port)
 		{
@@ -65,11 +66,18 @@ namespace GameServer
 			lock (gate) { string code; return sentCodes.TryGetValue(phone, out code) ? code : null; }
 		}
 
+		/// <summary>The game id whose mobile client confirmed the scan of this PC client's code, or null.</summary>
+		public static string ScannedBy(string scanClientId)
+		{
+			lock (gate) { string gameid; return scanLogins.TryGetValue(scanClientId, out gameid) ? gameid : null; }
+		}
+
 		internal static void Reset()
 		{
 			lock (gate)
 			{
 				sentCodes.Clear();
+				scanLogins.Clear();
 				boundPhones.Clear();
 				secondPasswords.Clear();
 			}
@@ -212,7 +220,7 @@ namespace GameServer
 			return "-1|参数错误";
 		}
 
-		// scan_direct: key=3DES("<scanClientId>|<gameid>|<unix seconds>", key), valid for five minutes
+		// scan_direct: key=3DES("<scanClientId>|<gameid>|<seconds since 1970 on the local clock, as the client counts>", key), valid for five minutes
 		static string ScanLogin(Dictionary<string, string> p)
 		{
 			string[] parts;
@@ -229,7 +237,8 @@ namespace GameServer
 			catch (Exception) { return "-1|参数错误"; }
 			long seconds;
 			if (parts.Length != 3 || parts[0].Length == 0 || !long.TryParse(parts[2], out seconds)
-				|| Math.Abs(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - seconds) > 300) return "-1|二维码已失效";
+				|| Math.Abs((long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds - seconds) > 300) return "-1|二维码已失效";
+			scanLogins[parts[0]] = parts[1];
 			return "1|扫码登录成功";
 		}
 

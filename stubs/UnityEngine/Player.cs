@@ -123,6 +123,8 @@ namespace UnityEngine.StandIn
 				if (t.IsArray) f.SetValue(script, Array.CreateInstance(t.GetElementType(), 0));
 				else if ((t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || t.IsDefined(typeof(SerializableAttribute), false) && t.IsClass)
 					&& t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(script, Activator.CreateInstance(t));
+				else if (t.IsDefined(typeof(SerializableAttribute), false) && t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t))
+					f.SetValue(script, System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));   // no parameterless constructor: made without one, as the serializer does
 			}
 		}
 

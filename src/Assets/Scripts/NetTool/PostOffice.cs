@@ -516,6 +516,12 @@ public class PostOffice : MonoBehaviour {
 				GameCenter.GotoLobbySceneSimple ();
 			}
 			break;
+		case "is_bind_wx3D":	// bind_code : "0" 已绑定, 否则为发给公众号的绑定码
+			UIWeChatAuthorControl wechat = FindObjectOfType<UIWeChatAuthorControl> ();
+			if (wechat != null) {
+				wechat.ResultForUserBindWeChat (text ("bind_code"));
+			}
+			break;
 		#endregion
 
 		#region 炮台皮肤
