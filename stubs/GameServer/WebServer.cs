@@ -32,6 +32,7 @@ namespace GameServer
 		static JObject notice;			// the login notice put up, or null
 		static string[] loginServers;	// what the version XML names, null: this server alone
 		static string[] gameServers;	// null: 127.0.0.1
+		static readonly Dictionary<string, string> scanLogins = new Dictionary<string, string>();		// scanned PC client id -> gameid
 
 		public static void Start(int port)
 		{
@@ -83,11 +84,18 @@ namespace GameServer
 			lock (gate) { loginServers = login; gameServers = game; }
 		}
 
+		/// <summary>The game id whose mobile client confirmed the scan of this PC client's code, or null.</summary>
+		public static string ScannedBy(string scanClientId)
+		{
+			lock (gate) { string gameid; return scanLogins.TryGetValue(scanClientId, out gameid) ? gameid : null; }
+		}
+
 		internal static void Reset()
 		{
 			lock (gate)
 			{
 				sentCodes.Clear();
+				scanLogins.Clear();
 				boundPhones.Clear();
 				secondPasswords.Clear();
 				notice = null;
@@ -245,7 +253,7 @@ namespace GameServer
 			return "-1|参数错误";
 		}
 
-		// scan_direct: key=3DES("<scanClientId>|<gameid>|<unix seconds>", key), valid for five minutes
+		// scan_direct: key=3DES("<scanClientId>|<gameid>|<seconds since 1970 on the local clock, as the client counts>", key), valid for five minutes
 		static string ScanLogin(Dictionary<string, string> p)
 		{
 			string[] parts;
@@ -262,7 +270,8 @@ namespace GameServer
 			catch (Exception) { return "-1|参数错误"; }
 			long seconds;
 			if (parts.Length != 3 || parts[0].Length == 0 || !long.TryParse(parts[2], out seconds)
-				|| Math.Abs(DateTimeOffset.UtcNow.ToUnixTimeSeconds() - seconds) > 300) return "-1|二维码已失效";
+				|| Math.Abs((long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalSeconds - seconds) > 300) return "-1|二维码已失效";
+			scanLogins[parts[0]] = parts[1];
 			return "1|扫码登录成功";
 		}
 
