@@ -221,6 +221,7 @@ public class WindowFriend : MonoBehaviour {
 				}
 			}
 			else {
+				messageManager.SetMailInfo(infos);
 				messageScrollView.GetComponent<UIPanel>().clipOffset = Vector2.zero;
 				messageScrollView.transform.localPosition = new Vector3(0, 20, 0);
 				messageManager.enabled = false;
