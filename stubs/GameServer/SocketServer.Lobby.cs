@@ -20,7 +20,7 @@ namespace GameServer
 		static readonly int[] batteryPrices = { 0, 200 };   // diamonds, GameDatabase.batteryInfoes buyValue
 		static readonly (int gun, int diamond, int coin)[] upgrades = { (2, 1, 100), (3, 2, 200), (5, 3, 300), (10, 5, 500), (20, 10, 1000), (50, 20, 2000),
 			(100, 30, 5000), (200, 50, 10000), (500, 80, 20000), (1000, 100, 50000) };   // GameDatabase.weaponUpgradeInfoes: result gun value, needDiamond, coinPrize
-		static readonly int[] martPrices = { 1000, 5000, 10000, 10000, 50000, 100000 };   // vouchers, GameDatabase.martItemInfoes index 1..6
+		static readonly (string item, int count)[] martPrices = { ("TORPEDO_5", 1), ("TORPEDO_5", 5), ("TORPEDO_5", 10), ("TORPEDO_6", 2), ("TORPEDO_6", 10), ("TORPEDO_6", 20) };   // GameDatabase.martItemInfoes index 1..6
 		static long shotCoins;   // the jackpot is 1% of every coin shot
 
 		class Skin { public string skin_pojo_id, skin_id, price_id, expire_date = ""; public bool is_active, is_equiped, is_permanent; }
@@ -177,13 +177,11 @@ namespace GameServer
 			case "system_config":
 				send(s, M(type, "pk_open", 1, "grand_open", 1));
 				break;
-			case "market_exchange":   // item_type is the mart item's index; paid in vouchers
+			case "market_exchange":   // item_type is the mart item's index; paid in torpedoes
 			{
 				int i = int.Parse(m["item_type"]) - 1;
-				if (i < 0 || i >= martPrices.Length || u.voucher < martPrices[i]) { fail(s, type, 292); break; }
-				u.voucher -= martPrices[i];
+				if (i < 0 || i >= martPrices.Length || !take(u, martPrices[i].item, martPrices[i].count)) { fail(s, type, 292); break; }
 				send(s, M(type));
-				changed(u);
 				break;
 			}
 			case "switch_scence_notify":
