@@ -2,9 +2,6 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
-using System.Reflection.Emit;
-using System.Runtime.CompilerServices;
 using System.Text;
 using GameServer;
 using UnityEngine;
@@ -21,7 +18,6 @@ static class LobbyScene
 	/// <summary>The start to the Lobby, then (after what the test does first) the Lobby scene's scripts, until the lobby settles.</summary>
 	public static UILobby Open(System.Action first = null)
 	{
-		NewPlay();
 		Host.ToLobby();
 		if (first != null) first();
 		Player.Build<SoundManager>();
@@ -96,34 +92,6 @@ static class LobbyScene
 		{
 			if (view.GetComponent<UIPanel>() == null) view.gameObject.AddComponent<UIPanel>();
 		}
-	}
-
-	/// <summary>Unity begins every play with the game's static state new; the tests share one process: the objects go,
-	/// then the static fields to their defaults and each class's static initializer again.</summary>
-	public static void NewPlay()
-	{
-		Host.Fresh();
-		foreach (System.Type t in typeof(GameCenter).Assembly.GetTypes())
-		{
-			if (t.ContainsGenericParameters || t.IsDefined(typeof(CompilerGeneratedAttribute), false)) continue;
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? System.Activator.CreateInstance(f.FieldType) : null);
-			}
-			if (t.TypeInitializer != null) again(t.TypeInitializer);
-		}
-	}
-
-	// runs a type initializer once more (reflection's Invoke runs it only the first time)
-	static void again(ConstructorInfo initializer)
-	{
-		var call = new DynamicMethod("again", null, System.Type.EmptyTypes, typeof(LobbyScene).Module, true);
-		ILGenerator il = call.GetILGenerator();
-		il.Emit(OpCodes.Ldc_I8, (long)initializer.MethodHandle.GetFunctionPointer());
-		il.Emit(OpCodes.Conv_I);
-		il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, System.Type.EmptyTypes, null);
-		il.Emit(OpCodes.Ret);
-		((System.Action)call.CreateDelegate(typeof(System.Action)))();
 	}
 
 	/// <summary>Rows of a list, copies of one row made as its prefab holds it, under the window.</summary>

@@ -5,14 +5,8 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The lobby's features (jobs.md 2, group C, jobs 23-31), through the lobby's windows against the server stand-in.
-public class LobbyTests : System.IDisposable
+public class LobbyTests
 {
-	// the next test, of whichever class, starts a new play
-	public void Dispose()
-	{
-		LobbyScene.NewPlay();
-	}
-
 	#region 23 shop and recharge, 24 VIP prizes
 	[Fact]
 	public void ShopShowsDiamondGoodsAndABuyPlacesAnOrderThatStaysUnpaid()
