@@ -48,7 +48,8 @@ public static class Program
 		if (scene.name != "Login") return;
 		Player.Build<UIRoot>();
 		Player.Build<UILogin>();
-		Player.Build<WindowControl>();
+		// its windows are closed until one is opened
+		foreach (Transform window in Player.Build<WindowControl>().transform) window.gameObject.SetActive(false);
 		Player.Build<AlertBox>();
 	}
 }
