@@ -25,11 +25,12 @@ namespace GameServer
 		static readonly (string item, int ts, int diamond, int asSwitch)[] skills = { ("TOOLSLOCK", 30, 2, 0), ("TOOLSAUTO", -1, 0, 1), ("TOOLSRAGE", 30, 5, 0), ("TOOLSDIAMOND", -1, 1, 1) };
 		const int LotteryHits = 5;
 		const int SpawnMs = 1500, FishLifeMs = 40000, MaxFish = 40;
-		const int OnlinePrizeMs = 60000, OnlinePrizeCoin = 500;
-		const int BriberyShots = 300, BriberyCoin = 1000, HelpCoin = 1000;
+		const int OnlinePrizeMs = 3000, OnlinePrizeCoin = 500;
+		const int BriberyShots = 10, BriberyCoin = 1000, HelpCoin = 1000;
 		const int TorpedoCoin = 100;   // per fish multiplier and torpedo level
 		const int MatchPlayers = 4;
-		const string SkillLayout = "Lock|0,Auto|0,Rage|0,Torpedo|0,Triple|0,Mutiple|-1,Diamond|0";
+		const string SkillLayout = "Lock|0,Auto|0,Rage|0,Torpedo|0,Triple|0,Mutiple|0,Diamond|0";
+		const string TorpedoHitCount = "3,4,5,6,8,10";   // fish a torpedo of each level (TORPEDO_1..6) may hit
 
 		static readonly List<Room> rooms = new List<Room>();
 		static readonly Dictionary<string, List<User>> queues = new Dictionary<string, List<User>>();   // "pvp<sign-up index>", "pk<room type>"
@@ -66,7 +67,7 @@ namespace GameServer
 				u.seat = seat;
 				u.bullets.Clear();
 				u.torpedoSigns.Clear();
-				send(s, M(type, "seat", seat, "users", J(others), "skill_layout", SkillLayout, "rage_on", 0, "diamond_on", 0));
+				send(s, M(type, "seat", seat, "users", J(others), "skill_layout", SkillLayout, "rage_on", 0, "diamond_on", 0, "torpedo_hit_count", TorpedoHitCount));
 				toRoom(r, u, record(u, M("user_join", "seat", seat)));
 				u.onlineReady = false;
 				u.onlineAt = DateTime.Now.AddMilliseconds(OnlinePrizeMs);

@@ -33,12 +33,12 @@ namespace GameServer
 			public DateTime created = DateTime.Today, dialDay, onlineAt;
 			public List<int> armory = new List<int> { 0 };
 			public char[] task = new string('0', 30).ToCharArray();
-			public Dictionary<string, int> items = new Dictionary<string, int> { ["TOOLSLOCK"] = 5, ["TOOLSAUTO"] = 5, ["TOOLSRAGE"] = 5, ["TORPEDO_1"] = 2, ["FRY_A"] = 1, ["FRY_E"] = 1 };
+			public Dictionary<string, int> items = new Dictionary<string, int> { ["TOOLSLOCK"] = 5, ["TOOLSAUTO"] = 5, ["TOOLSRAGE"] = 5, ["TORPEDO_1"] = 2, ["TORPEDO_2"] = 1, ["FRY_A"] = 1, ["FRY_E"] = 1 };
 			public List<string> friends = new List<string>();
 			public List<Request> requests = new List<Request>();
 			public List<Mail> mails = new List<Mail>();
 			public List<Give> gives = new List<Give>();
-			public List<Skin> skins = new List<Skin>();
+			public List<Skin> skins = new List<Skin> { new Skin { skin_pojo_id = "0", skin_id = "WS0", price_id = "", is_active = true, is_equiped = true, is_permanent = true } };   // the normal gun's own skin, on
 			public List<Exchange> exchanges = new List<Exchange>();
 			public List<PoolFish> pool = new List<PoolFish>();
 			public List<PoundFish> pond = new List<PoundFish>();

@@ -47,7 +47,7 @@ namespace UnityEngine.StandIn
 		public static bool HasQuit { get { return quitting; } }
 
 		#region Host
-		/// <summary>Starts again from an empty first scene: every object destroyed, PlayerPrefs cleared.</summary>
+		/// <summary>Starts again from an empty first scene: every object destroyed, PlayerPrefs cleared, loaded assets let go.</summary>
 		public static void Reset(string firstScene = "Loading")
 		{
 			SynchronizationContext.SetSynchronizationContext(context);
@@ -59,6 +59,7 @@ namespace UnityEngine.StandIn
 			Action pending;
 			while (context.queue.TryDequeue(out pending)) { }
 			PlayerPrefs.DeleteAll();
+			Resources.loaded.Clear();
 			SceneManager.active = new Scene(firstScene);
 			pendingScene = null;
 			pendingLoad = null;

@@ -142,9 +142,14 @@ namespace UnityEngine
 
 	public static class Resources
 	{
+		// a loaded asset stays loaded: every Load of its path gives the same object, for the run (Player.Reset starts a new one)
+		internal static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
 		/// <summary>The asset stored at Assets/Resources/path.json beside the program: {"class": type name, fields ...}; null when none.</summary>
 		public static Object Load(string path)
 		{
+			Object known;
+			if (loaded.TryGetValue(path, out known)) return known;
 			string file = Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", path + ".json");
 			if (!File.Exists(file)) return null;
 			JObject json = JObject.Parse(File.ReadAllText(file));
@@ -154,7 +159,7 @@ namespace UnityEngine
 			var asset = (Object)Activator.CreateInstance(type, true);
 			JsonUtility.FromJsonOverwrite(json.ToString(), asset);
 			asset.name = Path.GetFileName(path);
-			return asset;
+			return loaded[path] = asset;
 		}
 
 		public static Object Load(string path, Type systemTypeInstance)

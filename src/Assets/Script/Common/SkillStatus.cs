@@ -2,15 +2,16 @@ using UnityEngine;
 
 public enum SkillStatus
 {
-    Default,
-    Ready,
     Enabled,
     Disabled,
     Locked,
     Visiable,
     OnSelected,
-    OnEntered,
-    InUse,
-    Cooldown,
     OnCooldown,
+    // 各界面的别名 : 技能按钮只认上面五种状态
+    Default = Enabled,
+    Ready = Enabled,
+    OnEntered = OnSelected,
+    InUse = OnSelected,
+    Cooldown = OnCooldown,
 }

@@ -277,7 +277,7 @@ public class PostOffice : MonoBehaviour {
 		case "check_into_ship":	// room_type
 			GameCenter.GotoGameSceneCheckDone ((SceneDetailType)number ("room_type"));
 			break;
-		case "into_ship":		// seat (本人座位 0-3), users : [其他玩家资料 (check_token 的字段, 字符串值) + seat], skill_layout : "Lock|0,Auto|0,Rage|0,Torpedo|0,Triple|0,Mutiple|-1,Diamond|0" (-1 隐藏, 0 可用, >0 冷却秒), rage_on, diamond_on : 1 / 0
+		case "into_ship":		// seat (本人座位 0-3), users : [其他玩家资料 (check_token 的字段, 字符串值) + seat], skill_layout : "Lock|0,Auto|0,Rage|0,Torpedo|0,Triple|0,Mutiple|-1,Diamond|0" (-1 隐藏, 0 可用, >0 冷却秒), rage_on, diamond_on : 1 / 0, torpedo_hit_count : "a,b,..." (各级鱼雷最多打中几条鱼, TorpedoType 顺序)
 			GameCenter.NowSceneInfo = GameCenter.GD.GetSceneInfo (GameCenter.NowDetailSceneType);
 			GameCenter.ShipNowUserIndex = number ("seat");
 			GameCenter.ShipUserJoin (GameCenter.ShipNowUserIndex, GameCenter.NowUser);
@@ -291,6 +291,11 @@ public class PostOffice : MonoBehaviour {
 			GameCenter.NowSceneBatteryEffectInfo = new BatteryForceEffectInfo ();
 			GameCenter.NowSceneBatteryEffectInfo.isRageOn = text ("rage_on") == "1";
 			GameCenter.NowSceneBatteryEffectInfo.isDiamondOn = text ("diamond_on") == "1";
+			GameCenter.TorpedoHitCount = new Dictionary<TorpedoType, int> ();
+			string[] torpedoHits = list ("torpedo_hit_count");
+			for (int i = 0; i < torpedoHits.Length; i++) {
+				GameCenter.TorpedoHitCount [(TorpedoType)i] = int.Parse (torpedoHits [i]);
+			}
 			GameCenter.intoShipReady = true;
 			break;
 		case "user_join":		// 推送 : seat + 玩家资料 (check_token 的字段)
