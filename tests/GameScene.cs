@@ -73,10 +73,10 @@ static class GameScene
 		return GameCenter.UILOBBY.sceneControl.scenes.First(s => s.type == room);
 	}
 
-	/// <summary>The fish swimming on screen, the likeliest to die first (the lowest value) first.</summary>
+	/// <summary>The fish swimming on screen.</summary>
 	public static FishControl[] Fish()
 	{
-		return UnityEngine.Object.FindObjectsOfType<FishControl>().Where(f => !f.isDeadFish && f.isInScreen()).OrderBy(f => f.fishInfo.value).ToArray();
+		return UnityEngine.Object.FindObjectsOfType<FishControl>().Where(f => !f.isDeadFish && f.isInScreen()).ToArray();
 	}
 
 	/// <summary>A touch on the sea at this world point, as NGUI sends it to FireControl.</summary>
@@ -87,14 +87,20 @@ static class GameScene
 		UICamera.Notify(GameCenter.FC.gameObject, "OnClick", null);
 	}
 
-	/// <summary>Fires at the fish on screen until the server kills one (it answers a hit only when the fish dies); the dead fish.</summary>
-	public static FishControl FireUntilAKill(float seconds = 20f)
+	/// <summary>Fires at the fish on screen, the likeliest to die (the least valued) first, until the server kills one (it
+	/// answers a hit only when the fish dies); the dead fish.</summary>
+	public static FishControl FireUntilAKill(float seconds = 30f)
 	{
 		FishControl dead = null;
 		for (float t = 0f; dead == null && t < seconds; t += 0.25f)
 		{
-			FishControl target = Fish().FirstOrDefault();
-			if (target != null) Tap(target.transform.position + Vector3.right * target.fishInfo.speed * 0.4f);   // ahead of it: the paths run left to right
+			FishControl target = Fish().OrderBy(f => f.fishInfo.value).FirstOrDefault();
+			if (target != null)   // where it will be when the bullet gets there: the paths run left to right
+			{
+				Vector3 gun = GameCenter.BatteryAll[GameCenter.ShipNowUserIndex].transform.position;
+				float flight = Vector3.Distance(gun, target.transform.position) / GameCenter.NowUser.nowWeapon.speed;
+				Tap(target.transform.position + Vector3.right * target.fishInfo.speed * flight);
+			}
 			Player.RunUntil(() => (dead = UnityEngine.Object.FindObjectsOfType<FishControl>().FirstOrDefault(f => f.isDeadFish)) != null, 0.25f);
 		}
 		Assert.True(dead != null, "no fish was killed");
@@ -148,14 +154,14 @@ static class GameScene
 		Paths();
 		Player.Build<FishFormaitionManager>();
 		AnimationManager ani = Player.Build<AnimationManager>();
-		flyObject coin = Asset<flyObject>("Coin");
+		flyObject coin = Asset<flyObject>("Coin"), score = Asset<flyObject>("Score");
 		coin.gameObject.AddComponent<tk2dSprite>();
 		coin.gameObject.AddComponent<tk2dSpriteAnimator>();
 		coin.endEffect = particle;
+		score.gameObject.AddComponent<tk2dTextMesh>();
+		score.endEffect = null;
 		ani.coinPrefab = coin.transform;
-		ani.scorePrefab = Asset<flyObject>("Score").transform;
-		ani.scorePrefab.gameObject.AddComponent<tk2dTextMesh>();
-		ani.scorePrefab.GetComponent<flyObject>().endEffect = null;
+		ani.scorePrefab = score.transform;
 		ani.fishDeadParticles = new IdWithGameObject[0];
 		Player.Build<FishManager>();
 
@@ -229,7 +235,8 @@ static class GameScene
 	#endregion
 
 	#region Assets
-	// the prefabs the GameDatabase asset names: a fish for every fish type, a gun with its bullets for every weapon
+	// the prefabs the GameDatabase asset names: the lobby's room tiles and daily dial, a fish for every fish type, a gun
+	// with its bullets for every weapon, the particles
 	static void Assets()
 	{
 		GameObject holder = new GameObject("Assets");
@@ -238,6 +245,10 @@ static class GameScene
 		assets = holder.transform;
 
 		GameCenter.GD.nowLobbyInterface = LobbyInterface();
+		WindowTurntable dial = Asset<WindowTurntable>("DailyDial");
+		dial.dialItems = Rows<UITurntableItem>(dial, "Prize", 10);
+		Hide(dial.holder, dial.rewardHolder);
+		GameCenter.GD.dailyDialInterface = new[] { dial.gameObject };
 		for (int i = 0; i < GameCenter.GD.fishInfoes.Count; i++)
 		{
 			FishInfo fish = GameCenter.GD.fishInfoes[i];

@@ -57,6 +57,23 @@ public class RoomTests : IDisposable
 		GameScene.Until(() => GameCenter.RoomCountListNew.Length == 10, "the room counts did not arrive");
 		Assert.Equal("0", GameScene.Tile(SceneDetailType.PVENewbie).peopleNumLabel.text);
 	}
+
+	[Fact]
+	public void TheDailyDialPopsUpWhenTheLobbyStartsOnABranchThatShowsIt()
+	{
+		GameScene.ToLobby();
+		GameCenter.NowBranchSetting.lobbySetting.isShowingDailyDial = true;   // as the mobile packages keep it
+
+		GameCenter.GotoLobbySceneSimple();   // the lobby starts up again (as back from the bank)
+
+		Host.Sent("get_login_dial_status");
+		GameScene.Until(GameScene.InLobby, "the lobby did not come back");
+		Assert.Equal(0, GameCenter.DailyDialStatus.status);
+		WindowTurntable dial = GameCenter.UILOBBY.turnTableParent.GetComponentInChildren<WindowTurntable>();
+		Assert.True(dial.holder.activeSelf);
+		Assert.True(dial.LabelHolder.activeSelf);   // may roll today
+		Assert.Equal("1000", dial.dialItems[0].lab.text);
+	}
 	#endregion
 
 	#region 11 enter a room, 12 leave it
@@ -383,7 +400,7 @@ public class RoomTests : IDisposable
 		packet.RedPacketBtnOnClick();   // not yet: how to earn it
 		Assert.True(packet.tipHolder.activeSelf);
 
-		while (Count("shoot") < 10)
+		for (int i = 0; i < 40 && Count("shoot") < 10; i++)   // the server's red packet wants 10 shots
 		{
 			GameScene.Tap(new Vector3(0f, 0.5f, 0f));
 			Player.Run(0.3f);

@@ -67,7 +67,7 @@ public class BulletControl : MonoBehaviour {
 			}		
 		}
 		checkCollider ();
-		transform.Translate (speed * direction * Time.deltaTime);
+		transform.Translate (speed * direction * Time.deltaTime, Space.World);
 	}
 
 	public void init(Vector3 _direction , float _speed , bool _isLock , FishControl _lockFish , string _bulletId , float _netSize , int _batteryIndex ,
