@@ -93,6 +93,19 @@ public class RoomTests : IDisposable
 	}
 
 	[Fact]
+	public void WhereTheBranchAsksTheServerChecksTheRoomBeforeThePlayerGoesIn()
+	{
+		GameScene.ToLobby();
+		GameCenter.NowBranchSetting.systemSetting.intoShipNeedCheck = true;
+
+		GameScene.ToRoom(SceneDetailType.PVENewbie);
+
+		Assert.Equal("0", Host.Sent("check_into_ship")["room_type"]);
+		Assert.Equal("0", Host.Sent("into_ship")["room_type"]);
+		Assert.Equal(SceneDetailType.PVENewbie, GameCenter.NowSceneInfo.type);
+	}
+
+	[Fact]
 	public void ARoomAboveThePlayersGunValueIsNotEntered()
 	{
 		GameScene.ToLobby();
