@@ -1,8 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using System.Reflection.Emit;
-using System.Runtime.CompilerServices;
 using PathologicalGames;
 using SWS;
 using UnityEngine;
@@ -20,43 +17,15 @@ static class GameScene
 	/// <summary>The start to the Lobby, its scripts made, until the lobby is up (InLobby).</summary>
 	public static void ToLobby()
 	{
-		NewPlay();
 		SceneManager.sceneLoaded -= OnLoaded;
 		SceneManager.sceneLoaded += OnLoaded;
 		Host.ToLobby();
 		Until(InLobby, "the lobby did not come up", 10f);
 	}
 
-	/// <summary>Unity begins every play with the game's static state new: the fields to their defaults, then each class's
-	/// static initializer again.</summary>
-	public static void NewPlay()
-	{
-		foreach (Type t in typeof(GameCenter).Assembly.GetTypes())
-		{
-			if (t.ContainsGenericParameters || t.IsDefined(typeof(CompilerGeneratedAttribute), false)) continue;
-			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-			{
-				if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-			}
-			if (t.TypeInitializer != null) Again(t.TypeInitializer);
-		}
-	}
-
 	public static bool InLobby()
 	{
 		return GameCenter.IsState(SystemStatus.Lobby) && GameCenter.IsState(SystemLobbyStatus.InLobby);
-	}
-
-	// runs a type initializer once more (reflection's Invoke runs it only the first time)
-	static void Again(ConstructorInfo initializer)
-	{
-		var call = new DynamicMethod("again", null, Type.EmptyTypes, typeof(GameScene).Module, true);
-		ILGenerator il = call.GetILGenerator();
-		il.Emit(OpCodes.Ldc_I8, (long)initializer.MethodHandle.GetFunctionPointer());
-		il.Emit(OpCodes.Conv_I);
-		il.EmitCalli(OpCodes.Calli, CallingConventions.Standard, null, Type.EmptyTypes, null);
-		il.Emit(OpCodes.Ret);
-		((Action)call.CreateDelegate(typeof(Action)))();
 	}
 
 	/// <summary>From the Lobby into a room of this type by its lobby tile, until the game is on (InGame).</summary>

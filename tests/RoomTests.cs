@@ -7,14 +7,8 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // Group B of the jobs: the lobby's start-up and playing a room, through the program's own code against the server stand-in.
-public class RoomTests : IDisposable
+public class RoomTests
 {
-	// the next test (of any class) finds the game's static state as a new play does
-	public void Dispose()
-	{
-		GameScene.NewPlay();
-	}
-
 	static BatteryControl Mine()
 	{
 		return GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
