@@ -7,23 +7,47 @@ using Xunit;
 // The lobby's features (jobs.md 2, group C, jobs 23-31), through the lobby's windows against the server stand-in.
 public class LobbyTests
 {
+	/// <summary>Buys the diamond goods of this index in the shop, confirmed; gives the order sent.</summary>
+	static string BuyDiamonds(int index)
+	{
+		Scenes.LobbyWindows.OpenShopDiamond();
+		Player.Step();
+		UICamera.Notify(Scenes.LobbyWindows.windowShop.diamondItems[index].gameObject, "OnClick", null);
+		Assert.Equal("确定使用金币购买钻石吗？", Host.Alerted());
+		GameCenter.ALERT.OnAction();
+		return Host.Sent("evrotix_order")["order"];
+	}
+
+	/// <summary>The pay platform's result for an order, as the native side hands it to IntentControl.</summary>
+	static void PayResult(string order, int result)
+	{
+		Object.FindObjectOfType<IntentControl>().OnMessagePayMoneyResult("{\"payOrder\":\"" + order + "\",\"result\":" + result + ",\"errorText\":\"\"}");
+	}
+
+	/// <summary>The mail window, once the mail list has come.</summary>
+	static WindowMail Mail()
+	{
+		Host.Until(() => GameCenter.NowUserMailList.Count > 0, "the mail list did not come");
+		return Scenes.LobbyWindows.windowMail;
+	}
+
 	#region 23 shop and recharge, 24 VIP prizes
 	[Fact]
 	public void ShopShowsDiamondGoodsAndABuyPlacesAnOrderThatStaysUnpaid()
 	{
-		LobbyScene.Open();
-		WindowShop shop = LobbyScene.Shop();
+		Host.ToLobby();
+		WindowShop shop = Scenes.LobbyWindows.windowShop;
 
-		LobbyScene.Windows.OpenShopDiamond();
+		Scenes.LobbyWindows.OpenShopDiamond();
 		Assert.True(shop.gameObject.activeSelf && shop.toggleDiamond.value);
 		Assert.Equal("50钻石", shop.diamondItems[1].valueLabel.text);
 		Assert.Equal((50 * GameCenter.PreDiamondCostCoin).ToString(), shop.diamondItems[1].rmbLabel.text);
 
-		string order = LobbyScene.BuyDiamonds(1);
+		string order = BuyDiamonds(1);
 
-		var sent = SocketServer.Received.Last(m => m["type"] == "evrotix_order");
+		var sent = Host.Sent("evrotix_order");
 		Assert.Equal(new[] { "50", "2", "6" }, new[] { sent["buy_rmb"], sent["buy_type"], sent["plat_type"] });
-		LobbyScene.Until(() => !LobbyScene.Windows.IsOnLoading(), "the order was not answered");
+		Host.Until(() => !Scenes.LobbyWindows.IsOnLoading(), "the order was not answered");
 		Player.Run(0.5f);
 		Assert.Equal(100, GameCenter.NowUser.diamond);
 	}
@@ -31,24 +55,23 @@ public class LobbyTests
 	[Fact]
 	public void AnOrderIsDeliveredOnlyOncePaidAndLeavesTheCheckListThen()
 	{
-		LobbyScene.Open();
-		LobbyScene.Shop();
-		string order = LobbyScene.BuyDiamonds(1);
+		Host.ToLobby();
+		string order = BuyDiamonds(1);
 
-		LobbyScene.PayResult(order, 0);   // the pay platform says done; the server has no payment
+		PayResult(order, 0);   // the pay platform says done; the server has no payment
 		Host.Sent("evrotix_buy");
-		LobbyScene.Until(() => GameCenter.NowOrderCheckList.Any(o => o.order == order), "the unpaid order is not kept for checking");
+		Host.Until(() => GameCenter.NowOrderCheckList.Any(o => o.order == order), "the unpaid order is not kept for checking");
 		Player.Run(0.5f);
 		Assert.Equal(100, GameCenter.NowUser.diamond);
 		Assert.Equal(0, GameCenter.NowUser.vipLevel);
 
 		Assert.True(SocketServer.MarkOrderPaid(order));
-		LobbyScene.PayResult(order, -5);
-		LobbyScene.Until(() => GameCenter.NowUser.diamond == 600, "the paid order was not delivered");
-		LobbyScene.Until(() => GameCenter.NowOrderCheckList.Length == 0, "the delivered order is still checked");
+		PayResult(order, -5);
+		Host.Until(() => GameCenter.NowUser.diamond == 600, "the paid order was not delivered");
+		Host.Until(() => GameCenter.NowOrderCheckList.Length == 0, "the delivered order is still checked");
 		Assert.Equal(2, GameCenter.NowUser.vipLevel);
 
-		LobbyScene.PayResult(order, -5);
+		PayResult(order, -5);
 		Player.Run(1f);
 		Assert.Equal(600, GameCenter.NowUser.diamond);
 	}
@@ -56,18 +79,18 @@ public class LobbyTests
 	[Fact]
 	public void VipPrizeOpensOnlyAfterAPaidOrderAndIsCreditedOnce()
 	{
-		LobbyScene.Open();
-		WindowShop shop = LobbyScene.Shop();
-		LobbyScene.Windows.OpenShopVip();
+		Host.ToLobby();
+		WindowShop shop = Scenes.LobbyWindows.windowShop;
+		Scenes.LobbyWindows.OpenShopVip();
 		Assert.True(shop.toggleVip.value);
 		Assert.False(shop.buttonGift.isEnabled);
 
 		shop.toggleDiamond.value = true;
 		shop.ShowDiamond();
-		string order = LobbyScene.BuyDiamonds(0);
+		string order = BuyDiamonds(0);
 		SocketServer.MarkOrderPaid(order);
-		LobbyScene.PayResult(order, 0);
-		LobbyScene.Until(() => GameCenter.NowUser.vipLevel == 1 && GameCenter.NowUser.vipUpPrize == 1, "no VIP prize after the paid order");
+		PayResult(order, 0);
+		Host.Until(() => GameCenter.NowUser.vipLevel == 1 && GameCenter.NowUser.vipUpPrize == 1, "no VIP prize after the paid order");
 		shop.toggleVip.value = true;
 		shop.ShowVip();
 		Assert.False(shop.buttonGift.isEnabled);   // the VIP view shows the next level, VIP2
@@ -77,8 +100,8 @@ public class LobbyTests
 
 		shop.OnUserGetVipUpPrize();
 		Host.Sent("cl_rec_vip_up");
-		LobbyScene.Until(() => GameCenter.NowUser.diamond == diamond + 100, "the VIP1 prize was not credited");
-		LobbyScene.Until(() => !shop.buttonGift.isEnabled, "the prize can still be claimed");
+		Host.Until(() => GameCenter.NowUser.diamond == diamond + 100, "the VIP1 prize was not credited");
+		Host.Until(() => !shop.buttonGift.isEnabled, "the prize can still be claimed");
 	}
 	#endregion
 
@@ -86,11 +109,10 @@ public class LobbyTests
 	[Fact]
 	public void MartPricesPrizesInTorpedoesAndRefusesAnExchangeWithoutThem()
 	{
-		LobbyScene.Open();
-		WindowMart mart = LobbyScene.Windows.windowMart;
-		mart.items = LobbyScene.Rows<UIMartItem>(mart, 6, row => row.gameObject.AddComponent<UIButton>());
+		Host.ToLobby();
+		WindowMart mart = Scenes.LobbyWindows.windowMart;
 
-		LobbyScene.Windows.openWindowMart();
+		Scenes.LobbyWindows.openWindowMart();
 		Player.Step();
 		Assert.Equal("话费10元", mart.items[0].titleLabel.text);
 		Assert.Equal("钻石鱼雷x1", mart.items[0].costLabel.text);
@@ -108,24 +130,19 @@ public class LobbyTests
 
 		var sent = Host.Sent("market_exchange");
 		Assert.Equal(new[] { "1", "张三", "13800001111" }, new[] { sent["item_type"], sent["name"], sent["phone"] });
-		Assert.Equal("兑换所需物品不足", LobbyScene.Alerted());
-		Assert.False(LobbyScene.Windows.IsOnLoading());
+		Assert.Equal("兑换所需物品不足", Host.Alerted());
+		Assert.False(Scenes.LobbyWindows.IsOnLoading());
 	}
 
 	[Fact]
 	public void ExchangeShopListsItsCategoriesAndAQueryWithoutCouponsShowsWhy()
 	{
-		LobbyScene.Open();
-		UIExchange exchange = Player.Build<UIExchange>();
-		LobbyScene.AsPrefab(exchange);
-		exchange.holder.SetActive(false);
-		exchange.buttons = LobbyScene.Rows<UIExchangeButton>(exchange, 4);
-		exchange.shopItems = LobbyScene.Rows<UIExchangeItem>(exchange, 4);
-		Player.Step();
+		Host.ToLobby();
+		UIExchange exchange = Object.FindObjectOfType<UIExchange>();
 
 		exchange.OpenExchangeShop();
 		Host.Sent("exchange_list");
-		LobbyScene.Until(() => exchange.holder.activeSelf, "the exchange shop did not open");
+		Host.Until(() => exchange.holder.activeSelf, "the exchange shop did not open");
 		Assert.Equal(new[] { "道具", "话费", "实物" }, exchange.buttons.Take(3).Select(b => b.titleLabel.text));
 		Assert.False(exchange.buttons[3].gameObject.activeSelf);
 		exchange.buttons[1].toggle.value = true;
@@ -135,13 +152,14 @@ public class LobbyTests
 
 		exchange.OnItemExchangeQuery(exchange.shopItems[0].nowItem);
 		Assert.Equal("EX2", Host.Sent("check_exchange_item")["item_id"]);
-		Assert.Equal("奖券不足", LobbyScene.Alerted());
+		Assert.Equal("奖券不足", Host.Alerted());
 	}
 
 	[Fact]
 	public void GiftCodeGoesToTheServerAndAnUnknownCodeShowsTheError()
 	{
-		UILobby lobby = LobbyScene.Open();
+		Host.ToLobby();
+		UILobby lobby = GameCenter.UILOBBY;
 		lobby.ShowExchangeView();
 		Assert.False(lobby.exchangeButton.isEnabled);
 		lobby.exchangeInput.value = "FISH2020";
@@ -151,7 +169,7 @@ public class LobbyTests
 		lobby.OnUserOpenPackage();
 
 		Assert.Equal("FISH2020", Host.Sent("open_gift")["code"]);
-		Assert.Equal("礼包码错误", LobbyScene.Alerted());
+		Assert.Equal("礼包码错误", Host.Alerted());
 		Assert.False(lobby.exchangeHolder.activeSelf);
 	}
 	#endregion
@@ -160,9 +178,10 @@ public class LobbyTests
 	[Fact]
 	public void MailIsReadThenItsCoinClaimedAndTheMailLeavesTheBox()
 	{
-		UILobby lobby = LobbyScene.Open();
-		WindowMail mail = LobbyScene.Mail();
-		LobbyScene.Windows.openWindowMail();
+		Host.ToLobby();
+		UILobby lobby = GameCenter.UILOBBY;
+		WindowMail mail = Mail();
+		Scenes.LobbyWindows.openWindowMail();
 		Player.Step();
 		Assert.Equal("欢迎", mail.items[0].titleLabel.text);
 		Assert.False(mail.items[1].gameObject.activeSelf);
@@ -171,50 +190,50 @@ public class LobbyTests
 		Assert.Equal("欢迎来到捕鱼, 送上1000金币", mail.descLabel.text);
 		Assert.True(mail.buttonGetOne.gameObject.activeSelf);
 		string id = Host.Sent("mail_read")["mail_id"];
-		LobbyScene.Until(() => GameCenter.NowUserMailList[id].isRead, "the mail was not marked read");
+		Host.Until(() => GameCenter.NowUserMailList[id].isRead, "the mail was not marked read");
 
 		mail.GetMailAnnex();
 		Assert.Equal(id, Host.Sent("mail_get")["mail_id"]);
-		LobbyScene.Until(() => GameCenter.NowUser.coin == 11000, "the mail's coin was not credited");
+		Host.Until(() => GameCenter.NowUser.coin == 11000, "the mail's coin was not credited");
 		Assert.Equal("11000", lobby.coinLabel.text);
-		LobbyScene.Until(() => !mail.scrollView.gameObject.activeSelf, "the claimed mail is still listed");
+		Host.Until(() => !mail.scrollView.gameObject.activeSelf, "the claimed mail is still listed");
 		Assert.Empty(GameCenter.NowUserMailList);
 	}
 
 	[Fact]
 	public void MailSentToAPlayerReachesTheirBoxAndToAnUnknownIdShowsTheError()
 	{
-		LobbyScene.Open();
+		Host.ToLobby();
 		Peer angler = new Peer("angler");
-		WindowFriend friends = LobbyScene.Windows.windowFriend;
+		WindowFriend friends = Scenes.LobbyWindows.windowFriend;
 
 		friends.OpenSendMessageWindow("424242");
 		friends.sendMsgInputLabel.value = "你好";
 		friends.OnUserSendMessage();
-		Assert.Equal("玩家ID错误", LobbyScene.Alerted());
-		LobbyScene.Alert.OnAction();
+		Assert.Equal("玩家ID错误", Host.Alerted());
+		GameCenter.ALERT.OnAction();
 
 		friends.OpenSendMessageWindow(angler.puid);
 		friends.sendMsgInputLabel.value = "你好";
 		friends.OnUserSendMessage();
-		Player.RunUntil(() => SocketServer.Received.Count(m => m["type"] == "mail_send") == 2, 5f);
+		Host.Until(() => Host.Count("mail_send") == 2, "the mail was not sent");
 		Player.Run(0.3f);
-		Assert.Contains("\"emailTitle\":\"fisher的留言\",\"emailContent\":\"你好\"", (string)angler.Send("mail_list", "page_num", "1", "row_count", "4")["list"]);
-		Assert.False(LobbyScene.Alert.IsOnAlert());
+		Assert.Contains("\"emailTitle\":\"fisher的留言\",\"emailContent\":\"你好\"", angler.Ask("mail_list", "page_num", "1", "row_count", "4")["list"]);
+		Assert.False(GameCenter.ALERT.IsOnAlert());
 	}
 
 	[Fact]
 	public void AFriendsMessageIsReadAndDeleted()
 	{
 		Peer angler = null;
-		LobbyScene.Open(() =>
+		Host.ToLobby(() =>
 		{
 			angler = new Peer("angler");
-			angler.Send("mail_send", "rec_puid", GameCenter.NowUser.puid, "title", "angler的留言", "content", "钓鱼去");
+			angler.Ask("mail_send", "rec_puid", GameCenter.NowUser.puid, "title", "angler的留言", "content", "钓鱼去");
 		});
-		WindowFriend friends = LobbyScene.Friends();
-		LobbyScene.Until(() => GameCenter.GetUserMessagelList().Length == 1, "the message did not come");
-		LobbyScene.Windows.openWindowFriend();
+		WindowFriend friends = Scenes.LobbyWindows.windowFriend;
+		Host.Until(() => GameCenter.GetUserMessagelList().Length == 1, "the message did not come");
+		Scenes.LobbyWindows.openWindowFriend();
 		Player.Step();
 
 		friends.toggleMessage.value = true;
@@ -226,7 +245,7 @@ public class LobbyTests
 
 		friends.DelMessage();
 		Host.Sent("mail_remove");
-		LobbyScene.Until(() => friends.noMsgLabel.gameObject.activeSelf, "the deleted message is still listed");
+		Host.Until(() => friends.noMsgLabel.gameObject.activeSelf, "the deleted message is still listed");
 		Assert.Empty(GameCenter.GetUserMessagelList());
 	}
 	#endregion
@@ -235,9 +254,10 @@ public class LobbyTests
 	[Fact]
 	public void BagSellsAnItemForItsSaleValue()
 	{
-		UILobby lobby = LobbyScene.Open();
-		WindowBag bag = LobbyScene.Bag();
-		LobbyScene.Windows.openWindowBag();
+		Host.ToLobby();
+		UILobby lobby = GameCenter.UILOBBY;
+		WindowBag bag = Scenes.LobbyWindows.windowBag;
+		Scenes.LobbyWindows.openWindowBag();
 		Assert.Equal("fisher", bag.nickNameLabel.text);
 		int torpedo = System.Array.FindIndex(GameCenter.NowUser.itemList, i => i.id == "TORPEDO_1");
 		Assert.Equal("2", bag.items[torpedo].countLabel.text);
@@ -249,23 +269,23 @@ public class LobbyTests
 		bag.handleItem.CorrectInput();
 		Assert.True(bag.handleItem.buttonSale.isEnabled);
 		bag.handleItem.SaleItem();
-		Assert.Equal("确定出售该物品吗？", LobbyScene.Alerted());
-		LobbyScene.Alert.OnAction();
+		Assert.Equal("确定出售该物品吗？", Host.Alerted());
+		GameCenter.ALERT.OnAction();
 
 		Host.Sent("item_sale");
-		LobbyScene.Until(() => LobbyScene.Alert.alertLabel.text == "出售成功，获得1000金币。", "no sale result");
+		Host.Until(() => GameCenter.ALERT.alertLabel.text == "出售成功，获得1000金币。", "no sale result");
 		Assert.Equal(1, GameCenter.NowUser.GetItemCount("TORPEDO_1"));
 		Assert.Equal("1", bag.items[torpedo].countLabel.text);
-		LobbyScene.Until(() => lobby.coinLabel.text == "11000", "the sale's coin was not credited");
+		Host.Until(() => lobby.coinLabel.text == "11000", "the sale's coin was not credited");
 	}
 
 	[Fact]
 	public void GivingAnItemToAPlayerMovesItAndIsRecorded()
 	{
-		LobbyScene.Open();
+		Host.ToLobby();
 		Peer angler = new Peer("angler");
-		WindowBag bag = LobbyScene.Bag();
-		LobbyScene.Windows.openWindowBag();
+		WindowBag bag = Scenes.LobbyWindows.windowBag;
+		Scenes.LobbyWindows.openWindowBag();
 		int locks = System.Array.FindIndex(GameCenter.NowUser.itemList, i => i.id == "TOOLSLOCK");
 
 		UICamera.Notify(bag.items[locks].gameObject, "OnClick", null);
@@ -274,32 +294,33 @@ public class LobbyTests
 		bag.handleItem.giveNumInputLabel.value = "2";
 		bag.handleItem.CorrectInput();
 		bag.handleItem.GiveItem();
-		LobbyScene.Alerted();
-		LobbyScene.Alert.OnAction();
+		Host.Alerted();
+		GameCenter.ALERT.OnAction();
 
 		var sent = Host.Sent("item_give");
 		Assert.Equal(new[] { "TOOLSLOCK", angler.puid, "2" }, new[] { sent["item_id"], sent["puid"], sent["item_num"] });
-		LobbyScene.Until(() => GameCenter.NowUser.GetItemCount("TOOLSLOCK") == 3, "the given items were not taken");
-		Assert.Equal("赠送成功。", LobbyScene.Alert.alertLabel.text);
-		Assert.Contains("{\"propId\":\"TOOLSLOCK\",\"count\":7}", (string)angler.Send("user_item_list")["items"]);
-		LobbyScene.Alert.OnAction();
-		LobbyScene.Windows.closeWindowBag();
+		Host.Until(() => GameCenter.NowUser.GetItemCount("TOOLSLOCK") == 3, "the given items were not taken");
+		Assert.Equal("赠送成功。", GameCenter.ALERT.alertLabel.text);
+		Assert.Contains("{\"propId\":\"TOOLSLOCK\",\"count\":7}", angler.Ask("user_item_list")["items"]);
+		GameCenter.ALERT.OnAction();
+		Scenes.LobbyWindows.closeWindowBag();
 
-		WindowMail mail = LobbyScene.Mail();
-		LobbyScene.Windows.openWindowMail();
+		WindowMail mail = Mail();
+		Scenes.LobbyWindows.openWindowMail();
 		mail.toggleRecord.value = true;
 		mail.ClickRecordBox();
 		Host.Sent("user_give_list");
-		LobbyScene.Until(() => mail.recordItems[0].titleLabel.text == "赠送礼物给<angler>", "the gift is not in the records");
+		Host.Until(() => mail.recordItems[0].titleLabel.text == "赠送礼物给<angler>", "the gift is not in the records");
 		Assert.False(mail.recordItems[1].gameObject.activeSelf);
 	}
 
 	[Fact]
 	public void NewNameShowsInTheLobbyAndTheBag()
 	{
-		UILobby lobby = LobbyScene.Open();
-		WindowBag bag = LobbyScene.Bag();
-		LobbyScene.Windows.openWindowBag();
+		Host.ToLobby();
+		UILobby lobby = GameCenter.UILOBBY;
+		WindowBag bag = Scenes.LobbyWindows.windowBag;
+		Scenes.LobbyWindows.openWindowBag();
 
 		bag.openChangeName();
 		Assert.Equal("fisher", bag.nameInputLabel.value);
@@ -307,60 +328,60 @@ public class LobbyTests
 		bag.OnCahangeUserName();
 
 		Assert.Equal("老渔夫", Host.Sent("name_ico_update")["name"]);
-		LobbyScene.Until(() => lobby.userNameLabel.text == "老渔夫", "the lobby shows the old name");
+		Host.Until(() => lobby.userNameLabel.text == "老渔夫", "the lobby shows the old name");
 		Assert.Equal("老渔夫", bag.nickNameLabel.text);
 	}
 
 	[Fact]
 	public void PasswordChangesOnlyWithTheRightOldPassword()
 	{
-		LobbyScene.Open();
-		WindowBag bag = LobbyScene.Bag();
-		LobbyScene.Windows.openWindowBag();
+		Host.ToLobby();
+		WindowBag bag = Scenes.LobbyWindows.windowBag;
+		Scenes.LobbyWindows.openWindowBag();
 		bag.OpenChangePass();
 		Assert.True(bag.changePassHolder.activeSelf);
 
 		bag.oldPassInput.value = "wrong1";
 		bag.newPassInput.value = bag.newPassRepInput.value = "fish456";
 		bag.ChangePass();
-		Assert.Equal("原密码错误", LobbyScene.Alerted());
-		LobbyScene.Alert.OnAction();
+		Assert.Equal("原密码错误", Host.Alerted());
+		GameCenter.ALERT.OnAction();
 		Assert.Equal("fish123", Accounts.OfName("fisher").password);
 
 		bag.oldPassInput.value = "fish123";
 		bag.ChangePass();
 		Assert.Equal("fish456", Host.Sent("password_update")["password"]);
-		LobbyScene.Until(() => !bag.changePassHolder.activeSelf, "the password form stays open");
+		Host.Until(() => !bag.changePassHolder.activeSelf, "the password form stays open");
 		Assert.Equal("fish456", Accounts.OfName("fisher").password);
-		Assert.Equal("密码修改成功", LobbyScene.Alert.alertLabel.text);
+		Assert.Equal("密码修改成功", GameCenter.ALERT.alertLabel.text);
 	}
 
 	[Fact]
 	public void PhoneIsBoundWithTheTextedCodeOnly()
 	{
-		LobbyScene.Open();
-		WindowBag bag = LobbyScene.Bag();
-		LobbyScene.Windows.openWindowBag();
+		Host.ToLobby();
+		WindowBag bag = Scenes.LobbyWindows.windowBag;
+		Scenes.LobbyWindows.openWindowBag();
 		bag.openBindPhone();
-		LobbyScene.Until(() => bag.notBindHolder.activeSelf, "the binding status did not come");
+		Host.Until(() => bag.notBindHolder.activeSelf, "the binding status did not come");
 
 		bag.bindPhoneInput.value = "13800001111";
 		bag.CorrectInput();
 		Assert.True(bag.buttonSendCode.isEnabled);
 		bag.OnEvroTixUserSendPhoneCodeForBindingPhone();
-		Assert.Equal("验证码已发送", LobbyScene.Alerted());
-		LobbyScene.Alert.OnAction();
+		Assert.Equal("验证码已发送", Host.Alerted());
+		GameCenter.ALERT.OnAction();
 		Assert.False(bag.buttonSendCode.isEnabled);
 
 		bag.bindPhoneCaptchaInput.value = "000000";
 		bag.OnEvroTixUserBindPhone();
-		Assert.Equal("验证码错误", LobbyScene.Alerted());
-		LobbyScene.Alert.OnAction();
+		Assert.Equal("验证码错误", Host.Alerted());
+		GameCenter.ALERT.OnAction();
 		Assert.Equal(string.Empty, bag.bindPhoneCaptchaInput.value);
 
 		bag.bindPhoneCaptchaInput.value = WebServer.SentCode("13800001111");
 		bag.OnEvroTixUserBindPhone();
-		LobbyScene.Until(() => bag.isBindHolder.activeSelf, "the phone was not bound");
+		Host.Until(() => bag.isBindHolder.activeSelf, "the phone was not bound");
 		Assert.Equal("*******1111", bag.bindPhoneNumberLabel.text);
 	}
 	#endregion
@@ -370,33 +391,33 @@ public class LobbyTests
 	public void FriendRequestIsShownAndAccepted()
 	{
 		Peer angler = null;
-		LobbyScene.Open(() =>
+		Host.ToLobby(() =>
 		{
 			angler = new Peer("angler");
-			angler.Send("friend_add", "puid", GameCenter.NowUser.puid);
+			angler.Ask("friend_add", "puid", GameCenter.NowUser.puid);
 		});
-		WindowFriend friends = LobbyScene.Friends();
-		LobbyScene.Windows.openWindowFriend();
+		WindowFriend friends = Scenes.LobbyWindows.windowFriend;
+		Scenes.LobbyWindows.openWindowFriend();
 		Host.Sent("friend_list");
-		LobbyScene.Until(() => friends.noDataLabel.text == "暂无好友", "the friend list did not come");
+		Host.Until(() => friends.noDataLabel.text == "暂无好友", "the friend list did not come");
 
 		friends.toggleRequest.value = true;
 		friends.ShowRequest();
-		LobbyScene.Until(() => friends.requestItems[0].nameLabel.text == "angler", "the request is not shown");
+		Host.Until(() => friends.requestItems[0].nameLabel.text == "angler", "the request is not shown");
 		Assert.False(friends.requestItems[1].gameObject.activeSelf);
 
 		friends.requestItems[0].Agree();
 		Assert.Equal("1", Host.Sent("friend_req_deal")["flag"]);
-		LobbyScene.Until(() => friends.noDataLabel.text == "暂无请求记录", "the request is still listed");
-		Assert.Contains("\"friendUserName\":\"fisher\"", (string)angler.Send("friend_list", "page_num", "1", "row_count", "99")["list"]);
+		Host.Until(() => friends.noDataLabel.text == "暂无请求记录", "the request is still listed");
+		Assert.Contains("\"friendUserName\":\"fisher\"", angler.Ask("friend_list", "page_num", "1", "row_count", "99")["list"]);
 	}
 
 	[Fact]
 	public void AskingAnUnknownPlayerAsFriendShowsTheError()
 	{
-		LobbyScene.Open();
-		WindowFriend friends = LobbyScene.Friends();
-		LobbyScene.Windows.openWindowFriend();
+		Host.ToLobby();
+		WindowFriend friends = Scenes.LobbyWindows.windowFriend;
+		Scenes.LobbyWindows.openWindowFriend();
 		friends.idInputLable.value = "424242";
 		friends.CorrectInput();
 		Assert.True(friends.buttenAdd.isEnabled);
@@ -404,7 +425,7 @@ public class LobbyTests
 		friends.AddFriend();
 
 		Assert.Equal("424242", Host.Sent("friend_add")["puid"]);
-		Assert.Equal("玩家ID错误", LobbyScene.Alerted());
+		Assert.Equal("玩家ID错误", Host.Alerted());
 		Assert.Equal(string.Empty, friends.idInputLable.value);
 	}
 
@@ -412,22 +433,22 @@ public class LobbyTests
 	public void FriendsCardSetsTheSecondPasswordAndRemovingAskedFirst()
 	{
 		Peer angler = null;
-		LobbyScene.Open(() =>
+		Host.ToLobby(() =>
 		{
 			angler = new Peer("angler");
-			angler.Send("friend_add", "puid", GameCenter.NowUser.puid);
+			angler.Ask("friend_add", "puid", GameCenter.NowUser.puid);
 		});
 		GameCenter.GS.MessageProtectTimeInSecond = 0;   // the lists are asked for again at once
-		WindowFriend friends = LobbyScene.Friends();
-		LobbyScene.Windows.openWindowFriend();
+		WindowFriend friends = Scenes.LobbyWindows.windowFriend;
+		Scenes.LobbyWindows.openWindowFriend();
 		friends.toggleRequest.value = true;
 		friends.ShowRequest();
-		LobbyScene.Until(() => friends.requestItems[0].nameLabel.text == "angler", "the request is not shown");
+		Host.Until(() => friends.requestItems[0].nameLabel.text == "angler", "the request is not shown");
 		friends.requestItems[0].Agree();
 		Host.Sent("friend_req_deal");
 		friends.toggleFriend.value = true;
 		friends.ShowFriend();
-		LobbyScene.Until(() => friends.friendItems[0].nameLabel.text == "angler", "the new friend is not listed");
+		Host.Until(() => friends.friendItems[0].nameLabel.text == "angler", "the new friend is not listed");
 		Assert.Equal("1/10", friends.numLabel.text);
 
 		UIFriendInfoControl card = friends.friendInfoControl;
@@ -437,43 +458,41 @@ public class LobbyTests
 		card.ShowChangePass();
 		card.passwordInput.value = card.passwordInputRepeat.value = "12345";
 		card.OnUserChangeSecondPass();
-		Assert.Equal("信息错误，密码长度不足6位！", LobbyScene.Alerted());
-		LobbyScene.Alert.OnAction();
+		Assert.Equal("信息错误，密码长度不足6位！", Host.Alerted());
+		GameCenter.ALERT.OnAction();
 		card.passwordInput.value = card.passwordInputRepeat.value = "123456";
 		card.OnUserChangeSecondPass();
 		Assert.Equal("123456", Host.Sent("sec_pwd_modify")["pwd"]);
-		LobbyScene.Until(() => card.bankPass.activeSelf, "the bank password input did not open");
+		Host.Until(() => card.bankPass.activeSelf, "the bank password input did not open");
 
 		friends.friendItems[0].RemoveFriend();
-		Assert.Equal("确定删除该好友吗？", LobbyScene.Alerted());
-		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "friend_remove");
-		LobbyScene.Alert.OnAction();
+		Assert.Equal("确定删除该好友吗？", Host.Alerted());
+		Assert.Equal(0, Host.Count("friend_remove"));
+		GameCenter.ALERT.OnAction();
 		Assert.Equal(angler.puid, Host.Sent("friend_remove")["friend_id"]);
-		LobbyScene.Until(() => friends.noDataLabel.text == "暂无好友", "the removed friend is still listed");
-		Assert.Equal("[]", (string)angler.Send("friend_list", "page_num", "1", "row_count", "99")["list"]);
+		Host.Until(() => friends.noDataLabel.text == "暂无好友", "the removed friend is still listed");
+		Assert.Equal("[]", angler.Ask("friend_list", "page_num", "1", "row_count", "99")["list"]);
 	}
 
 	[Fact]
 	public void RankShowsTheTopBoardAndAsksAgainOnlyAfterTheProtectTime()
 	{
-		LobbyScene.Open(() => new Peer("angler"));
-		WindowRank rank = LobbyScene.Windows.windowRank;
-		rank.useItems = LobbyScene.Rows<UIRankingItem>(rank, 3);
-		rank.coinItems = LobbyScene.Rows<UIRankingItem>(rank, 3);
+		Host.ToLobby(() => new Peer("angler"));
+		WindowRank rank = Scenes.LobbyWindows.windowRank;
 
-		LobbyScene.Windows.openWindowRank();
+		Scenes.LobbyWindows.openWindowRank();
 		Assert.Equal(((int)TopBoardDayType.AllTorpedo).ToString(), Host.Sent("top_day")["top_type"]);
-		LobbyScene.Until(() => rank.useItems[1].nameLabel.text == "angler", "the board is not shown");
+		Host.Until(() => rank.useItems[1].nameLabel.text == "angler", "the board is not shown");
 		Assert.False(rank.useItems[2].gameObject.activeSelf);
 		Assert.Equal("fisher", rank.selfUseItem.nameLabel.text);
 
 		rank.toggleCoin.value = true;
 		rank.ClickCoinBox();
-		LobbyScene.Until(() => rank.coinItems[0].valueLabel.text == "10000", "the coin board is not shown");
+		Host.Until(() => rank.coinItems[0].valueLabel.text == "10000", "the coin board is not shown");
 		rank.toggleUse.value = true;
 		rank.ClickItemUseBox();
 		Player.Run(0.5f);
-		Assert.Equal(2, SocketServer.Received.Count(m => m["type"] == "top_day"));
+		Assert.Equal(2, Host.Count("top_day"));
 	}
 	#endregion
 }

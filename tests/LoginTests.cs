@@ -13,14 +13,45 @@ public class LoginTests
 {
 	const string Phone = "13800138000";
 
+	/// <summary>The start while the game server is down: the HTTP login passes, the socket fails on every game server and
+	/// the login worker falls back to the login interface (UILogin) with the time-out alert. Then the game server is up again.</summary>
+	static void ToLoginInterface()
+	{
+		Host.Start(SocketServer.Stop);
+		Host.Until(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.ConnectUser, "the HTTP login did not pass");
+		Assert.True(Host.WaitOut(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText(ErrorDefine.SOCKET_SERVER_TIMEOUT)
+			&& GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle), "the login interface was not shown");
+		SocketServer.Start(Servers.SocketPort);
+		GameCenter.ALERT.OnAction();
+	}
+
+	/// <summary>Runs a play built with another branch package active: the PackageSetting asset beside the program names
+	/// that branch while the play runs (as the asset of such a build would), and is put back after.</summary>
+	static void WithBranch(BranchIdentifier branch, Action play)
+	{
+		string file = System.IO.Path.Combine(AppContext.BaseDirectory, "Assets", "Resources", "Database", "PackageSetting.json");
+		string asset = System.IO.File.ReadAllText(file);
+		DateTime written = System.IO.File.GetLastWriteTimeUtc(file);
+		try
+		{
+			System.IO.File.WriteAllText(file, asset.Replace("\"ActiveBranchSetting\": 1,", "\"ActiveBranchSetting\": " + (int)branch + ","));
+			play();
+		}
+		finally
+		{
+			System.IO.File.WriteAllText(file, asset);
+			System.IO.File.SetLastWriteTimeUtc(file, written);
+		}
+	}
+
 	[Fact]
 	public void GuestLoginFromTheLoginInterfaceReachesTheLobbyAsAVisitor()
 	{
-		LoginHost.ToLoginInterface();
+		ToLoginInterface();
 
 		GameCenter.UILOGIN.RandomLogin();
 
-		Assert.True(LoginHost.Until(LoginHost.InLobby), "the guest login did not reach the Lobby");
+		Host.Until(Host.InLobby, "the guest login did not reach the Lobby");
 		Assert.True(GameCenter.SystemConnectionStatus.isVisitorLogin);
 		Assert.Equal(1, PlayerPrefs.GetInt("IsUserAutoLogin"));
 		Assert.Equal((int)LoginPlatType.Visitor, PlayerPrefs.GetInt("UserAutoLoginType"));
@@ -29,7 +60,7 @@ public class LoginTests
 	[Fact]
 	public void AccountLoginKeepsTheAccountDesEncryptedAndReachesTheLobby()
 	{
-		LoginHost.ToLoginInterface();
+		ToLoginInterface();
 		UILogin ui = GameCenter.UILOGIN;
 		ui.accountInput.value = "fisher";
 		ui.passwordInput.value = "fish123";
@@ -37,7 +68,7 @@ public class LoginTests
 
 		ui.UserLogin();
 
-		Assert.True(LoginHost.Until(LoginHost.InLobby), "the account login did not reach the Lobby");
+		Host.Until(Host.InLobby, "the account login did not reach the Lobby");
 		Assert.False(GameCenter.SystemConnectionStatus.isVisitorLogin);
 		Assert.NotEqual("fish123", PlayerPrefs.GetString("StoreUserPass"));
 		Assert.Equal("fisher", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserName"), GameCenter.GS.LocalStorageMD5Key));
@@ -48,14 +79,14 @@ public class LoginTests
 	[Fact]
 	public void TheNextStartFillsTheLoginFormWithTheKeptAccount()
 	{
-		LoginHost.StartKeeping(() =>
+		Host.Start(() =>
 		{
 			PlayerPrefs.SetInt("IsStoreUserInfo", 1);
 			PlayerPrefs.SetString("StoreUserName", EncryptIssue.DesEncrypt("fisher", "f3dLocalStorage"));
 			PlayerPrefs.SetString("StoreUserPass", EncryptIssue.DesEncrypt("fish123", "f3dLocalStorage"));
 		});
 
-		Assert.True(LoginHost.Until(() => GameCenter.UILOGIN != null), "the Login scene was not loaded");
+		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");
 		Assert.Equal("fisher", GameCenter.UILOGIN.accountInput.value);
 		Assert.Equal("fish123", GameCenter.UILOGIN.passwordInput.value);
 		Assert.True(GameCenter.UILOGIN.toggleSaveInfo.value);
@@ -64,7 +95,7 @@ public class LoginTests
 	[Fact]
 	public void SmsLoginSendsTheCodeToThePhoneThenReachesTheLobby()
 	{
-		LoginHost.ToLoginInterface();
+		ToLoginInterface();
 		UILogin ui = GameCenter.UILOGIN;
 		ui.phoneInputSMS.value = Phone;
 		ui.CorrectInput();
@@ -72,18 +103,18 @@ public class LoginTests
 
 		ui.onEvroTixUserSendPhoneCodeForComfirmLogin();
 
-		Assert.True(LoginHost.Until(() => GameCenter.ALERT.alertLabel.text == "验证码已发送"), "the code was not sent");
+		Host.Until(() => GameCenter.ALERT.alertLabel.text == "验证码已发送", "the code was not sent");
 		Assert.False(ui.buttonPhoneCodeSMS.isEnabled);
 		ui.captchaInputSMS.value = WebServer.SentCode(Phone);
 		ui.SMSLogin();
-		Assert.True(LoginHost.Until(LoginHost.InLobby), "the SMS login did not reach the Lobby");
+		Host.Until(Host.InLobby, "the SMS login did not reach the Lobby");
 		Assert.Equal(LoginPlatType.SMS, GameCenter.SystemConnectionStatus.storePlatType);
 	}
 
 	[Fact]
 	public void SmsLoginWantsElevenDigitsAndASixDigitCode()
 	{
-		LoginHost.ToLoginInterface();
+		ToLoginInterface();
 		UILogin ui = GameCenter.UILOGIN;
 
 		ui.phoneInputSMS.value = "1380013800";
@@ -103,7 +134,7 @@ public class LoginTests
 	[Fact]
 	public void RegisterFormsRejectBadEntriesBeforeAnyRequest()
 	{
-		LoginHost.ToLoginInterface();
+		ToLoginInterface();
 		UILogin ui = GameCenter.UILOGIN;
 		Assert.False(ui.normalRegButton.activeSelf);
 		Assert.False(ui.fastRegButton.activeSelf);
@@ -133,13 +164,13 @@ public class LoginTests
 	[Fact]
 	public void WechatLoginGoesOnWhenTheNativeAuthReplyArrives()
 	{
-		LoginHost.ToLoginInterface();
+		ToLoginInterface();
 		GameCenter.UILOGIN.WXLogin();
 
 		// what the WeChat SDK's plug-in sends back (UnitySendMessage to the IntentControl object)
 		GameObject.Find("IntentControl").SendMessage("OnMessageWechatAuth", "{\"result\":0,\"access_token\":\"wx-token\",\"openid\":\"wx-open-1\",\"nick_name\":\"微信渔夫\"}");
 
-		Assert.True(LoginHost.Until(LoginHost.InLobby), "the WeChat login did not reach the Lobby");
+		Host.Until(Host.InLobby, "the WeChat login did not reach the Lobby");
 		Assert.True(GameCenter.SystemConnectionStatus.isWechatLogin);
 		Assert.Equal((int)LoginPlatType.WeChat, PlayerPrefs.GetInt("UserAutoLoginType"));
 	}
@@ -147,7 +178,7 @@ public class LoginTests
 	[Fact]
 	public void AFailedOrCancelledNativeAuthAlertsAndLogsNobodyIn()
 	{
-		LoginHost.ToLoginInterface();
+		ToLoginInterface();
 		GameObject intent = GameObject.Find("IntentControl");
 
 		GameCenter.UILOGIN.QQLogin();
@@ -158,9 +189,9 @@ public class LoginTests
 		intent.SendMessage("OnMessageForkAuth", "{\"result\":0,\"access_token\":\"\",\"openid\":\"fork-1\"}");
 		Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.FORK_AUTH_FAIL), GameCenter.ALERT.alertLabel.text);
 
-		LoginHost.Until(() => false, 1f);
+		Player.Run(1f);
 		Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);
-		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "check_token");
+		Assert.Equal(0, Host.Count("check_token"));
 	}
 
 	// SollaRen ("YH") is another branch: its visitor login runs when the SollaRen package is active. Its QQ and Weibo
@@ -168,14 +199,14 @@ public class LoginTests
 	[Fact]
 	public void SollaRenVisitorLoginLogsTheDeviceInOverHttpAndReachesTheLobby()
 	{
-		LoginHost.WithBranch(BranchIdentifier.Sollaren, () =>
+		WithBranch(BranchIdentifier.Sollaren, () =>
 		{
-			LoginHost.Start();
-			Assert.True(LoginHost.Until(() => GameCenter.UILOGIN != null && GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle), "the login interface was not shown");
+			Host.Start();
+			Host.Until(() => GameCenter.UILOGIN != null && GameCenterLoginWorker.workerState == GameCenterLoginStatus.Idle, "the login interface was not shown");
 
 			GameCenter.UILOGIN.YHRandomLogin();
 
-			Assert.True(LoginHost.Until(LoginHost.InLobby), "the SollaRen visitor login did not reach the Lobby");
+			Host.Until(Host.InLobby, "the SollaRen visitor login did not reach the Lobby");
 			Assert.Equal(LoginPlatType.SollaRenVisitor, GameCenter.SystemConnectionStatus.storePlatType);
 			Assert.Equal(Accounts.OfName(GameCenter.GetUDID()).puid, GameCenter.NowUser.puid);
 		});
@@ -186,7 +217,7 @@ public class LoginTests
 	[Fact]
 	public void IdVerifyFormRejectsAMissingNameOrABadIdCard()
 	{
-		LoginHost.ToLoginInterface();
+		ToLoginInterface();
 		UILogin ui = GameCenter.UILOGIN;
 
 		ui.idVerifyName.value = "";
@@ -203,38 +234,36 @@ public class LoginTests
 	[Fact]
 	public void ANewLoginNoticeIsShownAtTheStartAndRemembered()
 	{
-		Host.Fresh();
-		WebServer.PostLoginNotice("今晚十点停服维护", 3, 0);
+		Host.Start(() => WebServer.PostLoginNotice("今晚十点停服维护", 3, 0));
 
-		Program.LoadFirstScene(Program.LauncherArgs);
-
-		Assert.True(LoginHost.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.noticAlertLabel.text == "今晚十点停服维护"), "the notice was not shown");
+		Host.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.noticAlertLabel.text == "今晚十点停服维护", "the notice was not shown");
 		Assert.Equal(GameCenter.DD.GetText("T_LoginNotice"), GameCenter.ALERT.noticTitleLabel.text);
 		Assert.Equal(3, PlayerPrefs.GetInt("LoginNoticeVersion"));
-		Assert.True(LoginHost.Until(LoginHost.InLobby), "the start did not go on to the Lobby");
+		Host.Until(Host.InLobby, "the start did not go on to the Lobby");
 	}
 
 	[Fact]
 	public void ANoticeToShowOnceIsNotShownAgainForTheSameVersion()
 	{
-		LoginHost.StartKeeping(() => PlayerPrefs.SetInt("LoginNoticeVersion", 3));
-		WebServer.PostLoginNotice("今晚十点停服维护", 3, 1);
+		Host.Start(() =>
+		{
+			PlayerPrefs.SetInt("LoginNoticeVersion", 3);
+			WebServer.PostLoginNotice("今晚十点停服维护", 3, 1);
+		});
+		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");
+		AlertBox login = GameCenter.ALERT;
 
-		Assert.True(LoginHost.Until(LoginHost.InLobby), "the start did not reach the Lobby");
-		Assert.True(string.IsNullOrEmpty(GameCenter.ALERT.noticAlertLabel.text));
+		Host.Until(Host.InLobby, "the start did not reach the Lobby");
+		Assert.True(string.IsNullOrEmpty(login.noticAlertLabel.text));
 	}
 
 	[Fact]
 	public void LogOutFromTheLobbyAsksThenQuitsAndForgetsTheAutoLogin()
 	{
-		LoginHost.StartKeeping(() => PlayerPrefs.SetInt("IsUserAutoLogin", 1));
-		Assert.True(LoginHost.Until(LoginHost.InLobby), "the start did not reach the Lobby");
-		Player.Build<UIRoot>();
-		Player.Build<AlertBox>();
-		UILobby lobby = Player.Build<UILobby>();
-		Player.Step();
+		Host.Start(() => PlayerPrefs.SetInt("IsUserAutoLogin", 1));
+		Host.Until(Host.InLobby, "the start did not reach the Lobby");
 
-		lobby.LoginOut();
+		GameCenter.UILOBBY.LoginOut();
 
 		Assert.Equal(GameCenter.DD.GetText("S_QuitGameComfirm"), GameCenter.ALERT.alertLabel.text);
 		Assert.Equal(0, PlayerPrefs.GetInt("IsUserAutoLogin"));
@@ -246,17 +275,16 @@ public class LoginTests
 	[Fact]
 	public void TheLauncherLoginWithoutArgumentsOrWithAWrongPasswordAlertsAndQuits()
 	{
-		LoginHost.Start("-batchmode");
-		Assert.True(LoginHost.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetText("S_PCNoUserInfo")), "no alert for a start without the launcher");
+		Host.Start(launcherArgs: new[] { "-batchmode" });
+		Host.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetText("S_PCNoUserInfo"), "no alert for a start without the launcher");
 		GameCenter.ALERT.OnAction();
 		Assert.True(Player.HasQuit);
 
-		Host.Fresh();
-		Accounts.Login("fisher", "fish123");
-		Program.LoadFirstScene(new[] { "username=fisher", "usersign=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("wrong")), "logintype=0" });
-		Assert.True(LoginHost.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetText("S_PCLoginFail") + " 用户名或密码错误"), "no alert for the wrong password");
-		LoginHost.Until(() => false, 1f);
-		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "check_token");
+		Host.Start(() => Accounts.Login("fisher", "fish123"),
+			new[] { "username=fisher", "usersign=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("wrong")), "logintype=0" });
+		Host.Until(() => GameCenter.ALERT != null && GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetText("S_PCLoginFail") + " 用户名或密码错误", "no alert for the wrong password");
+		Player.Run(1f);
+		Assert.Equal(0, Host.Count("check_token"));
 		GameCenter.ALERT.OnAction();
 		Assert.True(Player.HasQuit);
 	}
@@ -266,17 +294,14 @@ public class LoginTests
 	[Fact]
 	public void TheLoginGoesOverTheVersionXmlsLoginAndGameServersUntilOneAnswers()
 	{
-		Host.Fresh();
-		WebServer.SetServers(new[] { "http://127.0.0.1:18752/", "http://127.0.0.1:" + Servers.HttpPort + "/" }, new[] { "127.0.0.2", "127.0.0.1" });
+		Host.Start(() => WebServer.SetServers(new[] { "http://127.0.0.1:18752/", "http://127.0.0.1:" + Servers.HttpPort + "/" }, new[] { "127.0.0.2", "127.0.0.1" }));
 
-		Program.LoadFirstScene(Program.LauncherArgs);
-
-		Assert.True(LoginHost.Until(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.ConnectUser), "the backup login server did not log in");
+		Host.Until(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.ConnectUser, "the backup login server did not log in");
 		Assert.Equal("http://127.0.0.1:18752/", GameCenter.NowBranchSetting.GetServerAddress());
 		Assert.Equal(new[] { "127.0.0.2", "127.0.0.1" }, GameCenter.NowBranchSetting.nowGameServerAddress);
 		Assert.Equal("127.0.0.2", GameCenter.SystemConnectionStatus.storeServer.serverHost);
-		Assert.True(LoginHost.WaitOut(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.GetUserInfo), "no game server was reached");
+		Assert.True(Host.WaitOut(() => GameCenterLoginWorker.workerState == GameCenterLoginStatus.GetUserInfo), "no game server was reached");
 		Assert.Equal("127.0.0.1", GameCenter.SystemConnectionStatus.storeServer.serverHost);
-		Assert.True(LoginHost.Until(LoginHost.InLobby), "the login did not reach the Lobby");
+		Host.Until(Host.InLobby, "the login did not reach the Lobby");
 	}
 }

@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -9,6 +8,20 @@ using Xunit;
 // Group B of the jobs: the lobby's start-up and playing a room, through the program's own code against the server stand-in.
 public class RoomTests
 {
+	/// <summary>From the Lobby into a room of this type by its lobby tile, until the game is on.</summary>
+	static void ToRoom(SceneDetailType room = SceneDetailType.PVENewbie)
+	{
+		UICamera.Notify(Tile(room).gameObject, "OnClick", null);
+		Host.Until(() => GameCenter.IsState(SystemStatus.Game) && GameCenter.IsState(SystemGameStatus.InGame), "the room did not come up");
+		Host.Until(() => GameCenter.SKILL.skills.All(s => s.gameObject.activeSelf), "the skill bar did not come up");
+	}
+
+	/// <summary>The lobby's tile of a room type.</summary>
+	static UIDefaultScene Tile(SceneDetailType room)
+	{
+		return GameCenter.UILOBBY.sceneControl.scenes.First(s => s.type == room);
+	}
+
 	static BatteryControl Mine()
 	{
 		return GameCenter.BatteryAll[GameCenter.ShipNowUserIndex];
@@ -19,54 +32,66 @@ public class RoomTests
 		return GameCenter.SKILL.skills.First(s => s.skilltype == type);
 	}
 
-	static int Count(string type)
+	/// <summary>The fish swimming on screen.</summary>
+	static FishControl[] Fish()
 	{
-		return SocketServer.Received.Count(m => m["type"] == type);
+		return Object.FindObjectsOfType<FishControl>().Where(f => !f.isDeadFish && f.isInScreen()).ToArray();
+	}
+
+	/// <summary>A touch on the sea at this world point, as NGUI sends it to FireControl.</summary>
+	static void Tap(Vector3 world)
+	{
+		Vector3 p = Camera.main.WorldToScreenPoint(world);
+		UICamera.currentTouch.pos = new Vector2(p.x, p.y);
+		UICamera.Notify(GameCenter.FC.gameObject, "OnClick", null);
+	}
+
+	/// <summary>Fires at the fish on screen, the likeliest to die (the least valued) first, until the server kills one (it
+	/// answers a hit only when the fish dies); the dead fish.</summary>
+	static FishControl FireUntilAKill(float seconds = 30f)
+	{
+		FishControl dead = null;
+		for (float t = 0f; dead == null && t < seconds; t += 0.25f)
+		{
+			FishControl target = Fish().OrderBy(f => f.fishInfo.value).FirstOrDefault();
+			if (target != null)   // where it will be when the bullet gets there: the paths run left to right
+			{
+				float flight = Vector3.Distance(Mine().transform.position, target.transform.position) / GameCenter.NowUser.nowWeapon.speed;
+				Tap(target.transform.position + Vector3.right * target.fishInfo.speed * flight);
+			}
+			Player.RunUntil(() => (dead = Object.FindObjectsOfType<FishControl>().FirstOrDefault(f => f.isDeadFish)) != null, 0.25f);
+		}
+		Assert.True(dead != null, "no fish was killed");
+		return dead;
 	}
 
 	// the player puts all coins but `keep` into the safe box (as the Bank scene does); the server tells the new coin
 	static void KeepCoins(int keep)
 	{
 		GameCenter.POST.MsgOut(NetMessageType.BankDeposit, GameCenter.NowUser.coin - keep);
-		GameScene.Until(() => GameCenter.NowUser.coin == keep, "the coins did not go into the safe box");
+		Host.Until(() => GameCenter.NowUser.coin == keep, "the coins did not go into the safe box");
 	}
 
 	#region 10 lobby start-up
 	[Fact]
 	public void TheLobbyStartsUpShowsThePlayerAndPollsRoomCountsMailAndThePrizePool()
 	{
-		GameScene.ToLobby();
+		Host.ToLobby();
 
 		Assert.Equal("fisher", GameCenter.UILOBBY.userNameLabel.text);
 		Assert.Equal("10000", GameCenter.UILOBBY.coinLabel.text);
 		Assert.Equal("100", GameCenter.UILOBBY.diamondLabel.text);
 		Assert.Equal(-10, GameCenter.DailyDialStatus.status);   // the PC version file turns the daily dial off: no dial popup
-		Assert.Equal(0, Count("get_login_dial_status"));
+		Assert.Equal(0, Host.Count("get_login_dial_status"));
 		Host.Sent("promo_events_init");
-		GameScene.Until(() => GameCenter.IsGotPromoEvents, "the promo events did not arrive");
+		Host.Until(() => GameCenter.IsGotPromoEvents, "the promo events did not arrive");
 		Assert.True(GameCenter.IsShowedPromoEventsAfterStart);
+		Assert.True(Scenes.LobbyWindows.windowEvent.gameObject.activeSelf);   // opened instead of the dial
 		Host.Sent("jackpot_pool");
 		Host.Sent("mail_list");
 		Host.Sent("room_count_new");
-		GameScene.Until(() => GameCenter.RoomCountListNew.Length == 10, "the room counts did not arrive");
-		Assert.Equal("0", GameScene.Tile(SceneDetailType.PVENewbie).peopleNumLabel.text);
-	}
-
-	[Fact]
-	public void TheDailyDialPopsUpWhenTheLobbyStartsOnABranchThatShowsIt()
-	{
-		GameScene.ToLobby();
-		GameCenter.NowBranchSetting.lobbySetting.isShowingDailyDial = true;   // as the mobile packages keep it
-
-		GameCenter.GotoLobbySceneSimple();   // the lobby starts up again (as back from the bank)
-
-		Host.Sent("get_login_dial_status");
-		GameScene.Until(GameScene.InLobby, "the lobby did not come back");
-		Assert.Equal(0, GameCenter.DailyDialStatus.status);
-		WindowTurntable dial = GameCenter.UILOBBY.turnTableParent.GetComponentInChildren<WindowTurntable>();
-		Assert.True(dial.holder.activeSelf);
-		Assert.True(dial.LabelHolder.activeSelf);   // may roll today
-		Assert.Equal("1000", dial.dialItems[0].lab.text);
+		Host.Until(() => GameCenter.RoomCountListNew.Length == 10, "the room counts did not arrive");
+		Assert.Equal("0", Tile(SceneDetailType.PVENewbie).peopleNumLabel.text);
 	}
 	#endregion
 
@@ -74,8 +99,8 @@ public class RoomTests
 	[Fact]
 	public void ARoomTileTakesThePlayerIntoTheRoomWhereTheServersFishSwim()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom(SceneDetailType.PVENewbie);
+		Host.ToLobby();
+		ToRoom(SceneDetailType.PVENewbie);
 
 		Assert.Equal("0", Host.Sent("into_ship")["room_type"]);
 		Assert.Equal("Game", SceneManager.GetActiveScene().name);
@@ -83,16 +108,16 @@ public class RoomTests
 		Assert.Equal("fisher", Mine().nameLabel.text);
 		Assert.Equal("10000", Mine().coinLabel.text);
 		Assert.Equal("1", Mine().gunValueLabel.text);
-		GameScene.Until(() => GameScene.Fish().Length > 0, "no fish swam in");
+		Host.Until(() => Fish().Length > 0, "no fish swam in");
 	}
 
 	[Fact]
 	public void WhereTheBranchAsksTheServerChecksTheRoomBeforeThePlayerGoesIn()
 	{
-		GameScene.ToLobby();
+		Host.ToLobby();
 		GameCenter.NowBranchSetting.systemSetting.intoShipNeedCheck = true;
 
-		GameScene.ToRoom(SceneDetailType.PVENewbie);
+		ToRoom(SceneDetailType.PVENewbie);
 
 		Assert.Equal("0", Host.Sent("check_into_ship")["room_type"]);
 		Assert.Equal("0", Host.Sent("into_ship")["room_type"]);
@@ -102,31 +127,31 @@ public class RoomTests
 	[Fact]
 	public void ARoomAboveThePlayersGunValueIsNotEntered()
 	{
-		GameScene.ToLobby();
+		Host.ToLobby();
 
-		UICamera.Notify(GameScene.Tile(SceneDetailType.PVEMiddle).gameObject, "OnClick", null);   // its tile is dark: no gun value 20
+		UICamera.Notify(Tile(SceneDetailType.PVEMiddle).gameObject, "OnClick", null);   // its tile is dark: no gun value 20
 		GameCenter.UILOBBY.GotoScenePro();
 		Player.Run(1f);
 
-		Assert.Equal(Color.black, GameScene.Tile(SceneDetailType.PVEMiddle).sceneSp.color);
+		Assert.Equal(Color.black, Tile(SceneDetailType.PVEMiddle).sceneSp.color);
 		Assert.Equal(GameCenter.DD.GetText("S_LessGunValue"), GameCenter.ALERT.alertLabel.text);
-		Assert.Equal(0, Count("into_ship"));
-		Assert.True(GameScene.InLobby());
+		Assert.Equal(0, Host.Count("into_ship"));
+		Assert.True(Host.InLobby());
 	}
 
 	[Fact]
 	public void LeavingTheRoomTellsTheServerAndGoesBackToTheLobby()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
-		int polls = Count("room_count_new");
+		Host.ToLobby();
+		ToRoom();
+		int polls = Host.Count("room_count_new");
 
 		GameCenter.UIGAME.GotoLobby();
 
 		Host.Sent("left_ship");
-		GameScene.Until(GameScene.InLobby, "the lobby did not come back", 10f);
+		Host.Until(Host.InLobby, "the lobby did not come back", 10f);
 		Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
-		GameScene.Until(() => Count("room_count_new") > polls, "the room counts were not asked again");
+		Host.Until(() => Host.Count("room_count_new") > polls, "the room counts were not asked again");
 		Player.Run(0.5f);
 		Assert.Equal(0, GameCenter.GetRoomPlayerCount(SceneDetailType.PVENewbie));
 	}
@@ -136,28 +161,28 @@ public class RoomTests
 	[Fact]
 	public void ShotsCostTheGunValueAndAFishKilledByAHitPaysItsValue()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 
-		FishControl dead = GameScene.FireUntilAKill();
+		FishControl dead = FireUntilAKill();
 
 		Assert.Equal("1", Host.Sent("shoot")["bullet_type"]);
 		Assert.Contains(SocketServer.Received, m => m["type"] == "hit" && m["fish_id"] == dead.id);
-		GameScene.Until(() => GameCenter.NowUser.coin == 10000 - Count("shoot") + dead.fishInfo.value, "the coins are not the shots' cost and the fish's pay");
+		Host.Until(() => GameCenter.NowUser.coin == 10000 - Host.Count("shoot") + dead.fishInfo.value, "the coins are not the shots' cost and the fish's pay");
 		Assert.Equal(GameCenter.NowUser.coin.ToString(), Mine().coinLabel.text);
 	}
 
 	[Fact]
 	public void AShotTheCoinsCannotPayForOffersTheFirstChargeAndIsNotSent()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		KeepCoins(0);
 
-		GameScene.Tap(new Vector3(0f, 0.5f, 0f));
+		Tap(new Vector3(0f, 0.5f, 0f));
 		Player.Run(0.5f);
 
-		Assert.Equal(0, Count("shoot"));
+		Assert.Equal(0, Host.Count("shoot"));
 		Assert.True(GameCenter.WINDOW.firstPayHolder.activeSelf);
 		Assert.Equal("0", Mine().coinLabel.text);
 	}
@@ -167,9 +192,9 @@ public class RoomTests
 	[Fact]
 	public void TheLockSkillLocksAFishAndTheShotsFollowIt()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
-		GameScene.Until(() => GameScene.Fish().Any(f => f.canLock), "no fish to lock swam in", 15f);
+		Host.ToLobby();
+		ToRoom();
+		Host.Until(() => Fish().Any(f => f.canLock), "no fish to lock swam in", 15f);
 
 		UICamera.Notify(Skill(SkillType.Lock).gameObject, "OnClick", null);
 
@@ -179,17 +204,17 @@ public class RoomTests
 		Assert.Equal(locked, GameCenter.NowFireStatus.lockFishId);
 		Assert.Equal(4, GameCenter.NowUser.GetItemCount("TOOLSLOCK"));
 		Assert.Equal(SkillStatus.OnCooldown, Skill(SkillType.Lock).status);
-		GameScene.Tap(new Vector3(1.5f, -0.8f, 0f));   // anywhere: the bullet turns to the locked fish
+		Tap(new Vector3(1.5f, -0.8f, 0f));   // anywhere: the bullet turns to the locked fish
 		Assert.Equal(locked, Host.Sent("hit")["fish_id"]);
 	}
 
 	[Fact]
 	public void TheGunValueStepsWithinWhatThePlayerUnlockedAndTheShotsCarryIt()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		Mine().OnUserUpgradeBattery();
-		GameScene.Until(() => GameCenter.NowUser.maxGunValue == 2, "the battery was not upgraded");
+		Host.Until(() => GameCenter.NowUser.maxGunValue == 2, "the battery was not upgraded");
 
 		Mine().MinusGunValue();
 		Assert.Equal("1", Mine().gunValueLabel.text);
@@ -201,7 +226,7 @@ public class RoomTests
 		Assert.Equal("2", Mine().gunValueLabel.text);
 		Assert.True(GameCenter.WINDOW.windowUpgrade.gameObject.activeSelf);
 
-		GameScene.Tap(new Vector3(0f, 0.5f, 0f));
+		Tap(new Vector3(0f, 0.5f, 0f));
 		Assert.Equal("2", Host.Sent("shoot")["bullet_type"]);
 	}
 	#endregion
@@ -210,17 +235,17 @@ public class RoomTests
 	[Fact]
 	public void SkillsTurnOnAndOffAndTheServerChargesThem()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 
 		UICamera.Notify(Skill(SkillType.Rage).gameObject, "OnClick", null);
 		Assert.Equal("3", Host.Sent("skill_use")["skill_type"]);
-		GameScene.Until(() => GameCenter.NowFireStatus.isRageFire, "rage did not start");
+		Host.Until(() => GameCenter.NowFireStatus.isRageFire, "rage did not start");
 		Assert.Equal(4, GameCenter.NowUser.GetItemCount("TOOLSRAGE"));
 
 		UICamera.Notify(Skill(SkillType.Diamond).gameObject, "OnClick", null);   // no diamond gun card: a diamond
-		GameScene.Until(() => GameCenter.NowFireStatus.isDiamondFire, "the diamond gun did not start");
-		GameScene.Until(() => Mine().diamondLabel.text == "99", "the diamond gun was not paid");
+		Host.Until(() => GameCenter.NowFireStatus.isDiamondFire, "the diamond gun did not start");
+		Host.Until(() => Mine().diamondLabel.text == "99", "the diamond gun was not paid");
 		UICamera.Notify(Skill(SkillType.Diamond).gameObject, "OnClick", null);
 		Assert.Equal("4", Host.Sent("skill_cancel")["skill_type"]);
 		Assert.False(GameCenter.NowFireStatus.isDiamondFire);
@@ -235,20 +260,20 @@ public class RoomTests
 	[Fact]
 	public void WhatCostsDiamondsIsRefusedWithoutThemAndTheServersReasonShown()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		for (int i = 0; i < 10; i++)   // ten world speaker messages at 10 diamonds spend them all
 		{
 			GameCenter.onUserUseWorldSpeaker("hello " + i);
-			GameScene.Until(() => GameCenter.NowUser.diamond == 90 - 10 * i, "the speaker was not paid");
+			Host.Until(() => GameCenter.NowUser.diamond == 90 - 10 * i, "the speaker was not paid");
 		}
 
 		GameCenter.onUserUseWorldSpeaker("one more");
-		GameScene.Until(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText((ErrorDefine)261), "the speaker was not refused");
+		Host.Until(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText((ErrorDefine)261), "the speaker was not refused");
 		Mine().OnUserUpgradeBattery();
-		GameScene.Until(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText((ErrorDefine)231), "the upgrade was not refused");
+		Host.Until(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText((ErrorDefine)231), "the upgrade was not refused");
 		UICamera.Notify(Skill(SkillType.Diamond).gameObject, "OnClick", null);
-		GameScene.Until(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText((ErrorDefine)251), "the diamond gun was not refused");
+		Host.Until(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText((ErrorDefine)251), "the diamond gun was not refused");
 
 		Assert.Equal(1, GameCenter.NowUser.maxGunValue);
 		Assert.False(GameCenter.NowFireStatus.isDiamondFire);
@@ -260,19 +285,19 @@ public class RoomTests
 	[Fact]
 	public void ATorpedoChosenOnTheSkillBarKillsTheFishItHits()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
-		GameScene.Until(() => GameScene.Fish().Length > 0, "no fish swam in");
+		Host.ToLobby();
+		ToRoom();
+		Host.Until(() => Fish().Length > 0, "no fish swam in");
 
 		UICamera.Notify(Skill(SkillType.Mutiple).gameObject, "OnClick", null);
 		UICamera.Notify(GameCenter.SKILL.skillTorpedoList[0].gameObject, "OnClick", null);   // TORPEDO_2, the one the player holds
 		Assert.Equal(FireAmmoType.Torpedo, GameCenter.NowFireStatus.nextShoot);
-		GameScene.Tap(Vector3.zero);
+		Tap(Vector3.zero);
 
 		Assert.Equal("TORPEDO_2", Host.Sent("shoot_torpedo")["torpedo_type"]);
 		string[] hit = Host.Sent("hit_torpedo")["fish_ids"].Split(',');
 		Assert.NotEmpty(hit);
-		GameScene.Until(() => hit.All(id => GameCenter.FM.GetFish(id) == null || GameCenter.FM.GetFish(id).isDeadFish), "the torpedo's fish did not die");
+		Host.Until(() => hit.All(id => GameCenter.FM.GetFish(id) == null || GameCenter.FM.GetFish(id).isDeadFish), "the torpedo's fish did not die");
 		Assert.True(GameCenter.NowUser.coin > 10000);
 		Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
 	}
@@ -280,24 +305,24 @@ public class RoomTests
 	[Fact]
 	public void ATorpedoThePlayerDoesNotHoldCannotBeChosen()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 
 		UICamera.Notify(Skill(SkillType.Mutiple).gameObject, "OnClick", null);
 		UICamera.Notify(GameCenter.SKILL.skillTorpedoList[1].gameObject, "OnClick", null);   // TORPEDO_3: none
-		GameScene.Tap(Vector3.zero);
+		Tap(Vector3.zero);
 
 		Assert.Equal("0", GameCenter.SKILL.skillTorpedoList[1].countLabel.text);
 		Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
 		Host.Sent("shoot");
-		Assert.Equal(0, Count("shoot_torpedo"));
+		Assert.Equal(0, Host.Count("shoot_torpedo"));
 	}
 
 	[Fact]
 	public void ATorpedoIsEquippedAndTakenOffInTheBag()
 	{
-		GameScene.ToLobby();
-		LobbyWindowControl window = (LobbyWindowControl)GameCenter.WINDOW;
+		Host.ToLobby();
+		LobbyWindowControl window = Scenes.LobbyWindows;
 		window.openWindowBag();
 		UIItem torpedo = window.windowBag.items.First(i => i.GetSelfIwc().id == "TORPEDO_2");
 
@@ -307,12 +332,12 @@ public class RoomTests
 		var equip = Host.Sent("item_device");
 		Assert.Equal("TORPEDO_2", equip["item_id"]);
 		Assert.Equal("1", equip["device_flag"]);
-		GameScene.Until(() => GameCenter.NowUser.equipTorpedo == "TORPEDO_2", "the torpedo was not equipped");
+		Host.Until(() => GameCenter.NowUser.equipTorpedo == "TORPEDO_2", "the torpedo was not equipped");
 		window.windowBag.UpdateUserInfo();
 		Assert.Equal("已装备", window.windowBag.equipTorpedo.stateLabel.text);
 
 		window.windowBag.equipTorpedo.OnUserEquipOff();
-		GameScene.Until(() => GameCenter.NowUser.equipTorpedo == null, "the torpedo was not taken off");
+		Host.Until(() => GameCenter.NowUser.equipTorpedo == null, "the torpedo was not taken off");
 	}
 	#endregion
 
@@ -320,22 +345,22 @@ public class RoomTests
 	[Fact]
 	public void UpgradingTheBatteryUnlocksTheNextGunValueForDiamonds()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 
 		Mine().OnUserUpgradeBattery();
 
 		Assert.Equal("2", Host.Sent("battery_upgrade")["gun_value"]);
-		GameScene.Until(() => GameCenter.NowUser.maxGunValue == 2, "the battery was not upgraded");
+		Host.Until(() => GameCenter.NowUser.maxGunValue == 2, "the battery was not upgraded");
 		Assert.Equal("2", Mine().gunValueLabel.text);
-		GameScene.Until(() => Mine().diamondLabel.text == "99" && Mine().coinLabel.text == "10100", "the upgrade was not paid for and rewarded");
+		Host.Until(() => Mine().diamondLabel.text == "99" && Mine().coinLabel.text == "10100", "the upgrade was not paid for and rewarded");
 	}
 
 	[Fact]
 	public void TheTripleGunIsBoughtWithDiamondsAndOnlyAnOwnedGunIsSwitchedTo()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		GameCenter.WINDOW.OpenBattery();
 		UIBatteryItem triple = GameCenter.WINDOW.windowBattery.items[1];
 		Player.Run(0.2f);
@@ -346,8 +371,8 @@ public class RoomTests
 		triple.OnUserBuyBattery();
 
 		Assert.Equal("1", Host.Sent("battery_buy")["battery_type"]);
-		GameScene.Until(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText((ErrorDefine)232), "the purchase was not refused");
-		Assert.Equal(0, Count("battery_exchange"));
+		Host.Until(() => GameCenter.ALERT.alertLabel.text == GameCenter.DD.GetErrorText((ErrorDefine)232), "the purchase was not refused");
+		Assert.Equal(0, Host.Count("battery_exchange"));
 		Assert.False(GameCenter.NowUser.IsHaveBattery(1));
 		Assert.Equal(0, GameCenter.NowUser.batteryIndex);
 	}
@@ -355,26 +380,26 @@ public class RoomTests
 	[Fact]
 	public void ABoughtSkinIsActivatedAndPutOnTheGun()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		GameCenter.WINDOW.OpenBattery();
 		WindowBattery window = GameCenter.WINDOW.windowBattery;
 		Player.Run(0.2f);
 		UICamera.Notify(window.items[0].icon.gameObject, "OnClick", null);   // the skins of the gun in use
 		Host.Sent("shop_skin_list");
 		Host.Sent("user_skin_list");
-		GameScene.Until(() => window.skins[0].gameObject.activeSelf && window.skins[0].nowItem.skin_id == "WS2", "the skin market was not shown");
+		Host.Until(() => window.skins[0].gameObject.activeSelf && window.skins[0].nowItem.skin_id == "WS2", "the skin market was not shown");
 
 		window.UpdateDetail(window.skins[0].nowItem);   // the skin chosen (no handler in the tree does this)
 		window.OnBuy();   // its first price: 7 days
 		Assert.Equal("WS2_7", Host.Sent("skin_buy")["price_id"]);
-		GameScene.Until(() => GameCenter.NowUserOwnWeaponViewList.Length == 2, "the skin was not bought");
+		Host.Until(() => GameCenter.NowUserOwnWeaponViewList.Length == 2, "the skin was not bought");
 		Assert.Equal(50, GameCenter.NowUser.diamond);
 		window.UpdateDetail(GameCenter.GetWeaponViewShopMarket(0)[0]);
 		window.OnBuy();   // bought, in store: activates it
 
 		Host.Sent("skin_change");
-		GameScene.Until(() => GameCenter.NowUserOwnWeaponViewList.Single(v => v.is_equiped).skin_id == "WS2", "the skin was not put on");
+		Host.Until(() => GameCenter.NowUserOwnWeaponViewList.Single(v => v.is_equiped).skin_id == "WS2", "the skin was not put on");
 		Assert.Equal("WS2", GameCenter.NowUser.activeWeaponViewList[0].id);
 		Assert.Equal("W4(Clone)", Mine().gunAnimator.name);
 	}
@@ -384,40 +409,40 @@ public class RoomTests
 	[Fact]
 	public void TheOnlinePrizeIsCollectedWhenItsTimeHasRun()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		OnlineRewards online = GameCenter.UIGAME.onlineReward;
 		Assert.True(online.holder.activeSelf);
 		Assert.Equal("500", online.CoinLabel.text);
 
-		GameScene.Until(() => online.readyHolder.activeSelf, "the online prize did not become ready");
+		Host.Until(() => online.readyHolder.activeSelf, "the online prize did not become ready");
 		UICamera.Notify(online.getButton, "OnClick", null);
 
 		Assert.Equal(GameCenter.NowOnlinePrizeId, Host.Sent("online_prize_get")["id"]);
-		GameScene.Until(() => GameCenter.NowUser.coin == 10500, "the online prize was not paid");
+		Host.Until(() => GameCenter.NowUser.coin == 10500, "the online prize was not paid");
 		Assert.False(online.readyHolder.activeSelf);   // counting down to the next one
 	}
 
 	[Fact]
 	public void TheRedPacketOpensAfterEnoughShots()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		UIRedPacketControl packet = GameCenter.UIGAME.redpacketControl;
 		packet.RedPacketBtnOnClick();   // not yet: how to earn it
 		Assert.True(packet.tipHolder.activeSelf);
 
-		for (int i = 0; i < 40 && Count("shoot") < 10; i++)   // the server's red packet wants 10 shots
+		for (int i = 0; i < 40 && Host.Count("shoot") < 10; i++)   // the server's red packet wants 10 shots
 		{
-			GameScene.Tap(new Vector3(0f, 0.5f, 0f));
+			Tap(new Vector3(0f, 0.5f, 0f));
 			Player.Run(0.3f);
 		}
-		GameScene.Until(() => packet.StatusLabel.text == "可领取", "the red packet did not become ready");
+		Host.Until(() => packet.StatusLabel.text == "可领取", "the red packet did not become ready");
 		int coin = GameCenter.NowUser.coin;
 		packet.RedPacketBtnOnClick();
 
 		Host.Sent("bribery_receive");
-		GameScene.Until(() => GameCenter.NowUser.coin == coin + 1000, "the red packet was not paid");
+		Host.Until(() => GameCenter.NowUser.coin == coin + 1000, "the red packet was not paid");
 		Assert.Equal("已领取", packet.StatusLabel.text);
 		Assert.False(packet.holder.activeSelf);
 	}
@@ -425,16 +450,16 @@ public class RoomTests
 	[Fact]
 	public void APlayerOutOfCoinsIsOfferedTheHelpCoinAndGetsIt()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		KeepCoins(1);
 
-		GameScene.Tap(new Vector3(0f, 0.5f, 0f));   // the last coin
-		GameScene.Until(() => Mine().relifeHolder.activeSelf, "no help coin was offered");
+		Tap(new Vector3(0f, 0.5f, 0f));   // the last coin
+		Host.Until(() => Mine().relifeHolder.activeSelf, "no help coin was offered");
 		Mine().OnUserGetHelpCoin();
 
 		Assert.Equal(GameCenter.NowUserHelpCoinToken, Host.Sent("receive_help_coin")["token"]);
-		GameScene.Until(() => GameCenter.NowUser.coin == 1000, "the help coin was not paid");
+		Host.Until(() => GameCenter.NowUser.coin == 1000, "the help coin was not paid");
 		Assert.False(Mine().relifeHolder.activeSelf);
 	}
 	#endregion
@@ -443,8 +468,8 @@ public class RoomTests
 	[Fact]
 	public void TheLuckyDrawShowsTheKillsStillNeededAndDrawsNothingBefore()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		GameWindowControl window = (GameWindowControl)GameCenter.WINDOW;
 
 		window.openWindowLuckyDraw();
@@ -456,7 +481,7 @@ public class RoomTests
 		Assert.True(window.windowLuckyDraw.buttonBook.gameObject.activeSelf);
 		Assert.False(window.windowLuckyDraw.buttonDraw.gameObject.activeSelf);
 		Assert.False(window.windowDrawResult.gameObject.activeSelf);
-		Assert.Equal(0, Count("lottery"));
+		Assert.Equal(0, Host.Count("lottery"));
 	}
 	#endregion
 
@@ -464,8 +489,8 @@ public class RoomTests
 	[Fact]
 	public void ChatShowsOverTheGunAndTheWorldSpeakerRollsForDiamonds()
 	{
-		GameScene.ToLobby();
-		GameScene.ToRoom();
+		Host.ToLobby();
+		ToRoom();
 		GameWindowControl window = (GameWindowControl)GameCenter.WINDOW;
 		window.openWindowChat();
 		WindowChat chat = window.windowChat;
@@ -475,7 +500,7 @@ public class RoomTests
 		chat.chatInputLabel.value = "hello";
 		chat.onUserChat();
 		Assert.Equal("hello", Host.Sent("chat")["content"]);
-		GameScene.Until(() => Mine().chatLabel.text == "hello", "the chat was not shown over the gun");
+		Host.Until(() => Mine().chatLabel.text == "hello", "the chat was not shown over the gun");
 		Assert.True(Mine().chatHolder.activeSelf);
 
 		chat.channelTog.value = false;   // the world
@@ -483,9 +508,9 @@ public class RoomTests
 		chat.chatInputLabel.value = "hello world";
 		chat.onUserChat();
 		Assert.Equal("hello world", Host.Sent("laba")["content"]);
-		GameScene.Until(() => window.worldMessage.PlayerTitleLabel.text == "hello world", "the speaker was not rolled");
+		Host.Until(() => window.worldMessage.PlayerTitleLabel.text == "hello world", "the speaker was not rolled");
 		Assert.Equal(GameCenter.DD.GetText("S_WorldSpeakerFinish"), GameCenter.ALERT.alertLabel.text);
-		GameScene.Until(() => Mine().diamondLabel.text == "90", "the speaker was not paid");
+		Host.Until(() => Mine().diamondLabel.text == "90", "the speaker was not paid");
 	}
 	#endregion
 }

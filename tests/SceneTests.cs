@@ -1,7 +1,6 @@
 using System.Linq;
 using GameServer;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -11,11 +10,23 @@ public class SceneTests
 {
 	const string SafePassword = "135790";
 
+	/// <summary>The user's order of rmb yuan in coin, recorded, paid by the platform and checked, as the pay flow does it.</summary>
+	static void Charge(int rmb)
+	{
+		string order = "T" + System.Guid.NewGuid().ToString("N");
+		int coin = GameCenter.NowUser.coin;
+		GameCenter.POST.MsgOut(NetMessageType.EvroTixOrder, rmb, 1, order, 0);
+		Host.Sent("evrotix_order");
+		Player.RunUntil(() => SocketServer.MarkOrderPaid(order), 5f);
+		GameCenter.POST.MsgOut(NetMessageType.EvroTixBuy, order);
+		Host.Until(() => GameCenter.NowUser.coin > coin, "the paid order brought no coin");
+	}
+
 	#region Bank
 	// a new safe box has no second password: the bank asks for one first, then shows the purse and the safe
 	static UIBank OpenBank()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		return EnterBank();
 	}
 
@@ -24,15 +35,14 @@ public class SceneTests
 		GameCenter.UILOBBY.OnUserJoinBank();
 		Scenes.Reach("Bank");
 		UIBank bank = GameCenter.UIBANK;
-		Scenes.Until(() => GameCenter.ALERT.IsOnAlert(), "the bank did not ask for a second password");
-		Assert.Equal(GameCenter.DD.GetText("S_BankSameSecondPass"), GameCenter.ALERT.alertLabel.text);
+		Assert.Equal(GameCenter.DD.GetText("S_BankSameSecondPass"), Host.Alerted());
 		GameCenter.ALERT.OnAction();
 		Assert.True(bank.passHolder.activeSelf);
 		bank.passwordInput.value = bank.passwordInputRepeat.value = SafePassword;
 		bank.OnUserChangeSecondPass();
-		Scenes.Until(() => GameCenter.ALERT.IsOnAlert(), "the new password was not confirmed");
+		Host.Alerted();
 		GameCenter.ALERT.OnAction();
-		Scenes.Until(() => bank.coinLabel.text == "10000", "the bank did not show the purse");
+		Host.Until(() => bank.coinLabel.text == "10000", "the bank did not show the purse");
 		return bank;
 	}
 
@@ -42,7 +52,7 @@ public class SceneTests
 		bank.CorrectInput();
 		Assert.True(bank.buttonDeposit.isEnabled);
 		bank.OnUserBankDeposit();
-		Scenes.Until(() => bank.bankCoinLabel.text != "0", "the deposit did not arrive");
+		Host.Until(() => bank.bankCoinLabel.text != "0", "the deposit did not arrive");
 	}
 
 	[Fact]
@@ -56,7 +66,7 @@ public class SceneTests
 		bank.withdrawalCoinInput.value = "2000";
 		bank.withdrawalSecondPassInput.value = SafePassword;
 		bank.OnUserBankDraw();
-		Scenes.Until(() => bank.bankCoinLabel.text == "3000", "the draw did not arrive");
+		Host.Until(() => bank.bankCoinLabel.text == "3000", "the draw did not arrive");
 		Assert.Equal("7000", bank.coinLabel.text);
 
 		bank.ExitBank();
@@ -72,12 +82,12 @@ public class SceneTests
 		bank.withdrawalCoinInput.value = "2000";
 		bank.withdrawalSecondPassInput.value = "000000";
 		bank.OnUserBankDraw();
-		Scenes.Until(() => GameCenter.ALERT.alertLabel.text == "密码错误", "a wrong password was not refused");
+		Host.Until(() => GameCenter.ALERT.alertLabel.text == "密码错误", "a wrong password was not refused");
 		Assert.Equal("5000", bank.bankCoinLabel.text);
 		Assert.Equal("5000", bank.coinLabel.text);
 		GameCenter.ALERT.OnAction();
 
-		int sent = SocketServer.Received.Count(m => m["type"] == "safe_pwd_modify");
+		int sent = Host.Count("safe_pwd_modify");
 		bank.ShowSecondPassChange();
 		bank.passwordInput.value = bank.passwordInputRepeat.value = "12345";
 		bank.OnUserChangeSecondPass();
@@ -88,20 +98,18 @@ public class SceneTests
 		bank.OnUserChangeSecondPass();
 		Assert.Contains("不一致", GameCenter.ALERT.alertLabel.text);
 		Player.Run(0.5f);
-		Assert.Equal(sent, SocketServer.Received.Count(m => m["type"] == "safe_pwd_modify"));
+		Assert.Equal(sent, Host.Count("safe_pwd_modify"));
 		Assert.True(bank.passHolder.activeSelf);
 	}
 
 	[Fact]
 	public void BankCharmDialSpendsTheCharmAnotherPlayerGaveAndIsRefusedWithoutCharm()
 	{
-		Scenes.ToLobby();
-		using (var giver = new Rival("giver"))   // a friend gives 10 charm, paid with 1000 of its safe's coin each
-		{
-			giver.Ask("safe_pwd_modify", "pwd", "999999");
-			giver.Ask("safe_coin_in", "score", "10000");
-			giver.Ask("charm_gift", "receive_puid", GameCenter.NowUser.puid, "num", "10", "pwd", "999999");
-		}
+		Host.ToLobby();
+		Peer giver = new Peer("giver");   // a friend gives 10 charm, paid with 1000 of its safe's coin each
+		giver.Ask("safe_pwd_modify", "pwd", "999999");
+		giver.Ask("safe_coin_in", "score", "10000");
+		giver.Ask("charm_gift", "receive_puid", GameCenter.NowUser.puid, "num", "10", "pwd", "999999");
 		UIBank bank = EnterBank();
 		Assert.Equal("10", bank.bankCharm.charmLabel.text);
 		Assert.Equal("3", bank.bankCharm.leftCountLabel.text);
@@ -109,16 +117,15 @@ public class SceneTests
 		bank.fastCharmDail10();
 		bank.bankCharm.passInput.value = SafePassword;
 		bank.onUserClickChramDail();
-		Scenes.Until(() => bank.turnTable.holder.activeSelf, "the dial did not turn");
+		Host.Until(() => bank.turnTable.holder.activeSelf, "the dial did not turn");
 		bank.turnTable.onFinished();   // the prize's confirm button
-		Scenes.Until(() => bank.bankCharm.charmLabel.text == "0", "the charm was not spent");
+		Host.Until(() => bank.bankCharm.charmLabel.text == "0", "the charm was not spent");
 		Assert.Equal("2", bank.bankCharm.leftCountLabel.text);
 
 		bank.fastCharmDail10();
 		bank.bankCharm.passInput.value = SafePassword;
 		bank.onUserClickChramDail();
-		Scenes.Until(() => GameCenter.ALERT.IsOnAlert(), "a dial without charm was not refused");
-		Assert.Equal("魅力值不足", GameCenter.ALERT.alertLabel.text);
+		Assert.Equal("魅力值不足", Host.Alerted());
 		Assert.Equal("", bank.bankCharm.passInput.value);
 		Assert.Equal("2", bank.bankCharm.leftCountLabel.text);
 	}
@@ -127,11 +134,11 @@ public class SceneTests
 	#region Fish pound and aquarium
 	static UIFishPound OpenFishPound()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		GameCenter.UILOBBY.GoToFishPool();
 		Scenes.Reach("FishPound");
 		UIFishPound pound = Object.FindObjectOfType<UIFishPound>();
-		Scenes.Until(() => pound.fishPoundInterface.isInit, "the fish pound did not load");
+		Host.Until(() => pound.fishPoundInterface.isInit, "the fish pound did not load");
 		Player.Step();
 		return pound;
 	}
@@ -146,21 +153,21 @@ public class SceneTests
 
 		UICamera.Notify(ui.fryItems[0].gameObject, "OnClick", null);   // FRY_E, the one fry the user has
 		GameCenter.ALERT.OnAction();
-		Scenes.Until(() => ui.poolCapacityLabel.text == "1/10", "the fry did not hatch");
+		Host.Until(() => ui.poolCapacityLabel.text == "1/10", "the fry did not hatch");
 		Assert.Equal(0, pound.fryItemCountList[0].count);
 		Assert.True(ui.hungryTip.activeSelf);
 
 		PoundFish fish = pound.getAllPoolFish()[0];
 		ui.fishPoundInterface.onActionFeedOne(fish);
 		GameCenter.ALERT.OnAction();
-		Scenes.Until(() => ui.foodLabel.text == "10", "the fish was not fed");
+		Host.Until(() => ui.foodLabel.text == "10", "the fish was not fed");
 		Assert.Equal(fish.fullHunger, fish.curHunger);
 		Assert.False(ui.hungryTip.activeSelf);
 
 		ui.fishPoundInterface.onActionSaleOne(fish);
 		GameCenter.ALERT.OnAction();
-		Scenes.Until(() => ui.poolCapacityLabel.text == "0/10", "the fish was not sold");
-		Scenes.Until(() => ui.coinLabel.text == "10500", "the sale brought no coin");
+		Host.Until(() => ui.poolCapacityLabel.text == "0/10", "the fish was not sold");
+		Host.Until(() => ui.coinLabel.text == "10500", "the sale brought no coin");
 	}
 
 	[Fact]
@@ -175,15 +182,14 @@ public class SceneTests
 		Assert.Equal(GameCenter.DD.GetText("S_FishPoundNoFish"), GameCenter.ALERT.alertLabel.text);
 		GameCenter.ALERT.OnAction();
 		Player.Run(0.3f);
-		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "fry_new_use" || m["type"] == "fry_new_feed_all");
+		Assert.Equal(0, Host.Count("fry_new_use") + Host.Count("fry_new_feed_all"));
 
 		ui.onFishPoolCapactiyUpgrade();   // 100 diamonds for 15: the user has 100
 		GameCenter.ALERT.OnAction();
-		Scenes.Until(() => ui.poolCapacityLabel.text == "0/15", "the pound was not upgraded");
+		Host.Until(() => ui.poolCapacityLabel.text == "0/15", "the pound was not upgraded");
 		ui.onFishPoolCapactiyUpgrade();   // 300 diamonds for 20
 		GameCenter.ALERT.OnAction();
-		Scenes.Until(() => GameCenter.ALERT.IsOnAlert(), "an upgrade beyond the diamonds was not refused");
-		Assert.Equal("钻石不足", GameCenter.ALERT.alertLabel.text);
+		Assert.Equal("钻石不足", Host.Alerted());
 		Assert.Equal("0/15", ui.poolCapacityLabel.text);
 		Assert.Equal(15, pound.fishPoundManger.poolCapacity);
 	}
@@ -191,34 +197,34 @@ public class SceneTests
 	[Fact]
 	public void AquariumHatchesAFrySpeedsItUpWithDiamondsGrowsItAndNamesIt()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		GameCenter.UILOBBY.GoToOldFishPool();
 		Scenes.Reach("Aquarium");
 		UIAquarium ui = Object.FindObjectOfType<UIAquarium>();
 		FishPoolInterface pool = GameCenter.InterfaceForFishPool;
-		Scenes.Until(() => ui.poolCapacityLabel.text == "0/2", "the aquarium did not load");
+		Host.Until(() => ui.poolCapacityLabel.text == "0/2", "the aquarium did not load");
 
 		UICamera.Notify(ui.fryItems[0].gameObject, "OnClick", null);   // FRY_A
-		Scenes.Until(() => ui.poolCapacityLabel.text == "1/2", "the fry did not hatch");
+		Host.Until(() => ui.poolCapacityLabel.text == "1/2", "the fry did not hatch");
 		PoolFish fish = pool.fishPoolManager.getAllPoolFish()[0];
 		Assert.Equal(PoolFishStage.Baby, fish.fishStage);
 		Assert.False(fish.isCanGrownUp);
 
-		var window = (AquariumWindowControl)GameCenter.WINDOW;
+		AquariumWindowControl window = (AquariumWindowControl)GameCenter.WINDOW;
 		window.LookFish(fish);
 		WindowFishPool list = window.windowFishPool;
 		list.onFishPoolActionFeed(pool.fishPoolManager.catalystInfoList[0]);   // no catalyst: pays diamonds
 		GameCenter.ALERT.OnAction();
-		Scenes.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).isCanGrownUp, "the speed-up did not arrive");
-		Scenes.Until(() => ui.diamondLabel.text == "90", "the speed-up cost no diamonds");
+		Host.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).isCanGrownUp, "the speed-up did not arrive");
+		Host.Until(() => ui.diamondLabel.text == "90", "the speed-up cost no diamonds");
 
 		list.onFishPoolActionGrownUp();
-		Scenes.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).fishStage == PoolFishStage.Adult, "the fish did not grow up");
+		Host.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).fishStage == PoolFishStage.Adult, "the fish did not grow up");
 		Assert.True(list.buttonEquip.isEnabled);
 
 		list.nameInputLabel.value = "阿福";
 		list.onFishPoolActionChangeName();
-		Scenes.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).name == "阿福", "the new name did not arrive");
+		Host.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).name == "阿福", "the new name did not arrive");
 		Assert.Equal("阿福", list.fishNameLabel.text);
 	}
 	#endregion
@@ -226,29 +232,29 @@ public class SceneTests
 	#region Slot machine
 	static PostOfficeClientForSmallGameSlotMachines OpenSlotMachine()
 	{
-		var window = (LobbyWindowControl)GameCenter.WINDOW;
+		LobbyWindowControl window = Scenes.LobbyWindows;
 		window.openWindowMiniGame();
 		window.windowMiniGame.gotoGame(1);
 		Scenes.Reach("MiniGames");
-		var slots = Object.FindObjectOfType<PostOfficeClientForSmallGameSlotMachines>();
-		Scenes.Until(() => slots.isInit, "the slot machine did not load");
+		PostOfficeClientForSmallGameSlotMachines slots = Object.FindObjectOfType<PostOfficeClientForSmallGameSlotMachines>();
+		Host.Until(() => slots.isInit, "the slot machine did not load");
 		return slots;
 	}
 
 	[Fact]
 	public void SlotMachineTakesABetInTheBettingStageAndGoesBackToTheLobby()
 	{
-		Scenes.ToLobby();
-		Scenes.Charge(6);   // 60000 coin: the smallest bet is 20000
-		var slots = OpenSlotMachine();
+		Host.ToLobby();
+		Charge(6);   // 60000 coin: the smallest bet is 20000
+		PostOfficeClientForSmallGameSlotMachines slots = OpenSlotMachine();
 		Assert.Equal("1", Host.Sent("samllGame_into")["game_type"]);
 		Assert.Equal("押注时间", slots.timeTip.text);   // the server opens with the 15 s betting stage
 		Assert.Equal("70000", slots.userCoin.text);
 
 		slots.onPositionTypeSelectionChange("FISH_2");   // the FISH_2 bet with the first bet kind (20000)
-		var position = Object.FindObjectsOfType<SmallGameSlotMachinesBetPosition>().First(p => p.myType == "FISH_2");
-		Scenes.Until(() => position.labelConut.text == "20000", "the bet was not taken");
-		Scenes.Until(() => slots.userCoin.text == "50000", "the bet cost no coin");
+		SmallGameSlotMachinesBetPosition position = Object.FindObjectsOfType<SmallGameSlotMachinesBetPosition>().First(p => p.myType == "FISH_2");
+		Host.Until(() => position.labelConut.text == "20000", "the bet was not taken");
+		Host.Until(() => slots.userCoin.text == "50000", "the bet cost no coin");
 		Assert.Equal("1", Host.Sent("smallGame_bet_put")["worth_type"]);
 
 		slots.closeMiniGame();
@@ -258,12 +264,12 @@ public class SceneTests
 	[Fact]
 	public void SlotMachineBetBeyondThePurseIsNotSentAndOffersTheFirstCharge()
 	{
-		Scenes.ToLobby();
-		var slots = OpenSlotMachine();   // 10000 coin
+		Host.ToLobby();
+		PostOfficeClientForSmallGameSlotMachines slots = OpenSlotMachine();   // 10000 coin
 		slots.onPositionTypeSelectionChange("FISH_1");
 		Assert.True(GameCenter.WINDOW.firstPayHolder.activeSelf);
 		Player.Run(0.3f);
-		Assert.DoesNotContain(SocketServer.Received, m => m["type"] == "smallGame_bet_put");
+		Assert.Equal(0, Host.Count("smallGame_bet_put"));
 		Assert.Equal(0, slots.getUserBetList().Sum(b => b.count));
 	}
 	#endregion
@@ -271,9 +277,9 @@ public class SceneTests
 	#region PK, PvP and the PK jackpot
 	static UIPKGame OpenPKWindow()
 	{
-		var window = (LobbyWindowControl)GameCenter.WINDOW;
+		LobbyWindowControl window = Scenes.LobbyWindows;
 		window.openPVPFast();
-		Scenes.Until(() => window.windowPVP.pkGame.gameObject.activeSelf, "the PK window did not open");
+		Host.Until(() => window.windowPVP.pkGame.gameObject.activeSelf, "the PK window did not open");
 		Player.Step();
 		return window.windowPVP.pkGame;
 	}
@@ -281,29 +287,28 @@ public class SceneTests
 	[Fact]
 	public void PKTicketCheckOpensThePKWindowAndItsRouteSignsUpInTheSignupPKSceneUntilTheMatchGoesIntoAPKRoom()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		UIPKGame pk = OpenPKWindow();
 		Assert.Equal("fisher", pk.userNameLabel.text);
 		Assert.True(pk.buttonJoin.isEnabled);   // the free room (sign-up 6, room 5) asks gun value 1
 		pk.PKStart();
 		Scenes.Reach("Login");   // the PK route logs in again
 		Scenes.Reach("SignupPK", 15f);
-		Scenes.Until(() => GameCenter.UISIGNUPPK.waitLabel.text.StartsWith(GameCenter.DD.GetText("S_SignupPKSignuped")), "the sign-up was not confirmed");
+		Host.Until(() => GameCenter.UISIGNUPPK.waitLabel.text.StartsWith(GameCenter.DD.GetText("S_SignupPKSignuped")), "the sign-up was not confirmed");
 		Assert.Equal("5", Host.Sent("pk_match_apply")["room_type"]);
 		Assert.Equal(GameCenter.GD.GetSceneInfo(SceneDetailType.PKFree).name, GameCenter.UISIGNUPPK.titleLabel.text);
 
-		Rival[] others = { new Rival("pk1"), new Rival("pk2"), new Rival("pk3") };   // the match is made with four
-		foreach (Rival other in others) other.Ask("pk_match_apply", "room_type", "5");
+		Peer[] others = { new Peer("pk1"), new Peer("pk2"), new Peer("pk3") };   // the match is made with four
+		foreach (Peer other in others) other.Ask("pk_match_apply", "room_type", "5");
 		Assert.Equal("5", Host.Sent("into_ship")["room_type"]);
 		Scenes.Reach("Game");
 		Assert.True(GameCenter.IsPKGameScene());
-		foreach (Rival other in others) other.Dispose();
 	}
 
 	[Fact]
 	public void PKSignupCancelReachesTheServerBeforeTheRouteGoesBackToTheLobby()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		OpenPKWindow().PKStart();
 		Scenes.Reach("SignupPK", 15f);
 		Host.Sent("pk_match_apply");
@@ -315,7 +320,7 @@ public class SceneTests
 	[Fact]
 	public void PKRoomsAboveTheUsersGunValueCannotBeJoinedAndShowTheirFee()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		UIPKGame pk = OpenPKWindow();
 		pk.UpdatePKInfo3();   // room 7: gun value 50, 100000 coin
 		Assert.False(pk.buttonJoin.isEnabled);
@@ -328,68 +333,61 @@ public class SceneTests
 	[Fact]
 	public void PvpFastMatchSignsUpAndCountsThePlayersUntilFourGoIntoTheRoom()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		UIPKGame pk = OpenPKWindow();
 		pk.PVPStart();
 		Assert.True(pk.waitJoinHolder.activeSelf);
 		Assert.Equal("6", Host.Sent("signup_pvp")["pvp_type"]);
-		Scenes.Until(() => pk.playerCountLabel.text == "加入人数： 1/4", "the count did not arrive");
+		Host.Until(() => pk.playerCountLabel.text == "加入人数： 1/4", "the count did not arrive");
 
-		Rival[] others = { new Rival("pvp1"), new Rival("pvp2"), new Rival("pvp3") };
+		Peer[] others = { new Peer("pvp1"), new Peer("pvp2"), new Peer("pvp3") };
 		others[0].Ask("signup_pvp", "pvp_type", "6");
 		others[1].Ask("signup_pvp", "pvp_type", "6");
-		Scenes.Until(() => pk.playerCountLabel.text == "加入人数： 3/4", "the count did not follow");
+		Host.Until(() => pk.playerCountLabel.text == "加入人数： 3/4", "the count did not follow");
 		others[2].Ask("signup_pvp", "pvp_type", "6");
 		Assert.Equal("5", Host.Sent("into_ship")["room_type"]);
 		Scenes.Reach("Game");
-		foreach (Rival other in others) other.Dispose();
 	}
 
 	[Fact]
 	public void PvpSignupCancelLeavesTheQueue()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		UIPKGame pk = OpenPKWindow();
 		pk.PVPStart();
-		Scenes.Until(() => pk.playerCountLabel.text == "加入人数： 1/4", "the count did not arrive");
+		Host.Until(() => pk.playerCountLabel.text == "加入人数： 1/4", "the count did not arrive");
 		pk.CancelJoinPVP();
 		Assert.False(pk.waitJoinHolder.activeSelf);
 		Assert.Equal("6", Host.Sent("signup_pvp_cancel")["pvp_type"]);
-		using (var other = new Rival("pvp1")) Assert.Equal("1", other.Ask("signup_pvp", "pvp_type", "6")["count"]);
+		Assert.Equal("1", new Peer("pvp1").Ask("signup_pvp", "pvp_type", "6")["count"]);
 	}
 
 	[Fact]
 	public void PvpGrandQueryShowsTheDaysBoardAndKeepsTheJoinShutBelowItsGunValue()
 	{
-		Scenes.ToLobby();
-		using (var first = new Rival("grand1"))
-		{
-			first.Ask("signup_grand");
-			var window = (LobbyWindowControl)GameCenter.WINDOW;
-			window.openPVPGrand();
-			UIPVPGrand grand = window.windowPVP.pvpgrand;
-			Scenes.Until(() => grand.gameObject.activeSelf, "the grand match window did not open");
-			Assert.Equal("fisher", grand.nameLabel.text);
-			Assert.Equal("未排名", grand.rankLabel.text);
-			Assert.Equal("10000", grand.costLabel.text);
-			Assert.Equal("grand1", grand.items[0].nameLabel.text);
-			Assert.False(grand.buttonJoin.isEnabled);
-			Assert.Equal("需解锁100倍炮台", grand.buttonJoinLabel.text);
-		}
+		Host.ToLobby();
+		new Peer("grand1").Ask("signup_grand");
+		Scenes.LobbyWindows.openPVPGrand();
+		UIPVPGrand grand = Scenes.LobbyWindows.windowPVP.pvpgrand;
+		Host.Until(() => grand.gameObject.activeSelf, "the grand match window did not open");
+		Assert.Equal("fisher", grand.nameLabel.text);
+		Assert.Equal("未排名", grand.rankLabel.text);
+		Assert.Equal("10000", grand.costLabel.text);
+		Assert.Equal("grand1", grand.items[0].nameLabel.text);
+		Assert.False(grand.buttonJoin.isEnabled);
+		Assert.Equal("需解锁100倍炮台", grand.buttonJoinLabel.text);
 	}
 
 	[Fact]
 	public void PKJackpotShowsThePoolTheServerHoldsFromTheShotsFired()
 	{
-		Scenes.ToLobby();
-		using (var shooter = new Rival("shooter"))   // 5000 coin shot in a room: the pool is 1% of it
-		{
-			shooter.Ask("into_ship", "room_type", "0");
-			for (int i = 0; i < 5; i++) shooter.Send("shoot", "bullet_type", "1000", "direction", "0,0", "bullet_id", "b" + i);
-			shooter.Ask("ping");
-		}
+		Host.ToLobby();
+		Peer shooter = new Peer("shooter");   // 5000 coin shot in a room: the pool is 1% of it
+		shooter.Ask("into_ship", "room_type", "0");
+		for (int i = 0; i < 5; i++) shooter.Send("shoot", "bullet_type", "1000", "direction", "0,0", "bullet_id", "b" + i);
+		shooter.Ask("ping");
 		GameCenter.TIMER.getPrizePool();   // the prize-pool timer's tick
-		Scenes.Until(() => GameCenter.NowPKPrizePool == 50, "the prize pool did not arrive");
+		Host.Until(() => GameCenter.NowPKPrizePool == 50, "the prize pool did not arrive");
 		UIPKGame pk = OpenPKWindow();
 		Assert.Equal("50", pk.prizePoolLabel.text);
 		Assert.Equal(GameCenter.jackPotprogress, pk.progressbar.value);
@@ -401,13 +399,13 @@ public class SceneTests
 	[Fact]
 	public void NewGuideWelcomesStartsItsFirstStepAndGoesBackToTheLobbyMarkedDone()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		GameCenter.UILOBBY.TestNewGuide();
 		Scenes.Reach("NewGuide");
 		UINewGuide guide = Object.FindObjectOfType<UINewGuide>();
 		Assert.Equal(NewGuideType.Idle, guide.ngType);
 		Assert.StartsWith("欢迎来到新手场", guide.hitWindow.textLabel.text);
-		Scenes.Until(() => guide.hitWindow.hitWindowCanClose, "the welcome could not be closed", 4f);
+		Host.Until(() => guide.hitWindow.hitWindowCanClose, "the welcome could not be closed", 4f);
 		UICamera.Notify(guide.hitWindow.holder, "OnClick", null);
 		Assert.False(guide.hitWindow.holder.activeSelf);
 		Assert.Equal("点击屏幕向鱼儿开炮吧", guide.tipsLabel1.text);
@@ -420,11 +418,11 @@ public class SceneTests
 	[Fact]
 	public void AFinishedGuideIsRememberedAtTheNextStart()
 	{
-		Scenes.ToLobby();
+		Host.ToLobby();
 		GameCenter.UILOBBY.SkipGuide();
 		Host.Sent("newtask");
 		Scenes.Reach("Lobby");
-		Scenes.Restart();
+		Host.Restart();
 		Assert.Equal(1, GameCenter.NowUser.taskSign[4]);
 		Assert.True(GameCenter.IsNowUserFinishTutorial);
 		Assert.False(GameCenter.IsNowUserNewbee);

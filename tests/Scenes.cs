@@ -1,73 +1,58 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
-using System.Net.Sockets;
-using System.Text;
+using PathologicalGames;
+using SWS;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Object = UnityEngine.Object;
-using Xunit;
 
-// The scenes of the separate-scene jobs: when a scene loads, its scripts are made as the scene holds them
-// (Player.Build, the inspector links between them set, what the scene shows at first hidden).
+// The scenes as they hold their scripts. A loaded scene holds no objects here: when a scene loads, its scripts are made
+// (Player.Build) with the inspector links the scene sets, what it shows at first hidden; the prefabs the GameDatabase
+// asset names (the lobby's room tiles and daily dial, fish, guns, bullets) are made once a play, under an inactive kept
+// holder, as assets are: never in play themselves. The Login scene's scripts are the example's (Program).
 static class Scenes
 {
-	/// <summary>The start to the Lobby (as the example runs it), the Lobby's scripts made, until the lobby is up.</summary>
-	public static void ToLobby()
+	static Transform assets, particle;
+
+	/// <summary>Runs once, when the Lobby scene next loads, before its scripts wake (what a test needs set up first).</summary>
+	public static Action BeforeLobby;
+
+	public static LobbyWindowControl LobbyWindows { get { return (LobbyWindowControl)GameCenter.WINDOW; } }
+
+	/// <summary>From now on each scene the tests use gets its scripts when it loads.</summary>
+	public static void Attach()
 	{
 		SceneManager.sceneLoaded -= OnLoaded;
 		SceneManager.sceneLoaded += OnLoaded;
-		Host.ToLobby();
-		Assert.True(Player.RunUntil(() => GameCenter.IsState(SystemLobbyStatus.InLobby), 10f), "the lobby did not come up");
-	}
-
-	/// <summary>The program started again, as the example starts it, the server keeping what it holds; until the lobby is up.</summary>
-	public static void Restart()
-	{
-		Host.NewPlay();
-		Program.LoadFirstScene(Program.LauncherArgs);
-		Assert.True(Player.RunUntil(() => GameCenter.IsState(SystemLobbyStatus.InLobby), 30f), "the second start did not reach the lobby");
+		BeforeLobby = null;
 	}
 
 	/// <summary>Runs frames until the scene is loaded and its scripts are up.</summary>
 	public static void Reach(string scene, float seconds = 10f)
 	{
-		Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == scene, seconds), "did not reach the " + scene + " scene");
+		Host.Until(() => SceneManager.GetActiveScene().name == scene, "did not reach the " + scene + " scene", seconds);
 		Player.Step();
 		Player.Step();
-	}
-
-	/// <summary>The user's order of rmb yuan in coin, recorded, paid by the platform and checked, as the pay flow does it.</summary>
-	public static void Charge(int rmb)
-	{
-		string order = "T" + Guid.NewGuid().ToString("N");
-		int coin = GameCenter.NowUser.coin;
-		GameCenter.POST.MsgOut(NetMessageType.EvroTixOrder, rmb, 1, order, 0);
-		Host.Sent("evrotix_order");
-		Player.RunUntil(() => GameServer.SocketServer.MarkOrderPaid(order), 5f);
-		GameCenter.POST.MsgOut(NetMessageType.EvroTixBuy, order);
-		Until(() => GameCenter.NowUser.coin > coin, "the paid order brought no coin");
-	}
-
-	public static void Until(Func<bool> done, string what, float seconds = 5f)
-	{
-		Assert.True(Player.RunUntil(done, seconds), what);
 	}
 
 	static void OnLoaded(Scene scene, LoadSceneMode mode)
 	{
+		if (scene.name == "Login") return;
+		if (!assets) Assets();
 		switch (scene.name)
 		{
 		case "Lobby":
 			Lobby();
 			break;
+		case "Game":
+			Game();
+			break;
 		case "Bank":
 			UIBank bank = Root<UIBank>();
 			bank.turnTable.prizeIdList = Enumerable.Range(1, 10).Select(i => i.ToString()).ToArray();   // the dial's ten prize ids
 			Hide(bank.passHolder, bank.bankCharm.holder, bank.turnTable.holder, bank.turnTable.rewardHolder);
-			Window<WindowControl>();
-			Alert();
+			Windows(Player.Build<WindowControl>());
 			break;
 		case "FishPound":
 			FishPound();
@@ -78,151 +63,201 @@ static class Scenes
 		case "MiniGames":
 			MiniGames();
 			break;
-		case "NewGuide":
-			NewGuide();
-			break;
 		case "SignupPK":
 			Hide(Player.Build<UISignUpPK>().buttonCancel);
-			Alert();
 			break;
+		case "NewGuide":
+			UINewGuide guide = Player.Build<UINewGuide>();   // its upgrade window is the one its window control opens
+			Object.Destroy(guide.windowUpgrade.gameObject);
+			guide.windowUpgrade = guide.gameWindowControl.windowUpgrade;
+			Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder);
+			return;
+		default:
+			return;
 		}
+		AlertBox alert = Player.Build<AlertBox>();
+		Hide(alert.holder, alert.alert, alert.notic);
 	}
 
+	#region Lobby
 	static void Lobby()
 	{
+		Action before = BeforeLobby;
+		BeforeLobby = null;
+		if (before != null) before();
 		if (SoundManager.getInstance() == null)   // kept from the first lobby on; its clip lists hold one (blank) clip each
 		{
 			SoundManager sound = Player.Build<SoundManager>();
 			sound.bgMusic = sound.fire = sound.rage = sound.torpedo = sound.pkSkillEffect = sound.bossSoundEffect = new[] { new AudioClip() };
 		}
-		Root<UILobby>();
-		LobbyWindowControl window = Window<LobbyWindowControl>();
+		UILobby lobby = Root<UILobby>();
+		Hide(lobby.buttonDailyDial, lobby.cancelSollarenAuth, lobby.cancelOriginalAuth, lobby.cancelForkAuth);
+		LobbyWindowControl window = Windows(Player.Build<LobbyWindowControl>());
+		WindowShop shop = window.windowShop;
+		shop.diamondItems = Rows<UIShopItem>(shop, 4, prefab: row => row.type = ChargeTargetType.Diamond);
+		shop.toggleCoin.gameObject.AddComponent<UIToggledObjects>().activate.Add(shop.CLPCCoinView);
+		window.windowMart.items = Rows<UIMartItem>(window.windowMart, 6, prefab: row => row.gameObject.AddComponent<UIButton>());
+		window.windowMail.items = Rows<UIMailItem>(window.windowMail, 5);
+		window.windowMail.recordItems = Rows<UIMailItem>(window.windowMail, 5);
+		window.windowMail.annexManager.gameObject.AddComponent<UIGrid>();
+		window.windowBag.items = Rows<UIItem>(window.windowBag, 12).ToList();
+		WindowFriend friends = window.windowFriend;
+		friends.friendItems = Rows<UIFriendItem>(friends, 5);
+		friends.requestItems = Rows<UIFriendItem>(friends, 5);
+		friends.messageItems = Rows<UIMailItem>(friends, 5);
+		window.windowRank.useItems = Rows<UIRankingItem>(window.windowRank, 3);
+		window.windowRank.coinItems = Rows<UIRankingItem>(window.windowRank, 3);
+		window.windowEvent.buttons = Rows<UIEventButton>(window.windowEvent, 5);
+		window.windowEventBox.boxItems = Rows<UIEventBoxItem>(window.windowEventBox, 3);
 		UIPKGame pk = window.windowPVP.pkGame;   // three PK rooms, four opening times, three prize ranks
-		pk.buttons = Items<UIButton>(pk.transform, 3);
-		pk.rewards = Items<UIPKReward>(pk.transform, 3);
-		pk.timeLabels = Items<UILabel>(pk.transform, 4);
-		pk.ruleTimeLabels = Items<UILabel>(pk.transform, 4);
+		pk.buttons = Rows<UIButton>(pk, 3);
+		pk.rewards = Rows<UIPKReward>(pk, 3);
+		pk.timeLabels = Rows<UILabel>(pk, 4);
+		pk.ruleTimeLabels = Rows<UILabel>(pk, 4);
 		UIPVPGrand grand = window.windowPVP.pvpgrand;   // the day's board: three ranks
-		grand.items = Items<UIGrandRankItem>(grand.manager.transform, 3);
-		Hide(window.windowMail, window.windowBag, window.windowRank, window.windowEvent, window.windowFriend, window.windowMart, window.windowMiniGame,
-			window.windowEventBox, pk, grand, window.windowPVP);
-		Alert();
+		grand.items = Rows<UIGrandRankItem>(grand.manager, 3);
+		Hide(window.windowMail, window.windowBag, window.windowBag.handleItem, window.windowRank, window.windowEvent, window.windowFriend, window.windowMart,
+			window.windowMiniGame, window.windowEventBox, window.windowPVP, pk, grand);
+
+		UINewbeePromotion promotion = Player.Build<UINewbeePromotion>();   // the seven-day promotion, its interface beside its view
+		Object.DestroyImmediate(promotion.newbeeInterface.gameObject);
+		promotion.newbeeInterface = promotion.gameObject.AddComponent<NewbeePromotionInterface>();
+		promotion.signs = Rows<UISignItem>(promotion, 7);
+		promotion.missions = Rows<UIMissionItem>(promotion, 7);
+		UIExchange exchange = Player.Build<UIExchange>();   // the exchange shop: its categories and goods
+		exchange.buttons = Rows<UIExchangeButton>(exchange, 4);
+		exchange.shopItems = Rows<UIExchangeItem>(exchange, 4);
+		Panels(exchange);
+		Hide(promotion.holder, exchange.holder);
+		Player.Build<EventBoxInterface>();
+		Player.Build<UIWeChatAuthorControl>();
+	}
+	#endregion
+
+	#region Game
+	static void Game()
+	{
+		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
+		main.tag = "MainCamera";
+		main.transform.position = new Vector3(0f, 0f, -20f);
+		new GameObject("UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		new GameObject("System");
+		foreach (string pool in new[] { "FishPool", "BulletPool", "ParticlePool", "AnimationPool", "UIPool" })
+			new GameObject(pool).AddComponent<SpawnPool>();
+
+		Paths();
+		Player.Build<FishFormaitionManager>();
+		AnimationManager ani = Player.Build<AnimationManager>();
+		flyObject coin = Asset<flyObject>("Coin"), score = Asset<flyObject>("Score");
+		coin.gameObject.AddComponent<tk2dSprite>();
+		coin.gameObject.AddComponent<tk2dSpriteAnimator>();
+		coin.endEffect = particle;
+		score.gameObject.AddComponent<tk2dTextMesh>();
+		score.endEffect = null;
+		ani.coinPrefab = coin.transform;
+		ani.scorePrefab = score.transform;
+		ani.fishDeadParticles = new IdWithGameObject[0];
+		Player.Build<FishManager>();
+
+		UIGameScene ui = Root<UIGameScene>();
+		GameWindowControl window = Windows(ui.gameWindowControl);
+		Hide(window.windowLuckyDraw, window.windowDrawResult, window.windowChat, window.windowPVP, ui.jackPotControl, ui.redpacketControl.tipHolder);
+		window.windowLuckyDraw.buttons = Rows<UIToggle>(window.windowLuckyDraw, GameCenter.GD.lotteryInfoes.Count, "Button");   // "Button1".. : its handler reads the number
+		window.windowLuckyDraw.items = Rows<UILuckyDrawItem>(window.windowLuckyDraw, 3);
+		window.windowDrawResult.items = Rows<UILuckyDrawResultItem>(window.windowDrawResult, 3);
+		ui.batterys = new BatteryControl[4];
+		ani.batteryPoints = new Transform[4];
+		for (int i = 0; i < 4; i++)
+		{
+			BatteryControl b = ui.batterys[i] = Player.Build<BatteryControl>("Battery " + i);
+			b.registIndex = i;
+			Hide(b.relifeHolder, b.chatHolder, b.batteryUpgradeTip);
+			b.transform.position = new Vector3(i % 2 == 0 ? -0.9f : 0.9f, i > 1 ? 1f : -1f, 0f);
+			if (i > 1) b.transform.localEulerAngles = new Vector3(0f, 0f, 180f);
+			ani.batteryPoints[i] = b.transform;
+		}
+		Player.Build<FireControl>();
+		Skills();
 	}
 
+	// the fish paths: each path group of the GameDatabase a child named by its id, holding its paths; every path crosses
+	// the sea from left to right at its own height, the paths of the small fish (G01) nearest the guns below
+	static void Paths()
+	{
+		PathControl control = Player.Build<PathControl>();
+		float y = 0.8f;
+		foreach (PathInfo info in GameCenter.GD.pathInfoes)
+		{
+			Transform group = new GameObject(info.id).transform;
+			group.SetParent(control.transform, false);
+			for (int i = 0; i < info.assignList.Length; i++, y -= 0.2f)
+			{
+				Transform path = new GameObject(info.id + "_" + i).AddComponent<PathManager>().transform;
+				path.SetParent(group, false);
+				foreach (float x in new[] { -2.5f, 2.5f })
+				{
+					Transform point = new GameObject("Waypoint").transform;
+					point.SetParent(path, false);
+					point.position = new Vector3(x, y, 0f);
+				}
+			}
+		}
+		control.renewAllPath();
+	}
+
+	static void Skills()
+	{
+		UISkillManager manager = Player.Build<UISkillManager>();
+		manager.skills = new[] { SkillType.Lock, SkillType.Auto, SkillType.Rage, SkillType.Mutiple, SkillType.Diamond }.Select(t => Skill(manager, t)).ToArray();
+		manager.skillTorpedoList = Enumerable.Range(1, 5).Select(n => Skill(manager, SkillType.Torpedo, n.ToString())).ToArray();
+	}
+
+	static UISkill Skill(UISkillManager manager, SkillType type, string param = null)
+	{
+		UISkill skill = Player.Build<UISkill>(type + (param ?? ""));
+		skill.transform.SetParent(manager.transform, false);
+		skill.skilltype = type;
+		skill.paramsList = param == null ? new string[0] : new[] { param };
+		skill.skillSp.spriteName = "Skill" + type + param + "1";
+		skill.gameObject.AddComponent<BoxCollider>();
+		Hide(skill.coolDown, skill.lockHolder);
+		skill.SendMessage("Awake");   // as it wakes with what the inspector sets
+		return skill;
+	}
+	#endregion
+
+	#region Fish pools, slot machine
 	// the pound's interface is the one its window and its UI point at; its fish swim between nodes
 	static void FishPound()
 	{
-		FishPoundWindowControl window = Window<FishPoundWindowControl>();
+		FishPoundWindowControl window = Windows(Player.Build<FishPoundWindowControl>());
 		FishPoundInterface pound = window.windowFishPound.interfaceForFishPound;
 		UIFishPound ui = pound.UIFISHPOUND;
 		ui.fishPoundInterface = pound;
 		pound.transform.SetParent(null);
 		ui.transform.SetParent(null);
 		ui.gameObject.AddComponent<UIRoot>();
-		ui.fryItems = Items<UIFryItem>(ui.fryGrid.transform, 3);
+		ui.fryItems = Rows<UIFryItem>(ui.fryGrid, 3);
 		Hide(window.windowFishPound, ui.fishPoundTipHolder, ui.selectFishItem);
 		Nodes(pound.nodeSetForSmallFish, pound.nodeSetForMiddleFish, pound.nodeSetForBigFish);
-		FishPrefabs();
-		Alert();
 	}
 
 	// the same for the old pool, whose window lists the fish with their catalysts
 	static void Aquarium()
 	{
-		AquariumWindowControl window = Window<AquariumWindowControl>();
+		AquariumWindowControl window = Windows(Player.Build<AquariumWindowControl>());
 		WindowFishPool list = window.windowFishPool;
 		FishPoolInterface pool = list.InterfaceForFishPool;
 		UIAquarium ui = pool.UIAQUARIUM;
 		pool.transform.SetParent(null);
 		ui.transform.SetParent(null);
 		ui.gameObject.AddComponent<UIRoot>();
-		ui.fryItems = Items<UIFryItem>(ui.fryGrid.transform, 4);
+		ui.fryItems = Rows<UIFryItem>(ui.fryGrid, 4);
 		pool.fishSignList = new[] { new Sprite(), new Sprite() };   // the earn and grow-up signs over a fish
-		list.catalystItems = Items<UICatalystItem>(list.transform, 1);
-		list.fishItems = Items<UIPoolFishItem>(list.itemGrid.transform, 6);
-		list.scrollView.gameObject.AddComponent<UIPanel>();   // a scroll view is a panel
+		list.catalystItems = Rows<UICatalystItem>(list, 1);
+		list.fishItems = Rows<UIPoolFishItem>(list.itemGrid, 6);
 		Hide(list, ui.fishPoolTipHolder, ui.dustTip);
 		Nodes(pool.nodeSetForSmallFish, pool.nodeSetForMiddleFish, pool.nodeSetForBigFish);
-		FishPrefabs();
-		Alert();
-	}
-
-	// the slot machine: six bet kinds, six torpedo sprites to fly, the result icons and effects
-	static void MiniGames()
-	{
-		PostOfficeClientForSmallGameSlotMachines slots = Root<PostOfficeClientForSmallGameSlotMachines>();
-		Transform t = slots.transform;
-		slots.betTypeSeletorList = Items<SmallGameSlotMachinesBetTypeSeletor>(t, 6);
-		for (int i = 0; i < 6; i++) slots.betTypeSeletorList[i].myType = i + 1;
-		foreach (string at in new[] { "FISH_1", "FISH_2", "FISH_3", "FISH_4", "FISH_5", "FISH_6", "SW" })   // the bets on the table
-		{
-			SmallGameSlotMachinesBetPosition position = new GameObject(at).AddComponent<SmallGameSlotMachinesBetPosition>();
-			position.myType = at;
-			position.dataSource = slots;
-			position.labelConut = new GameObject("labelConut").AddComponent<UILabel>();
-			position.labelConut.transform.SetParent(position.transform, false);
-		}
-		slots.fishRecordControl.fishRecordList = Items<SmallGameSlotMachinesRecordsFishes>(slots.fishRecordControl.transform, 6);
-		slots.torpedoSpriteList = Items<UISprite>(t, 6);
-		slots.resultHalo = Items<UISprite>(t, 6);
-		slots.resultSpList = Items<UISprite>(t, 3);
-		slots.resultIconList = Items<SmallGameSlotMachinesResultIconAnimation>(t, 3);
-		slots.resultList = Objects(t, 3);
-		slots.effectList = Objects(t, 3);
-		foreach (SmallGameSlotMachinesLottery reel in new[] { slots.IconItem0, slots.IconItem1, slots.IconItem2 }) reel.gameObject.AddComponent<UIPanel>();
-		Hide(slots.resultPanel, slots.windowPanel, slots.rulePanel, slots.shopPanel);
-		Window<WindowControl>();
-		Alert();
-	}
-
-	static GameObject[] Objects(Transform parent, int n)
-	{
-		return Enumerable.Range(0, n).Select(i =>
-		{
-			GameObject go = new GameObject("Object" + i);
-			go.transform.SetParent(parent, false);
-			return go;
-		}).ToArray();
-	}
-
-	// the fish prefabs that the GameDatabase asset points at (a fish: FishControl, its drop item ...; the art blank), made
-	// once a run under an inactive kept holder, as assets are: never in play themselves
-	static GameObject assets;
-
-	static void FishPrefabs()
-	{
-		if (assets) return;
-		assets = new GameObject("Assets");
-		assets.SetActive(false);
-		Object.DontDestroyOnLoad(assets);
-		List<FishInfo> fish = GameCenter.GD.fishInfoes;
-		for (int i = 0; i < fish.Count; i++)
-		{
-			FishInfo f = fish[i];
-			f.prefab = Player.Build<FishControl>(f.id).gameObject;
-			f.prefab.transform.SetParent(assets.transform, false);
-			fish[i] = f;
-		}
-	}
-
-	// the guide's upgrade window is the one its window control opens; the pointer, the tips and the windows start hidden
-	static void NewGuide()
-	{
-		UINewGuide guide = Player.Build<UINewGuide>();
-		Object.Destroy(guide.windowUpgrade.gameObject);
-		guide.windowUpgrade = guide.gameWindowControl.windowUpgrade;
-		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder);
-	}
-
-	/// <summary>A list of n items under a parent, as a scene lays them out.</summary>
-	static T[] Items<T>(Transform parent, int n) where T : MonoBehaviour
-	{
-		return Enumerable.Range(0, n).Select(i =>
-		{
-			T item = Player.Build<T>(typeof(T).Name + i);
-			item.transform.SetParent(parent, false);
-			return item;
-		}).ToArray();
 	}
 
 	// the points a pool's fish swim to, placed by hand in the scene (with their marker meshes)
@@ -241,6 +276,96 @@ static class Scenes
 		}
 	}
 
+	// the slot machine: six bet kinds, six torpedo sprites to fly, the result icons and effects
+	static void MiniGames()
+	{
+		PostOfficeClientForSmallGameSlotMachines slots = Root<PostOfficeClientForSmallGameSlotMachines>();
+		slots.betTypeSeletorList = Rows<SmallGameSlotMachinesBetTypeSeletor>(slots, 6);
+		for (int i = 0; i < 6; i++) slots.betTypeSeletorList[i].myType = i + 1;
+		foreach (string at in new[] { "FISH_1", "FISH_2", "FISH_3", "FISH_4", "FISH_5", "FISH_6", "SW" })   // the bets on the table
+		{
+			SmallGameSlotMachinesBetPosition position = new GameObject(at).AddComponent<SmallGameSlotMachinesBetPosition>();
+			position.myType = at;
+			position.dataSource = slots;
+			position.labelConut = new GameObject("labelConut").AddComponent<UILabel>();
+			position.labelConut.transform.SetParent(position.transform, false);
+		}
+		slots.fishRecordControl.fishRecordList = Rows<SmallGameSlotMachinesRecordsFishes>(slots.fishRecordControl, 6);
+		slots.torpedoSpriteList = Rows<UISprite>(slots, 6);
+		slots.resultHalo = Rows<UISprite>(slots, 6);
+		slots.resultSpList = Rows<UISprite>(slots, 3);
+		slots.resultIconList = Rows<SmallGameSlotMachinesResultIconAnimation>(slots, 3);
+		slots.resultList = Rows<UIWidget>(slots, 3).Select(w => w.gameObject).ToArray();
+		slots.effectList = Rows<UIWidget>(slots, 3).Select(w => w.gameObject).ToArray();
+		foreach (SmallGameSlotMachinesLottery reel in new[] { slots.IconItem0, slots.IconItem1, slots.IconItem2 }) reel.gameObject.AddComponent<UIPanel>();
+		Hide(slots.resultPanel, slots.windowPanel, slots.rulePanel, slots.shopPanel);
+		Windows(Player.Build<WindowControl>());
+	}
+	#endregion
+
+	#region Assets
+	// the prefabs the GameDatabase asset names: the lobby's room tiles and daily dial, a fish for every fish type, a gun
+	// with its bullets for every weapon, the particles
+	static void Assets()
+	{
+		GameObject holder = new GameObject("Assets");
+		holder.SetActive(false);
+		Object.DontDestroyOnLoad(holder);
+		assets = holder.transform;
+
+		UISceneControl tiles = Asset<UISceneControl>("DefaultScrollScene");   // one room tile for each PVE room type
+		tiles.scenes = Enumerable.Range(0, 5).Select(t =>
+		{
+			UIDefaultScene tile = Player.Build<UIDefaultScene>("Scene " + t);
+			tile.type = (SceneDetailType)t;
+			tile.transform.SetParent(tiles.transform, false);
+			return tile;
+		}).ToArray();
+		GameCenter.GD.nowLobbyInterface = tiles.gameObject;
+		WindowTurntable dial = Asset<WindowTurntable>("DailyDial");
+		dial.dialItems = Rows<UITurntableItem>(dial, 10);
+		Hide(dial.holder, dial.rewardHolder);
+		GameCenter.GD.dailyDialInterface = new[] { dial.gameObject };
+		for (int i = 0; i < GameCenter.GD.fishInfoes.Count; i++)
+		{
+			FishInfo fish = GameCenter.GD.fishInfoes[i];
+			FishControl f = Asset<FishControl>(fish.id);
+			f.gameObject.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
+			f.gameObject.layer = LayerMask.NameToLayer("Fish");
+			fish.prefab = f.gameObject;
+			GameCenter.GD.fishInfoes[i] = fish;
+		}
+		UIParticle effect = Asset<UIParticle>("Particle");   // a net, a sparkle ...
+		effect.target = effect.gameObject.AddComponent<ParticleSystem>();
+		particle = effect.transform;
+		foreach (WeaponInfo weapon in GameCenter.GD.weaponInfoes)
+		{
+			weapon.prefab = new GameObject(weapon.id);
+			weapon.prefab.transform.SetParent(assets, false);
+			weapon.prefab.AddComponent<Animator>();
+			weapon.bullet = Bullet(weapon.id + " Bullet");
+			weapon.rageBullet = Bullet(weapon.id + " Rage Bullet");
+			weapon.diamondBullet = Bullet(weapon.id + " Diamond Bullet");
+		}
+		foreach (TorpedoInfo torpedo in GameCenter.GD.torpedoInfos) torpedo.prefab = Asset<UIParticle>("Torpedo " + torpedo.type).transform;
+	}
+
+	static Transform Bullet(string name)
+	{
+		BulletControl bullet = Asset<BulletControl>(name);
+		bullet.fishNetPrefab = particle;
+		return bullet.transform;
+	}
+
+	static T Asset<T>(string name) where T : MonoBehaviour
+	{
+		T script = Player.Build<T>(name);
+		script.transform.SetParent(assets, false);
+		return script;
+	}
+	#endregion
+
+	#region Parts
 	/// <summary>The scene's main script, on the object that holds NGUI's UIRoot (which gets the loading and alert messages).</summary>
 	static T Root<T>() where T : MonoBehaviour
 	{
@@ -249,83 +374,52 @@ static class Scenes
 		return script;
 	}
 
-	/// <summary>The scene's WindowControl: its windows, the loading cover and the first-charge view closed.</summary>
-	static T Window<T>() where T : WindowControl
+	// a scene's WindowControl: its windows, the loading cover and the first-charge view closed
+	static T Windows<T>(T window) where T : WindowControl
 	{
-		T window = Player.Build<T>();
-		Hide(window.holder, window.loading, window.firstPayHolder, window.windowShop, window.windowUpgrade, window.windowSetting, window.windowBattery);
+		Hide(window.holder, window.loading, window.LoadingCloseButton, window.firstPayHolder, window.firstPayView, window.windowShop, window.windowUpgrade,
+			window.windowSetting, window.windowBattery);
+		WindowBattery battery = window.windowBattery;
+		battery.items = Rows<UIBatteryItem>(battery, 2);
+		for (int i = 0; i < 2; i++) battery.items[i].batteryIndex = i;
+		battery.storages = Rows<UIStorageItem>(battery, 3);
+		battery.skins = Rows<UIWeaponSkinItem>(battery, 9);
+		battery.buyItems = Rows<UIItem>(battery, 3);
 		foreach (GameObject sw in new[] { window.windowSetting.musicSwitch, window.windowSetting.soundEffectSwitch, window.windowSetting.soundBulletSwitch })
 			sw.AddComponent<TweenPosition>();
+		Panels(window);
 		return window;
 	}
 
-	static AlertBox Alert()
+	// what NGUI's prefabs always hold: a scroll view sits on its panel
+	static void Panels(Component root)
 	{
-		AlertBox alert = Player.Build<AlertBox>();
-		Hide(alert.holder, alert.alert, alert.notic);
-		return alert;
+		foreach (UIScrollView view in root.GetComponentsInChildren<UIScrollView>(true))
+		{
+			if (view.GetComponent<UIPanel>() == null) view.gameObject.AddComponent<UIPanel>();
+		}
+	}
+
+	// a list the inspector fills: count copies of one row (made as its prefab holds it) under the parent, named name1, name2 ...
+	static T[] Rows<T>(Component parent, int count, string name = null, Action<T> prefab = null) where T : MonoBehaviour
+	{
+		T row = Player.Build<T>(name);
+		if (prefab != null) prefab(row);
+		row.gameObject.SetActive(false);
+		T[] rows = Enumerable.Range(1, count).Select(i =>
+		{
+			T copy = Object.Instantiate(row, parent.transform);
+			copy.name = row.name + i;
+			copy.gameObject.SetActive(true);
+			return copy;
+		}).ToArray();
+		Object.Destroy(row.gameObject);
+		return rows;
 	}
 
 	static void Hide(params object[] parts)
 	{
-		foreach (object part in parts)
-		{
-			GameObject go = part as GameObject ?? ((Component)part).gameObject;
-			go.SetActive(false);
-		}
+		foreach (object part in parts) (part as GameObject ?? ((Component)part).gameObject).SetActive(false);
 	}
-}
-
-/// <summary>Another player on the game server, on a socket of its own, framed as PostOffice frames (a 4-byte
-/// big-endian length, then key and value items, each a 4-byte big-endian length and UTF-8 bytes).</summary>
-sealed class Rival : IDisposable
-{
-	readonly TcpClient client = new TcpClient("127.0.0.1", GameServer.Servers.SocketPort) { ReceiveTimeout = 5000 };
-
-	/// <summary>Logs in with an account of its own (made on the first login).</summary>
-	public Rival(string name)
-	{
-		Ask("login", "user_name", name, "password", "pw" + name);
-	}
-
-	/// <summary>Sends a message and reads until its reply (pushes before it are skipped).</summary>
-	public Dictionary<string, string> Ask(string type, params string[] kv)
-	{
-		Send(type, kv);
-		while (true)
-		{
-			byte[] body = Full(ToInt(Full(4), 0));
-			var m = new Dictionary<string, string>();
-			for (int i = 0; i < body.Length; )
-			{
-				string key = Encoding.UTF8.GetString(body, i + 4, ToInt(body, i));
-				i += 4 + ToInt(body, i);
-				m[key] = Encoding.UTF8.GetString(body, i + 4, ToInt(body, i));
-				i += 4 + ToInt(body, i);
-			}
-			if (m["type"] == type) return m;
-		}
-	}
-
-	public void Send(string type, params string[] kv)
-	{
-		byte[] body = new[] { "type", type }.Concat(kv).SelectMany(s => { byte[] b = Encoding.UTF8.GetBytes(s); return Int(b.Length).Concat(b); }).ToArray();
-		client.GetStream().Write(Int(body.Length).Concat(body).ToArray());
-	}
-
-	byte[] Full(int n)
-	{
-		byte[] b = new byte[n];
-		for (int got = 0, read; got < n; got += read)
-		{
-			read = client.GetStream().Read(b, got, n - got);
-			if (read <= 0) throw new System.IO.EndOfStreamException();
-		}
-		return b;
-	}
-
-	static byte[] Int(int n) { return new[] { (byte)(n >> 24), (byte)(n >> 16), (byte)(n >> 8), (byte)n }; }
-	static int ToInt(byte[] b, int i) { return b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3]; }
-
-	public void Dispose() { client.Close(); }
+	#endregion
 }
