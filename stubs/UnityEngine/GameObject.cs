@@ -74,7 +74,7 @@ namespace UnityEngine
 		internal Component CreateComponent(Type componentType)
 		{
 			var c = (Component)Activator.CreateInstance(componentType, true);
-			Player.SerializedDefaults(c);
+			Player.NoNulls(c);
 			c.owner = this;
 			components.Add(c);
 			return c;

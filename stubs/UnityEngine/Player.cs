@@ -114,19 +114,31 @@ namespace UnityEngine.StandIn
 			}
 		}
 
-		// as Unity's serializer leaves them: no serialized array, list or [Serializable] class is null
-		internal static void SerializedDefaults(object script)
+		// Unity's serializer leaves no serialized array, list or [Serializable] class null: it makes an empty one
+		internal static object NoNulls(object obj, int depth = 0)
 		{
-			foreach (FieldInfo f in SerializedFields(script.GetType()))
+			if (obj == null || depth > 7 || obj is string || obj.GetType().IsPrimitive || obj.GetType().IsEnum || obj is Object && depth > 0) return obj;
+			var list = obj as IList;
+			if (list != null)
 			{
-				Type t = f.FieldType;
-				if (f.GetValue(script) != null) continue;
-				if (t.IsArray) f.SetValue(script, Array.CreateInstance(t.GetElementType(), 0));
-				else if ((t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || t.IsDefined(typeof(SerializableAttribute), false) && t.IsClass)
-					&& t.GetConstructor(Type.EmptyTypes) != null) f.SetValue(script, Activator.CreateInstance(t));
-				else if (t.IsDefined(typeof(SerializableAttribute), false) && t.IsClass && !t.IsAbstract && t != typeof(string) && !typeof(Delegate).IsAssignableFrom(t))
-					f.SetValue(script, System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));   // no parameterless constructor: made without one, as the serializer does
+				for (int i = 0; i < list.Count; i++) list[i] = NoNulls(list[i], depth + 1);
+				return obj;
 			}
+			foreach (FieldInfo f in SerializedFields(obj.GetType()))
+			{
+				object value = f.GetValue(obj) ?? Blank(f.FieldType);
+				if (value != null) f.SetValue(obj, NoNulls(value, depth + 1));
+			}
+			return obj;
+		}
+
+		static object Blank(Type t)
+		{
+			if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+			if (!t.IsClass || t.IsAbstract || t.IsGenericType || t == typeof(string) || typeof(Delegate).IsAssignableFrom(t) || !t.IsDefined(typeof(SerializableAttribute), false)) return null;
+			// a class without a parameterless constructor is made without one, as the serializer does
+			return t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
 		}
 
 		/// <summary>Runs one frame.</summary>

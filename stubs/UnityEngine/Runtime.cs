@@ -209,41 +209,13 @@ namespace UnityEngine
 		public static object FromJson(string json, Type type)
 		{
 			if (string.IsNullOrEmpty(json)) throw new ArgumentException("JSON parse error: The document is empty.");
-			return NoNulls(JsonConvert.DeserializeObject(json, type, settings), 0);
+			return Player.NoNulls(JsonConvert.DeserializeObject(json, type, settings));
 		}
 
 		public static void FromJsonOverwrite(string json, object objectToOverwrite)
 		{
 			JsonConvert.PopulateObject(json, objectToOverwrite, settings);
-			NoNulls(objectToOverwrite, 0);
-		}
-
-		// Unity's serializer leaves no serialized array, list or [Serializable] class null: it makes an empty one
-		static object NoNulls(object obj, int depth)
-		{
-			if (obj == null || depth > 7 || obj is string || obj.GetType().IsPrimitive || obj.GetType().IsEnum) return obj;
-			var list = obj as System.Collections.IList;
-			if (list != null)
-			{
-				for (int i = 0; i < list.Count; i++) list[i] = NoNulls(list[i], depth + 1);
-				return obj;
-			}
-			var contract = settings.ContractResolver.ResolveContract(obj.GetType()) as JsonObjectContract;
-			if (contract == null) return obj;
-			foreach (JsonProperty p in contract.Properties)
-			{
-				var field = p.UnderlyingName == null ? null : obj.GetType().GetField(p.UnderlyingName);
-				if (field == null) continue;
-				object value = field.GetValue(obj);
-				Type t = field.FieldType;
-				if (value == null && t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
-				else if (value == null && (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) || t.IsDefined(typeof(SerializableAttribute), false) && t.IsClass && t.GetConstructor(Type.EmptyTypes) != null))
-				{
-					value = Activator.CreateInstance(t);
-				}
-				field.SetValue(obj, NoNulls(value, depth + 1));
-			}
-			return obj;
+			Player.NoNulls(objectToOverwrite);
 		}
 
 		public static string ToJson(object obj) { return ToJson(obj, false); }
