@@ -47,19 +47,19 @@ public class RoomTests
 	}
 
 	/// <summary>Fires at the fish on screen, the likeliest to die (the least valued) first, until the server kills one (it
-	/// answers a hit only when the fish dies); the dead fish.</summary>
-	static FishControl FireUntilAKill(float seconds = 30f)
+	/// answers a hit only when the fish dies), or at those of them that are among; the dead fish.</summary>
+	static FishControl FireUntilAKill(float seconds = 30f, System.Func<FishControl, bool> among = null)
 	{
 		FishControl dead = null;
 		for (float t = 0f; dead == null && t < seconds; t += 0.25f)
 		{
-			FishControl target = Fish().OrderBy(f => f.fishInfo.value).FirstOrDefault();
+			FishControl target = Fish().Where(among ?? (f => true)).OrderBy(f => f.fishInfo.value).FirstOrDefault();
 			if (target != null)   // where it will be when the bullet gets there: the paths run left to right
 			{
 				float flight = Vector3.Distance(Mine().transform.position, target.transform.position) / GameCenter.NowUser.nowWeapon.speed;
 				Tap(target.transform.position + Vector3.right * target.fishInfo.speed * flight);
 			}
-			Player.RunUntil(() => (dead = Object.FindObjectsOfType<FishControl>().FirstOrDefault(f => f.isDeadFish)) != null, 0.25f);
+			Player.RunUntil(() => (dead = Object.FindObjectsOfType<FishControl>().Where(among ?? (f => true)).FirstOrDefault(f => f.isDeadFish)) != null, 0.25f);
 		}
 		Assert.True(dead != null, "no fish was killed");
 		return dead;
@@ -511,6 +511,73 @@ public class RoomTests
 		Host.Until(() => window.worldMessage.PlayerTitleLabel.text == "hello world", "the speaker was not rolled");
 		Assert.Equal(GameCenter.DD.GetText("S_WorldSpeakerFinish"), GameCenter.ALERT.alertLabel.text);
 		Host.Until(() => Mine().diamondLabel.text == "90", "the speaker was not paid");
+	}
+	#endregion
+
+	#region fish tides
+	/// <summary>The seconds left that the tide's countdown label shows ("6秒后结束").</summary>
+	static int TideSecondsLeft()
+	{
+		return int.Parse(GameCenter.UIGAME.fishTideTimeLabel.text.Replace("秒后结束", ""));
+	}
+
+	[Fact]
+	public void AFishTideComesItsFormationSwimsAndDiesWhenHitThenTheFishComeBack()
+	{
+		Host.ToLobby();
+		SocketServer.TideEvery = 3000;
+		SocketServer.TideLength = 6000;
+		ToRoom();
+		UIGameScene ui = GameCenter.UIGAME;
+
+		Host.Until(() => ui.fishTideTag.gameObject.activeSelf && ui.fishTideTag.spriteName == "fishtide-01", "no fish tide was told to come", 6f);
+		Host.Until(() => GameCenter.SceneOnFormaiton, "the fish tide did not start", 5f);
+		Assert.Equal("fishtide-02", ui.fishTideTag.spriteName);
+		Assert.Equal(SkillStatus.Visiable, Skill(SkillType.Mutiple).status);   // no torpedo in a tide
+		FishControl[] formation = GameCenter.FFM.GetComponentsInChildren<FishControl>();
+		string[] ids = formation.Select(f => f.id).ToArray();
+		Assert.Equal(5, ids.Distinct().Count());
+		Assert.All(formation, f => Assert.Same(f, GameCenter.FM.GetFish(f.id)));   // in the fish list like any other
+		Player.Step();
+		int left = TideSecondsLeft();
+		float x = formation[0].transform.position.x;
+
+		FishControl dead = FireUntilAKill(4f, f => ids.Contains(f.id));
+		Assert.Contains(SocketServer.Received, m => m["type"] == "hit" && m["fish_id"] == dead.id);
+		Assert.True(formation[0].transform.position.x > x, "the formation did not swim");
+		Host.Until(() => TideSecondsLeft() < left, "the tide's countdown did not count down", 2f);
+		Assert.True(left <= 6);
+
+		Host.Until(() => !GameCenter.SceneOnFormaiton, "the fish tide did not end", 8f);
+		Assert.False(ui.fishTideTimeLabel.gameObject.activeSelf);
+		Assert.Equal(SkillStatus.Enabled, Skill(SkillType.Mutiple).status);
+		Assert.All(ids, id => Assert.Null(GameCenter.FM.GetFish(id)));
+		string[] before = Object.FindObjectsOfType<FishControl>().Select(f => f.id).ToArray();
+		Host.Until(() => Fish().Any(f => !before.Contains(f.id)), "the fish did not come back after the tide");
+	}
+
+	[Fact]
+	public void APlayerEnteringDuringAFishTideIsInItAndFiresOnlyWhenItEnds()
+	{
+		Host.ToLobby();
+		SocketServer.TideEvery = 500;
+		SocketServer.TideLength = 8000;
+		new Peer("angler").Ask("into_ship", "room_type", "0");   // its room's tide is on within about 3.5 s
+		Player.Run(3.5f);
+
+		ToRoom();
+
+		Assert.True(GameCenter.SceneStartWithFormaiton);
+		Assert.True(GameCenter.UIGAME.fishTideTimeLabel.gameObject.activeSelf);
+		Assert.InRange(TideSecondsLeft(), 1, 7);
+		Tap(new Vector3(0f, 0.5f, 0f));
+		Player.Run(0.3f);
+		Assert.Equal(0, Host.Count("shoot"));
+
+		Host.Until(() => !GameCenter.SceneStartWithFormaiton, "the fish tide did not end", 9f);
+		Assert.False(GameCenter.UIGAME.fishTideTimeLabel.gameObject.activeSelf);
+		Tap(new Vector3(0f, 0.5f, 0f));
+		Host.Sent("shoot");
 	}
 	#endregion
 }

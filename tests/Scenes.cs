@@ -47,6 +47,7 @@ static class Scenes
 			break;
 		case "Game":
 			Game();
+			Formations();
 			break;
 		case "Bank":
 			UIBank bank = Root<UIBank>();
@@ -203,6 +204,27 @@ static class Scenes
 			}
 		}
 		control.renewAllPath();
+	}
+
+	// the fish tide's formation "1": one group control, five small fish (F001) in a line across its path, which crosses the
+	// sea from left to right at the small fish's speed; the control waits inactive for its tide
+	static void Formations()
+	{
+		FishFormationGroupControl control = new GameObject("Formation 1").AddComponent<FishFormationGroupControl>();
+		control.transform.SetParent(GameCenter.FFM.transform, false);
+		control.path = new GameObject("Formation 1 Path").AddComponent<PathManager>();
+		control.path.transform.SetParent(GameCenter.FFM.transform, false);
+		foreach (float x in new[] { -2.2f, 2.5f })
+		{
+			Transform point = new GameObject("Waypoint").transform;
+			point.SetParent(control.path.transform, false);
+			point.position = new Vector3(x, 0f, 0f);
+		}
+		control.speed = 1.2f;
+		control.groupList = new[] { new FishFormationGroup { fishIdList = new[] { "F001" }, fishCount = 5, fishDistance = 0.3f,
+			rangeType = FishFormationGroupRangeType.SingleLine, arrayType = FishFormationGroupArrayType.Single } };
+		control.gameObject.SetActive(false);
+		GameCenter.FFM.formationList = new[] { new FormationControlInfo { id = "1", fishCount = new[] { new IdWithCount("F001", 5) }, controlList = new[] { control } } };
 	}
 
 	static void Skills()

@@ -41,6 +41,7 @@ namespace GameServer
 			public User[] seats = new User[4];
 			public Dictionary<string, Fish> fish = new Dictionary<string, Fish>();
 			public DateTime nextSpawn;
+			public int tide; public DateTime tideAt = DateTime.Now.AddMilliseconds(TideEvery);   // the fish tide (SocketServer.Tides.cs): 0 none, 1 coming, 2 on; its next step
 		}
 
 		class Fish { public int mult; public bool prize; public DateTime gone; }
@@ -67,7 +68,7 @@ namespace GameServer
 				u.seat = seat;
 				u.bullets.Clear();
 				u.torpedoSigns.Clear();
-				send(s, M(type, "seat", seat, "users", J(others), "skill_layout", SkillLayout, "rage_on", 0, "diamond_on", 0, "torpedo_hit_count", TorpedoHitCount));
+				send(s, M(type, "seat", seat, "users", J(others), "skill_layout", SkillLayout, "rage_on", 0, "diamond_on", 0, "torpedo_hit_count", TorpedoHitCount, "tide_time", r.tide == 2 ? (int)(r.tideAt - DateTime.Now).TotalMilliseconds : 0));
 				toRoom(r, u, record(u, M("user_join", "seat", seat)));
 				u.onlineReady = false;
 				u.onlineAt = DateTime.Now.AddMilliseconds(OnlinePrizeMs);
@@ -287,7 +288,7 @@ namespace GameServer
 			foreach (Room r in rooms)
 			{
 				foreach (string id in r.fish.Where(f => f.Value.gone <= now).Select(f => f.Key).ToList()) r.fish.Remove(id);
-				if (now >= r.nextSpawn && r.fish.Count < MaxFish)
+				if (!tickTide(r, now) && now >= r.nextSpawn && r.fish.Count < MaxFish)
 				{
 					var kinds = r.type >= 5 && r.type <= 8 ? pkFishTypes : fishTypes;
 					var t = kinds[random.Next(kinds.Length)];

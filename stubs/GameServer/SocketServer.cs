@@ -66,6 +66,8 @@ namespace GameServer
 				slotStage = 1;
 				slotNext = DateTime.Now.AddSeconds(slotSeconds[1]);
 				shotCoins = 0;
+				TideEvery = TideEveryMs;
+				TideLength = TideMs;
 				Received.Clear();
 			}
 		}

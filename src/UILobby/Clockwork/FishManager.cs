@@ -292,6 +292,29 @@ public class FishManager : MonoBehaviour {
 	}
 	#endregion
 
+	#region Formation 鱼阵
+	//鱼潮开始时服务器给的鱼id，按鱼阵生成鱼的顺序取
+	private Queue<string> formationFishIdList = new Queue<string>();
+
+	public void SetFormationFishId(string[] idList)
+	{
+		formationFishIdList = new Queue<string>(idList);
+	}
+
+	/// <summary>
+	/// 鱼阵的鱼 (FormationControlGetFish)：从对象池取出，不走路线，由鱼阵组带着游；和其他鱼一样可以打中、锁定
+	/// </summary>
+	public Transform CreatFormationFish(string fishType, int itemSign, out string fishId, System.Action<string> onRemove = null)
+	{
+		fishId = formationFishIdList.Dequeue();
+		Transform fishTrans = GameCenter.GetFromtoPool(SystemPoolType.FishPool, fishType);
+		FishControl fish = fishTrans.GetComponent<FishControl>();
+		fish.OnInit(fishId, GameCenter.GD.GetFishInfo(fishType), itemSign, onFishRemove, onFishOffScreen, GameCenter.IsInScreen, onFishCheckLock, onRemove);
+		AllFishList.Add(fishId, fish);
+		return fishTrans;
+	}
+	#endregion
+
 	#region FishControl 回调
 	private void onFishRemove(string fishId)
 	{

@@ -279,6 +279,8 @@ public class PostOffice : MonoBehaviour {
 			break;
 		case "into_ship":		// seat (本人座位 0-3), users : [其他玩家资料 (check_token 的字段, 字符串值) + seat], skill_layout : "Lock|0,Auto|0,Rage|0,Torpedo|0,Triple|0,Mutiple|-1,Diamond|0" (-1 隐藏, 0 可用, >0 冷却秒), rage_on, diamond_on : 1 / 0, torpedo_hit_count : "a,b,..." (各级鱼雷最多打中几条鱼, TorpedoType 顺序)
 			GameCenter.NowSceneInfo = GameCenter.GD.GetSceneInfo (GameCenter.NowDetailSceneType);
+			GameCenter.SceneOnFormaiton = GameCenter.SceneStartWithFormaiton = number ("tide_time") > 0;	// tide_time : 进房时鱼潮还剩的毫秒, 0 为没有鱼潮
+			GameCenter.FormationETA = DateTime.Now.AddMilliseconds (number ("tide_time"));
 			GameCenter.ShipNowUserIndex = number ("seat");
 			GameCenter.ShipUserJoin (GameCenter.ShipNowUserIndex, GameCenter.NowUser);
 			foreach (Hashtable user in (ArrayList)MiniJSON.jsonDecode (text ("users", "[]"))) {
@@ -388,6 +390,31 @@ public class PostOffice : MonoBehaviour {
 			break;
 		case "receive_help_coin":	// coin
 			GameCenter.UIGAME.GetHelpCoinResult (number ("coin"));
+			break;
+		#endregion
+
+		#region 鱼潮
+		case "fish_tide_come":	// 推送, 鱼潮要来了
+			if (GameCenter.gameSceneReady) GameCenter.UIGAME.FishTideCome ();
+			break;
+		case "fish_tide_start":	// 推送 : formation_id (场景里的鱼阵), fish_ids : "a,b" (按鱼阵生成鱼的顺序), time (持续毫秒)
+			GameCenter.SceneOnFormaiton = true;
+			GameCenter.FormationETA = DateTime.Now.AddMilliseconds (number ("time"));
+			if (GameCenter.gameSceneReady) {
+				GameCenter.UIGAME.InFishTide ();
+				GameCenter.FFM.StartFormation (text ("formation_id"), list ("fish_ids"));
+				GameCenter.UserOnSetSkillStatus (false);
+			} else {
+				GameCenter.SceneStartWithFormaiton = true;	// 进房途中鱼潮开始, 同 into_ship 的 tide_time
+			}
+			break;
+		case "fish_tide_end":	// 推送
+			GameCenter.SceneOnFormaiton = GameCenter.SceneStartWithFormaiton = false;
+			if (GameCenter.gameSceneReady) {
+				GameCenter.UIGAME.OutFishTide ();
+				GameCenter.FFM.EndFormation ();
+				GameCenter.UserOnSetSkillStatus (false);
+			}
 			break;
 		#endregion
 
