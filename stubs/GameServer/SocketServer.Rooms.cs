@@ -41,7 +41,8 @@ namespace GameServer
 			public User[] seats = new User[4];
 			public Dictionary<string, Fish> fish = new Dictionary<string, Fish>();
 			public DateTime nextSpawn;
-			public int tide; public DateTime tideAt = DateTime.Now.AddMilliseconds(TideEvery);   // the fish tide (SocketServer.Tides.cs): 0 none, 1 coming, 2 on; its next step
+			public int tide;   // the fish tide (SocketServer.Tides.cs): 0 none, 1 coming, 2 on
+			public DateTime tideAt = DateTime.Now.AddMilliseconds(TideEvery);   // its next step
 		}
 
 		class Fish { public int mult; public bool prize; public DateTime gone; }
