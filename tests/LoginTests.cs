@@ -161,6 +161,42 @@ public class LoginTests
 		Assert.Equal("注册信息错误，新密码输入不一致！", GameCenter.ALERT.alertLabel.text);
 	}
 
+	// The register requests go out when the Lobby is reached: the form leaves the request with ConnectionStatus while the
+	// launcher's login runs, and GameControl's Lobby state sends it (GameControlHttpHelper), first the code to the phone,
+	// then, in the next play, the registration with that code.
+	[Fact]
+	public void AFastRegistrationIsSentFromTheLobbyAndItsAccountLogsInFromTheLauncher()
+	{
+		Host.Start();
+		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");
+		UILogin ui = GameCenter.UILOGIN;
+		ui.ShowRegFast();
+		ui.phoneInputRegFast.value = Phone;
+		ui.onEvroTixUserSendPhoneCodeForFastRegister();
+		Host.Until(() => WebServer.SentCode(Phone) != null, "the code request did not reach the server from the Lobby", 20f);
+		Host.Until(() => Host.InLobby() && !GameCenter.SystemConnectionStatus.isHaveTryHTTPRequest, "the Lobby did not go on after the code request");
+
+		Host.NewPlay();
+		Program.LoadFirstScene(Program.LauncherArgs);
+		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");
+		ui = GameCenter.UILOGIN;
+		ui.ShowRegFast();
+		ui.phoneInputRegFast.value = Phone;
+		ui.captchaInputRegFast.value = WebServer.SentCode(Phone);
+		ui.passwordInputRegFast.value = "reel6789";
+		ui.passwordInputRegFastRepeat.value = "reel6789";
+		ui.FastRegisterNewUser();
+		Assert.False(ui.fastRegHolder.activeSelf);
+		Host.Until(() => Accounts.OfName(Phone) != null, "the registration did not reach the server from the Lobby", 20f);
+		Host.Until(() => Host.InLobby() && !GameCenter.SystemConnectionStatus.isHaveTryHTTPRequest, "the Lobby did not go on after the registration");
+		Assert.Null(WebServer.SentCode(Phone));
+
+		Host.NewPlay();
+		Program.LoadFirstScene(new[] { "username=" + Phone, "usersign=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("reel6789")), "logintype=0" });
+		Host.Until(Host.InLobby, "the registered account did not log in");
+		Assert.Equal(Accounts.OfName(Phone).puid, GameCenter.NowUser.puid);
+	}
+
 	[Fact]
 	public void WechatLoginGoesOnWhenTheNativeAuthReplyArrives()
 	{

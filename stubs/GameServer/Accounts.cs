@@ -36,6 +36,18 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Opens an account with this name and password; null if the name is empty or taken.</summary>
+		public static Account Register(string userName, string password)
+		{
+			lock (gate)
+			{
+				if (userName.Length == 0 || byName.ContainsKey(userName)) return null;
+				var a = new Account { userName = userName, password = password, puid = (nextPuid++).ToString() };
+				byName[userName] = a;
+				return a;
+			}
+		}
+
 		/// <summary>The account of this user name, or null.</summary>
 		public static Account OfName(string userName)
 		{

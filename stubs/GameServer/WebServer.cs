@@ -19,6 +19,7 @@ namespace GameServer
 	{
 		// the keys of the branch setting's serverSettings
 		const string MobileLoginKey = "mlk-3d9f2a7c";
+		const string MobileRegisterKey = "mrk-7a41e6d2";
 		const string MobileIosRechargeKey = "irk-5c0e9b13";
 		const string ScanDirectKey = "ScanKey0Local127Fish3dPC";
 
@@ -141,6 +142,7 @@ namespace GameServer
 				case "/login_pc": type = "application/json"; reply = Login(p, request.RemoteEndPoint.Address.ToString()); break;
 				case "/getLoginNotice": type = "application/json"; reply = notice == null ? "{\"flag\":0}" : notice.ToString(Formatting.None); break;
 				case "/mobile_login": reply = SendCode(p); break;
+				case "/mobile_register": reply = Register(p); break;
 				case "/get_phone_number":
 					type = "application/json";
 					if (Get(p, "m") != Md5(Get(p, "userid"), MobileLoginKey)) { status = 403; reply = "sign error"; break; }
@@ -210,6 +212,30 @@ namespace GameServer
 			if (string.IsNullOrEmpty(phone)) return "-1|手机号码错误";
 			sentCodes[phone] = random.Next(100000, 1000000).ToString();
 			return "1|验证码已发送";
+		}
+
+		// mobile_register, signed with the register key: type=7 (fast) | 1 (normal, uid idcard email) sends the phone a code;
+		// type=6 (fast: the phone is the user name) | 2 (normal: uid) makes the account, pwd=Base64(password), with the code
+		// sent: "1|..." or "-1|..."
+		static string Register(Dictionary<string, string> p)
+		{
+			string kind = Get(p, "type"), phone = Get(p, "phone"), code;
+			string sign = kind == "1" ? Md5(phone, Get(p, "idcard"), Get(p, "email"), MobileRegisterKey)
+				: kind == "2" ? Md5(phone, Get(p, "idcard"), Get(p, "email"), Get(p, "mid"), Get(p, "sid"), Get(p, "mac"), MobileRegisterKey)
+				: Md5(phone, Get(p, "pwd"), Get(p, "mid"), Get(p, "sid"), Get(p, "mac"), MobileRegisterKey);
+			if (Get(p, "md5") != sign) return "-1|签名错误";
+			if (string.IsNullOrEmpty(phone)) return "-1|手机号码错误";
+			if (kind == "7" || kind == "1")
+			{
+				sentCodes[phone] = random.Next(100000, 1000000).ToString();
+				return "1|验证码已发送";
+			}
+			if (kind != "6" && kind != "2") return "-1|参数错误";
+			if (!sentCodes.TryGetValue(phone, out code) || code != Get(p, "code")) return "-1|验证码错误";
+			string password = Encoding.UTF8.GetString(Convert.FromBase64String(Get(p, "pwd") ?? ""));
+			if (Accounts.Register(kind == "6" ? phone : Get(p, "uid") ?? "", password) == null) return "-1|用户名已存在";
+			sentCodes.Remove(phone);
+			return kind == "6" ? "1|快速注册成功" : "1|注册成功";
 		}
 
 		// bind_phone: account, userID, pwd, phonenum, code, m=md5(userID+pwd+key)

@@ -535,7 +535,7 @@ public class UILogin : MonoBehaviour
 
 		GameCenter.onEvroTixUserFastRegister(phoneInputRegFast.value,captchaInputRegFast.value,passwordInputRegFast.value);
 
-		CloseReg();
+		CloseRegFast();
 
 	}
 
