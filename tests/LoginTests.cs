@@ -62,17 +62,19 @@ public class LoginTests
 	{
 		ToLoginInterface();
 		UILogin ui = GameCenter.UILOGIN;
-		ui.accountInput.value = "fisher";
-		ui.passwordInput.value = "fish123";
+		ui.accountInput.value = "angler";
+		ui.passwordInput.value = "reel4567";
 		ui.toggleSaveInfo.value = true;
 
 		ui.UserLogin();
 
 		Host.Until(Host.InLobby, "the account login did not reach the Lobby");
 		Assert.False(GameCenter.SystemConnectionStatus.isVisitorLogin);
-		Assert.NotEqual("fish123", PlayerPrefs.GetString("StoreUserPass"));
-		Assert.Equal("fisher", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserName"), GameCenter.GS.LocalStorageMD5Key));
-		Assert.Equal("fish123", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserPass"), GameCenter.GS.LocalStorageMD5Key));
+		Assert.Equal(Accounts.OfName("fisher").puid, GameCenter.NowUser.puid);	// the launcher's account is sent
+		Assert.Null(Accounts.OfName("angler"));
+		Assert.NotEqual("reel4567", PlayerPrefs.GetString("StoreUserPass"));
+		Assert.Equal("angler", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserName"), GameCenter.GS.LocalStorageMD5Key));
+		Assert.Equal("reel4567", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserPass"), GameCenter.GS.LocalStorageMD5Key));
 		Assert.Equal((int)LoginPlatType.EvroTix, PlayerPrefs.GetInt("UserAutoLoginType"));
 	}
 
@@ -82,13 +84,13 @@ public class LoginTests
 		Host.Start(() =>
 		{
 			PlayerPrefs.SetInt("IsStoreUserInfo", 1);
-			PlayerPrefs.SetString("StoreUserName", EncryptIssue.DesEncrypt("fisher", "f3dLocalStorage"));
-			PlayerPrefs.SetString("StoreUserPass", EncryptIssue.DesEncrypt("fish123", "f3dLocalStorage"));
+			PlayerPrefs.SetString("StoreUserName", EncryptIssue.DesEncrypt("angler", "f3dLocalStorage"));
+			PlayerPrefs.SetString("StoreUserPass", EncryptIssue.DesEncrypt("reel4567", "f3dLocalStorage"));
 		});
 
 		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");
-		Assert.Equal("fisher", GameCenter.UILOGIN.accountInput.value);
-		Assert.Equal("fish123", GameCenter.UILOGIN.passwordInput.value);
+		Assert.Equal("angler", GameCenter.UILOGIN.accountInput.value);
+		Assert.Equal("reel4567", GameCenter.UILOGIN.passwordInput.value);
 		Assert.True(GameCenter.UILOGIN.toggleSaveInfo.value);
 	}
 
@@ -129,8 +131,7 @@ public class LoginTests
 		Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);
 	}
 
-	// Registering is dead in this tree: the register calls only set ConnectionStatus.isHaveTryHTTPRequest, which nothing
-	// polls in the Login state (and the version XML hides the buttons). What runs is the form's own checks.
+	// The register forms' own checks (the version XML hides their buttons on this branch).
 	[Fact]
 	public void RegisterFormsRejectBadEntriesBeforeAnyRequest()
 	{
