@@ -62,17 +62,19 @@ public class LoginTests
 	{
 		ToLoginInterface();
 		UILogin ui = GameCenter.UILOGIN;
-		ui.accountInput.value = "fisher";
-		ui.passwordInput.value = "fish123";
+		ui.accountInput.value = "angler";
+		ui.passwordInput.value = "reel4567";
 		ui.toggleSaveInfo.value = true;
 
 		ui.UserLogin();
 
 		Host.Until(Host.InLobby, "the account login did not reach the Lobby");
 		Assert.False(GameCenter.SystemConnectionStatus.isVisitorLogin);
-		Assert.NotEqual("fish123", PlayerPrefs.GetString("StoreUserPass"));
-		Assert.Equal("fisher", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserName"), GameCenter.GS.LocalStorageMD5Key));
-		Assert.Equal("fish123", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserPass"), GameCenter.GS.LocalStorageMD5Key));
+		Assert.Equal(Accounts.OfName("fisher").puid, GameCenter.NowUser.puid);	// the launcher's account is sent
+		Assert.Null(Accounts.OfName("angler"));
+		Assert.NotEqual("reel4567", PlayerPrefs.GetString("StoreUserPass"));
+		Assert.Equal("angler", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserName"), GameCenter.GS.LocalStorageMD5Key));
+		Assert.Equal("reel4567", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserPass"), GameCenter.GS.LocalStorageMD5Key));
 		Assert.Equal((int)LoginPlatType.EvroTix, PlayerPrefs.GetInt("UserAutoLoginType"));
 	}
 
@@ -82,13 +84,13 @@ public class LoginTests
 		Host.Start(() =>
 		{
 			PlayerPrefs.SetInt("IsStoreUserInfo", 1);
-			PlayerPrefs.SetString("StoreUserName", EncryptIssue.DesEncrypt("fisher", "f3dLocalStorage"));
-			PlayerPrefs.SetString("StoreUserPass", EncryptIssue.DesEncrypt("fish123", "f3dLocalStorage"));
+			PlayerPrefs.SetString("StoreUserName", EncryptIssue.DesEncrypt("angler", "f3dLocalStorage"));
+			PlayerPrefs.SetString("StoreUserPass", EncryptIssue.DesEncrypt("reel4567", "f3dLocalStorage"));
 		});
 
 		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");
-		Assert.Equal("fisher", GameCenter.UILOGIN.accountInput.value);
-		Assert.Equal("fish123", GameCenter.UILOGIN.passwordInput.value);
+		Assert.Equal("angler", GameCenter.UILOGIN.accountInput.value);
+		Assert.Equal("reel4567", GameCenter.UILOGIN.passwordInput.value);
 		Assert.True(GameCenter.UILOGIN.toggleSaveInfo.value);
 	}
 
@@ -129,8 +131,7 @@ public class LoginTests
 		Assert.Equal(GameCenterLoginStatus.Idle, GameCenterLoginWorker.workerState);
 	}
 
-	// Registering is dead in this tree: the register calls only set ConnectionStatus.isHaveTryHTTPRequest, which nothing
-	// polls in the Login state (and the version XML hides the buttons). What runs is the form's own checks.
+	// The register forms' own checks (the version XML hides their buttons on this branch).
 	[Fact]
 	public void RegisterFormsRejectBadEntriesBeforeAnyRequest()
 	{
@@ -159,6 +160,42 @@ public class LoginTests
 		ui.passwordInputRegFastRepeat.value = "fish4321";
 		ui.FastRegisterNewUser();
 		Assert.Equal("注册信息错误，新密码输入不一致！", GameCenter.ALERT.alertLabel.text);
+	}
+
+	// The register requests go out when the Lobby is reached: the form leaves the request with ConnectionStatus while the
+	// launcher's login runs, and GameControl's Lobby state sends it (GameControlHttpHelper), first the code to the phone,
+	// then, in the next play, the registration with that code.
+	[Fact]
+	public void AFastRegistrationIsSentFromTheLobbyAndItsAccountLogsInFromTheLauncher()
+	{
+		Host.Start();
+		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");
+		UILogin ui = GameCenter.UILOGIN;
+		ui.ShowRegFast();
+		ui.phoneInputRegFast.value = Phone;
+		ui.onEvroTixUserSendPhoneCodeForFastRegister();
+		Host.Until(() => WebServer.SentCode(Phone) != null, "the code request did not reach the server from the Lobby", 20f);
+		Host.Until(() => Host.InLobby() && !GameCenter.SystemConnectionStatus.isHaveTryHTTPRequest, "the Lobby did not go on after the code request");
+
+		Host.NewPlay();
+		Program.LoadFirstScene(Program.LauncherArgs);
+		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");
+		ui = GameCenter.UILOGIN;
+		ui.ShowRegFast();
+		ui.phoneInputRegFast.value = Phone;
+		ui.captchaInputRegFast.value = WebServer.SentCode(Phone);
+		ui.passwordInputRegFast.value = "reel6789";
+		ui.passwordInputRegFastRepeat.value = "reel6789";
+		ui.FastRegisterNewUser();
+		Assert.False(ui.fastRegHolder.activeSelf);
+		Host.Until(() => Accounts.OfName(Phone) != null, "the registration did not reach the server from the Lobby", 20f);
+		Host.Until(() => Host.InLobby() && !GameCenter.SystemConnectionStatus.isHaveTryHTTPRequest, "the Lobby did not go on after the registration");
+		Assert.Null(WebServer.SentCode(Phone));
+
+		Host.NewPlay();
+		Program.LoadFirstScene(new[] { "username=" + Phone, "usersign=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("reel6789")), "logintype=0" });
+		Host.Until(Host.InLobby, "the registered account did not log in");
+		Assert.Equal(Accounts.OfName(Phone).puid, GameCenter.NowUser.puid);
 	}
 
 	[Fact]
