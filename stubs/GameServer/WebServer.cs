@@ -1,6 +1,6 @@
 // Stand-in for the game's login web server (HTTP), on 127.0.0.1: the version XML (with the servers it names) and the
-// settings XML, login (the token and the socket address), the login notice (if one is put up), SMS codes, phone
-// binding, password changes, scan-to-login, the images named in the game data, and the pay calls, which answer unpaid.
+// settings XML, login (the token and the socket address), the login notice (if one is put up), SMS codes, register,
+// phone binding, password changes, scan-to-login, the images named in the game data, and the pay calls, which answer unpaid.
 // Requests signed with a key of the branch setting (src/Assets/Resources/Database/EvroTixPCPackage.json) are checked
 // against the same key.
 using System;
