@@ -283,7 +283,7 @@ public class RoomTests
 
 	#region 16 torpedo
 	[Fact]
-	public void ATorpedoChosenOnTheSkillBarKillsTheFishItHits()
+	public void ATorpedoChosenOnTheSkillBarKillsTheFishItHitsAndIsSpent()
 	{
 		Host.ToLobby();
 		ToRoom();
@@ -300,22 +300,16 @@ public class RoomTests
 		Host.Until(() => hit.All(id => GameCenter.FM.GetFish(id) == null || GameCenter.FM.GetFish(id).isDeadFish), "the torpedo's fish did not die");
 		Assert.True(GameCenter.NowUser.coin > 10000);
 		Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
-	}
 
-	[Fact]
-	public void ATorpedoThePlayerDoesNotHoldCannotBeChosen()
-	{
-		Host.ToLobby();
-		ToRoom();
-
+		// the server tells the items it has left: the torpedo is gone from the skill bar and the bag, and cannot be chosen again
+		Host.Until(() => GameCenter.SKILL.skillTorpedoList[0].countLabel.text == "0", "the spent torpedo is still counted");
+		Assert.Equal(0, GameCenter.NowUser.GetItemCount("TORPEDO_2"));
 		UICamera.Notify(Skill(SkillType.Mutiple).gameObject, "OnClick", null);
-		UICamera.Notify(GameCenter.SKILL.skillTorpedoList[1].gameObject, "OnClick", null);   // TORPEDO_3: none
+		UICamera.Notify(GameCenter.SKILL.skillTorpedoList[0].gameObject, "OnClick", null);
 		Tap(Vector3.zero);
-
-		Assert.Equal("0", GameCenter.SKILL.skillTorpedoList[1].countLabel.text);
 		Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
 		Host.Sent("shoot");
-		Assert.Equal(0, Host.Count("shoot_torpedo"));
+		Assert.Equal(1, Host.Count("shoot_torpedo"));
 	}
 
 	[Fact]

@@ -127,6 +127,7 @@ namespace GameServer
 				u.torpedoSigns[m["torpedo_sign"]] = m["torpedo_type"];
 				u.torpedoes++;
 				toRoom(r, u, M(type, "user_id", u.puid, "torpedo_type", m["torpedo_type"], "direction", m["direction"], "torpedo_sign", m["torpedo_sign"]));
+				send(s, items(u));
 				break;
 			case "hit_torpedo":   // kills every listed fish still swimming
 			{

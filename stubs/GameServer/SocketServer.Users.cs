@@ -73,7 +73,7 @@ namespace GameServer
 				send(s, record(u, M(type)));
 				break;
 			case "user_item_list":
-				send(s, M(type, "items", J(u.items.Where(i => i.Value > 0).Select(i => new { propId = i.Key, count = i.Value })), "items_119", "[]", "items_120", "[]"));
+				send(s, items(u));
 				break;
 			case "name_ico_update":
 				u.name = m["name"];
@@ -340,6 +340,12 @@ namespace GameServer
 			Msg m = M("user_update", "user_id", u.puid, "bullet", u.coin, "diamond", u.diamond, "coupons", u.coupons, "voucher", u.voucher);
 			if (u.room != null) toRoom(u.room, null, m);
 			else send(u, m);
+		}
+
+		/// <summary>The user's items, as user_item_list answers them; also sent unasked after the items change.</summary>
+		static Msg items(User u)
+		{
+			return M("user_item_list", "items", J(u.items.Where(i => i.Value > 0).Select(i => new { propId = i.Key, count = i.Value })), "items_119", "[]", "items_120", "[]");
 		}
 
 		static void fail(Session s, string type, int status, string desc = null)

@@ -242,9 +242,15 @@ public class PostOffice : MonoBehaviour {
 			GameCenter.userLogined = true;
 			MsgOut (NetMessageType.ItemList);
 			break;
-		case "user_item_list":	// items, items_119, items_120 : [{propId, count}]
+		case "user_item_list":	// items, items_119, items_120 : [{propId, count}]; 物品变化后 (鱼雷, 抽奖, 礼包) 也作推送
 			GameCenter.NowUser.SetItemList (json<ServerUserItemList> ("item_user", "items"), json<ServerUserItemList> ("item_user", "items_119"), json<ServerUserItemList> ("item_user", "items_120"));
 			GameCenter.userItemInited = true;
+			if (GameCenter.WINDOW != null) {
+				GameCenter.WINDOW.OnRefresh (WindowType.BagWindow);
+			}
+			if (GameCenter.SKILL != null) {
+				GameCenter.SKILL.OnSkillUpdate ();
+			}
 			break;
 		case "name_ico_update":	// name, avatar_index
 			GameCenter.UserOnUpdateUserInfo (text ("name"), number ("avatar_index"));
