@@ -460,22 +460,51 @@ public class RoomTests
 
 	#region 21 lucky draw
 	[Fact]
-	public void TheLuckyDrawShowsTheKillsStillNeededAndDrawsNothingBefore()
+	public void TheLuckyDrawCountsThePrizeFishKilledAndADrawPaysIntoTheItems()
 	{
 		Host.ToLobby();
 		ToRoom();
 		GameWindowControl window = (GameWindowControl)GameCenter.WINDOW;
+		WindowLuckyDraw draw = window.windowLuckyDraw;
+		WindowDrawResult result = window.windowDrawResult;
 
 		window.openWindowLuckyDraw();
-		window.windowLuckyDraw.OpenLottey();
+		draw.OpenLottey();   // no prize fish killed yet: nothing to draw
 		Player.Run(0.3f);
-
-		Assert.Equal("0/5", window.windowLuckyDraw.hitLabel.text);
-		Assert.Equal("青铜抽奖", window.windowLuckyDraw.nameLabel.text);
-		Assert.True(window.windowLuckyDraw.buttonBook.gameObject.activeSelf);
-		Assert.False(window.windowLuckyDraw.buttonDraw.gameObject.activeSelf);
-		Assert.False(window.windowDrawResult.gameObject.activeSelf);
+		Assert.Equal("0/1", draw.hitLabel.text);
+		Assert.Equal("青铜抽奖", draw.nameLabel.text);
+		Assert.True(draw.buttonBook.gameObject.activeSelf);
+		Assert.False(draw.buttonDraw.gameObject.activeSelf);
+		Assert.False(result.gameObject.activeSelf);
 		Assert.Equal(0, Host.Count("lottery"));
+		window.closeWindowLuckyDraw();
+
+		// a torpedo kills the first fish on screen: fired when a prize fish is among them
+		Host.Until(() => GameCenter.FM.GetAllAliveFish().Take(GameCenter.TorpedoHitCount[TorpedoType.Level1]).Any(id => GameCenter.FM.GetFish(id).fishInfo.isPrizeFish),
+			"no prize fish swam in", 60f);
+		UICamera.Notify(Skill(SkillType.Mutiple).gameObject, "OnClick", null);
+		UICamera.Notify(GameCenter.SKILL.skillTorpedoList[0].gameObject, "OnClick", null);
+		Tap(Vector3.zero);
+		Host.Until(() => GameCenter.UIGAME.hitProgressLabel.text == "1/1", "the prize fish killed did not count");
+		Assert.True(GameCenter.UIGAME.buttonOpen.activeSelf);
+
+		window.openWindowLuckyDraw();
+		Assert.True(draw.buttonDraw.isEnabled);
+		LotteryInfo lottery = GameCenter.GD.lotteryInfoes.First(l => l.name == draw.nameLabel.text);   // the richest draw the prize fish paid for
+		System.Func<string, int> held = id => id == "COIN" ? GameCenter.NowUser.coin : id == "DIAMOND" ? GameCenter.NowUser.diamond : GameCenter.NowUser.GetItemCount(id);
+		var before = lottery.prizeList.ToDictionary(p => p.id, p => held(p.id));
+		draw.OpenLottey();
+		Assert.True(result.gameObject.activeSelf);
+		Host.Until(() => result.items[1].canClick, "the prizes were not turned over");
+		UICamera.Notify(result.items[1].gameObject, "OnClick", null);
+
+		Assert.Equal(lottery.index.ToString(), Host.Sent("lottery")["lottery_type"]);
+		Host.Until(() => result.buttonSure.activeSelf, "the prize drawn was not shown");
+		IdWithCount prize = lottery.prizeList.First(p => GameCenter.GD.GetItemInfo(p.id).name == result.items[1].nameLabel.text);
+		Assert.Equal(prize.count.ToString(), result.items[1].countLabel.text);
+		Host.Until(() => held(prize.id) == before[prize.id] + prize.count, "the prize drawn is not in the items");
+		Host.Until(() => GameCenter.UIGAME.hitProgressLabel.text == "0/1", "the draw did not start the count again");
+		Assert.False(GameCenter.UIGAME.buttonOpen.activeSelf);
 	}
 	#endregion
 

@@ -165,6 +165,8 @@ static class Scenes
 		window.windowLuckyDraw.buttons = Rows<UIToggle>(window.windowLuckyDraw, GameCenter.GD.lotteryInfoes.Count, "Button");   // "Button1".. : its handler reads the number
 		window.windowLuckyDraw.items = Rows<UILuckyDrawItem>(window.windowLuckyDraw, 3);
 		window.windowDrawResult.items = Rows<UILuckyDrawResultItem>(window.windowDrawResult, 3);
+		Object.Destroy(window.windowLuckyDraw.windowDrawResult.gameObject);   // the lucky draw's result window is the window control's own
+		window.windowLuckyDraw.windowDrawResult = window.windowDrawResult;
 		ui.batterys = new BatteryControl[4];
 		ani.batteryPoints = new Transform[4];
 		for (int i = 0; i < 4; i++)

@@ -23,7 +23,7 @@ namespace GameServer
 		static readonly (int index, int room, string item, int fee)[] pvpInfos = { (5, 9, "COIN", 10000), (6, 5, "COIN", 0), (7, 6, "TICKET_PK_ENTRY", 1), (8, 7, "COIN", 100000) };
 		// GameDatabase.pveSkillInfoes, skill_type 1..4: the item, its duration, its diamond cost without the item, and whether it is a switch
 		static readonly (string item, int ts, int diamond, int asSwitch)[] skills = { ("TOOLSLOCK", 30, 2, 0), ("TOOLSAUTO", -1, 0, 1), ("TOOLSRAGE", 30, 5, 0), ("TOOLSDIAMOND", -1, 1, 1) };
-		const int LotteryHits = 5;
+		const int LotteryHits = 1;   // prize fish killed for a draw: one, so that a play reaches its draw soon
 		const int SpawnMs = 1500, FishLifeMs = 40000, MaxFish = 40;
 		const int OnlinePrizeMs = 3000, OnlinePrizeCoin = 500;
 		const int BriberyShots = 10, BriberyCoin = 1000, HelpCoin = 1000;
@@ -112,12 +112,14 @@ namespace GameServer
 				int coin = gun * f.mult;
 				u.coin += coin;
 				u.kills++;
+				Msg dead = M(type, "user_id", u.puid, "fish_id", id, "coin", coin, "diamond", 0, "items", "[]");
 				if (f.prize)
 				{
 					u.fishHit++;
 					u.fishPrize += coin;
+					lotteryData(u, dead);
 				}
-				toRoom(r, null, M(type, "user_id", u.puid, "fish_id", id, "coin", coin, "diamond", 0, "items", "[]"));
+				toRoom(r, null, dead);
 				changed(u);
 				break;
 			}
@@ -136,6 +138,7 @@ namespace GameServer
 				u.torpedoSigns.Remove(m["torpedo_sign"]);
 				int level = int.Parse(torpedo.Substring(torpedo.LastIndexOf('_') + 1)), coin = 0;
 				List<string> dead = new List<string>();
+				int prizeHits = u.fishHit;
 				foreach (string id in m["fish_ids"].Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 				{
 					Fish f;
@@ -143,10 +146,15 @@ namespace GameServer
 					coin += f.mult * level * TorpedoCoin;
 					r.fish.Remove(id);
 					dead.Add(id);
+					if (!f.prize) continue;
+					u.fishHit++;
+					u.fishPrize += f.mult * level * TorpedoCoin;
 				}
 				u.coin += coin;
 				u.kills += dead.Count;
-				toRoom(r, null, M(type, "user_id", u.puid, "fish_ids", string.Join(",", dead), "coin", coin, "ext_coin", 0));
+				Msg reply = M(type, "user_id", u.puid, "fish_ids", string.Join(",", dead), "coin", coin, "ext_coin", 0);
+				if (u.fishHit != prizeHits) lotteryData(u, reply);
+				toRoom(r, null, reply);
 				changed(u);
 				break;
 			}
@@ -177,8 +185,9 @@ namespace GameServer
 				u.fishHit = 0;
 				u.fishPrize = 0;
 				give(u, pick == 0 ? "COIN" : pick == 1 ? "DIAMOND" : l.torpedo, pick == 0 ? l.coin : pick == 1 ? l.diamond : 1);
-				send(s, M(type, "coin", pick == 0 ? l.coin : 0, "diamond", pick == 1 ? l.diamond : 0, "item", pick == 2 ? l.torpedo : "NULL"));
+				send(s, lotteryData(u, M(type, "coin", pick == 0 ? l.coin : 0, "diamond", pick == 1 ? l.diamond : 0, "item", pick == 2 ? l.torpedo : "NULL")));
 				changed(u);
+				if (pick == 2) send(s, items(u));
 				break;
 			}
 			case "online_prize_get":   // ready OnlinePrizeMs after entering a room or after the last one
@@ -329,6 +338,12 @@ namespace GameServer
 			if (u.helpToken != null || u.helpLeft <= 0) return;
 			u.helpToken = Guid.NewGuid().ToString("N");
 			send(u, M("help_coin", "value", HelpCoin, "count", u.helpLeft, "token", u.helpToken));
+		}
+
+		/// <summary>Adds the user's lottery counters, under the user record's names, to a message that changes them.</summary>
+		static Msg lotteryData(User u, Msg m)
+		{
+			return with(m, "coin_fish_hit", u.fishHit, "coin_fish_prize", u.fishPrize, "coin_fish_hit_limit", LotteryHits);
 		}
 
 		static Msg briberyStatus(User u)

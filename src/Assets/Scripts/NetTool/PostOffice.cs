@@ -333,11 +333,13 @@ public class PostOffice : MonoBehaviour {
 		case "lock_fish":		// 其他玩家锁定 : user_id, fish_id ("NULL" 取消)
 			GameCenter.UserOnLockFish (userId, text ("fish_id"));
 			break;
-		case "hit":				// 鱼死 : user_id, fish_id, coin, diamond, items : [{id, count}]
+		case "hit":				// 鱼死 : user_id, fish_id, coin, diamond, items : [{id, count}], 奖金鱼时另有抽奖计数
 			GameCenter.UserOnFishDead (userId, text ("fish_id"), number ("coin"), number ("diamond"), array<IdWithCount> ("items"));
+			lotteryData (userId);
 			break;
-		case "hit_torpedo":		// user_id, fish_ids : "a,b", coin, ext_coin
+		case "hit_torpedo":		// user_id, fish_ids : "a,b", coin, ext_coin, 打死奖金鱼时另有抽奖计数
 			GameCenter.UserOnTorpedoFishDead (userId, list ("fish_ids"), number ("coin"), number ("ext_coin"));
+			lotteryData (userId);
 			break;
 		case "battery_upgrade":	// gun_value
 			GameCenter.UserOnBatteryUpgrade (number ("gun_value"));
@@ -364,8 +366,9 @@ public class PostOffice : MonoBehaviour {
 				GameCenter.UserOnDiamond (userId, isStart);
 			}
 			break;
-		case "lottery":			// coin, diamond, item ("NULL" 为无)
+		case "lottery":			// coin, diamond, item ("NULL" 为无), 抽奖计数 (清零)
 			GameCenter.UserOnOpenedLottery (number ("coin"), number ("diamond"), text ("item", "NULL"));
+			lotteryData (GameCenter.NowUser.userId);
 			break;
 		case "chat":			// 推送 : user_id, content
 			GameCenter.UserOnChat (userId, text ("content"));
@@ -680,6 +683,14 @@ public class PostOffice : MonoBehaviour {
 				GameCenter.UserOnErrorRespones (type, ErrorDefine.SUCCESS, false);
 			}
 		}
+	}
+
+	// 抽奖计数 (用户资料的字段名) : coin_fish_hit, coin_fish_prize, coin_fish_hit_limit; 只在有变化时随消息发来, 只算本人的
+	void lotteryData (string userId)
+	{
+		if (!inMsg.ContainsKey ("coin_fish_hit") || !GameCenter.IsUserMainUser (userId)) return;
+		GameCenter.NowUser.UpdateUserLotteryData (number ("coin_fish_hit"), number ("coin_fish_prize"), number ("coin_fish_hit_limit"));
+		GameCenter.UserOnUpdateLotteryButton ();
 	}
 	#endregion
 
