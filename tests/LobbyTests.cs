@@ -430,7 +430,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void FriendsCardSetsTheSecondPasswordAndRemovingAskedFirst()
+	public void FriendsCardSetsTheSecondPasswordGivesACharmGiftWithItAndRemovingAskedFirst()
 	{
 		Peer angler = null;
 		Host.ToLobby(() =>
@@ -464,6 +464,19 @@ public class LobbyTests
 		card.OnUserChangeSecondPass();
 		Assert.Equal("123456", Host.Sent("sec_pwd_modify")["pwd"]);
 		Host.Until(() => card.bankPass.activeSelf, "the bank password input did not open");
+
+		GameCenter.POST.MsgOut(NetMessageType.BankDeposit, 5000);   // a gift is paid with the safe's coin: put there as the Bank scene does
+		Host.Until(() => GameCenter.NowUser.coin == 5000, "the coins did not go into the safe box");
+		Assert.Equal("香水", card.items[1].titleLabel.text);
+		card.bankPassInput.value = "123456";
+		UICamera.Notify(card.items[0].gameObject, "OnClick", null);   // flowers, worth a charm point each
+		Assert.Equal("1", card.giveCountInput.value);
+		Assert.True(card.buttonGive.isEnabled);
+		card.OnUsetGiveCharmGift();
+		var gift = Host.Sent("charm_gift");
+		Assert.Equal(angler.puid, gift["receive_puid"]);
+		Assert.Equal("123456", gift["pwd"]);
+		Host.Until(() => angler.Ask("get_user_info")["charm"] == "1", "the friend got no charm");
 
 		friends.friendItems[0].RemoveFriend();
 		Assert.Equal("确定删除该好友吗？", Host.Alerted());

@@ -106,10 +106,10 @@ public class SceneTests
 	public void BankCharmDialSpendsTheCharmAnotherPlayerGaveAndIsRefusedWithoutCharm()
 	{
 		Host.ToLobby();
-		Peer giver = new Peer("giver");   // a friend gives 10 charm, paid with 1000 of its safe's coin each
+		Peer giver = new Peer("giver");   // a friend gives ten gifts worth 10 charm, paid with 1000 of its safe's coin each
 		giver.Ask("safe_pwd_modify", "pwd", "999999");
 		giver.Ask("safe_coin_in", "score", "10000");
-		giver.Ask("charm_gift", "receive_puid", GameCenter.NowUser.puid, "num", "10", "pwd", "999999");
+		giver.Ask("charm_gift", "receive_puid", GameCenter.NowUser.puid, "gift_id", "1", "num", "10", "pwd", "999999");
 		UIBank bank = EnterBank();
 		Assert.Equal("10", bank.bankCharm.charmLabel.text);
 		Assert.Equal("3", bank.bankCharm.leftCountLabel.text);

@@ -105,6 +105,7 @@ static class Scenes
 		friends.friendItems = Rows<UIFriendItem>(friends, 5);
 		friends.requestItems = Rows<UIFriendItem>(friends, 5);
 		friends.messageItems = Rows<UIMailItem>(friends, 5);
+		friends.friendInfoControl.items = Rows<UIFriendGiftItem>(friends.friendInfoControl, 3);   // the charm gifts
 		window.windowRank.useItems = Rows<UIRankingItem>(window.windowRank, 3);
 		window.windowRank.coinItems = Rows<UIRankingItem>(window.windowRank, 3);
 		window.windowEvent.buttons = Rows<UIEventButton>(window.windowEvent, 5);

@@ -157,7 +157,7 @@ namespace GameServer
 				break;
 			case "friend_list":
 				send(s, M(type, "list", J(u.friends.Select(p => users[p]).Select(f => new { id = f.puid, friendPuid = f.puid, friendUserName = f.name,
-					friendVip = f.vip, friendAvatar = f.avatar, friendCoin = f.coin, friendCharm = f.charm }))));
+					friendVip = f.vip, friendAvatar = f.avatar, friendCoin = f.coin, friendCharm = f.charm })), "gift_list", J(charmGifts.Select(g => new { g.id, g.desc, g.worth, g.limitNum }))));
 				break;
 			case "friend_req_list":
 				send(s, M(type, "list", J(u.requests)));

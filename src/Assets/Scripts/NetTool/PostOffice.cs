@@ -421,7 +421,10 @@ public class PostOffice : MonoBehaviour {
 				Array.ConvertAll (array<ServerTopBoardInfo> ("list"), info => new TopBoardInfo (info)),
 				new TopBoardInfo (JsonUtility.FromJson<ServerTopBoardInfo> (text ("self", "{}"))));
 			break;
-		case "friend_list":		// list : [{id, friendPuid, friendUserName, friendVip, friendAvatar, friendCoin, friendCharm}]
+		case "friend_list":		// list : [{id, friendPuid, friendUserName, friendVip, friendAvatar, friendCoin, friendCharm}], gift_list : 可赠送的魅力礼物 [{id, desc, worth, limitNum}]
+			if (inMsg.ContainsKey ("gift_list")) {
+				GameCenter.NowCharmGiftList = array<CharmGiftInfo> ("gift_list");
+			}
 			GameCenter.UserOnGetFriendsList (Array.ConvertAll (array<ServerFriendInfo> ("list"), info => new FriendInfo (info)));
 			break;
 		case "friend_req_list":	// list : [{id, fromPuid, fromUserName, fromVip, fromAvatar}]
