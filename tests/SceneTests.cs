@@ -56,7 +56,7 @@ public class SceneTests
 	}
 
 	[Fact]
-	public void BankKeepsCoinInTheSafeBoxAndGivesItBackForItsPasswordThenReturnsToTheLobby()
+	public void BankKeepsCoinInTheSafeBoxAndGivesItBackForItsPasswordThenReturnsToTheLobbyAndCoolsDown()
 	{
 		UIBank bank = OpenBank();
 		Assert.Equal(SafePassword, Host.Sent("safe_pwd_modify")["pwd"]);
@@ -69,9 +69,19 @@ public class SceneTests
 		Host.Until(() => bank.bankCoinLabel.text == "3000", "the draw did not arrive");
 		Assert.Equal("7000", bank.coinLabel.text);
 
+		GameCenter.GS.BankCoolDownDuration = 3;   // the version XML's ten seconds, shortened
 		bank.ExitBank();
 		Scenes.Reach("Lobby");
 		Assert.Equal("7000", GameCenter.UILOBBY.coinLabel.text);
+
+		GameCenter.UILOBBY.OnUserJoinBank();   // within the cool-down that leaving started
+		Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.BANK_ON_COOLDOWN), Host.Alerted());
+		GameCenter.ALERT.OnAction();
+		Player.Run(1f);
+		Assert.True(Host.InLobby());
+		Player.Run(2.2f);
+		GameCenter.UILOBBY.OnUserJoinBank();
+		Scenes.Reach("Bank");
 	}
 
 	[Fact]

@@ -528,8 +528,9 @@ public class PostOffice : MonoBehaviour {
 			GameCenter.NowSmallGameType = number ("game_type");
 			GameCenter.GotoSmallGameScene ();
 			break;
-		case "safe_left":
+		case "safe_left":		// 离开保险柜后冷却 GS.BankCoolDownDuration 秒 (版本 XML 的 bankcooldownduration) 才能再进
 			if (GameCenter.IsState (SystemStatus.Bank)) {
+				GameCenter.BankCoolDownETA = DateTime.Now.AddSeconds (GameCenter.GS.BankCoolDownDuration);
 				GameCenter.GotoLobbySceneSimple ();
 			}
 			break;
