@@ -156,7 +156,7 @@ public class LobbyTests
 	}
 
 	[Fact]
-	public void GiftCodeGoesToTheServerAndAnUnknownCodeShowsTheError()
+	public void GiftCodeOpensItsPrizeOnceAndAWrongOrUsedCodeShowsTheError()
 	{
 		Host.ToLobby();
 		UILobby lobby = GameCenter.UILOBBY;
@@ -171,6 +171,22 @@ public class LobbyTests
 		Assert.Equal("FISH2020", Host.Sent("open_gift")["code"]);
 		Assert.Equal("礼包码错误", Host.Alerted());
 		Assert.False(lobby.exchangeHolder.activeSelf);
+		GameCenter.ALERT.OnAction();
+
+		lobby.ShowExchangeView();
+		lobby.exchangeInput.value = "NEWBEE888";   // 5000 coin and a bronze torpedo
+		lobby.OnUserOpenPackage();
+		Assert.Equal(GameCenter.DD.GetText("S_OpenPackageFinish"), Host.Alerted());
+		Host.Until(() => GameCenter.NowUser.GetItemCount("TORPEDO_1") == 3, "the gift's torpedo is not in the items");
+		Host.Until(() => lobby.coinLabel.text == "15000", "the gift's coin did not come");
+		GameCenter.ALERT.OnAction();
+
+		lobby.ShowExchangeView();
+		lobby.exchangeInput.value = "NEWBEE888";
+		lobby.OnUserOpenPackage();
+		Assert.Equal("已领取过同批次礼包", Host.Alerted());
+		Assert.Equal(3, GameCenter.NowUser.GetItemCount("TORPEDO_1"));
+		Assert.Equal(15000, GameCenter.NowUser.coin);
 	}
 	#endregion
 

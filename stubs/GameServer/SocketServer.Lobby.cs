@@ -22,6 +22,8 @@ namespace GameServer
 			(100, 30, 5000), (200, 50, 10000), (500, 80, 20000), (1000, 100, 50000) };   // GameDatabase.weaponUpgradeInfoes: result gun value, needDiamond, coinPrize
 		static readonly (string item, int count)[] martPrices = { ("TORPEDO_5", 1), ("TORPEDO_5", 5), ("TORPEDO_5", 10), ("TORPEDO_6", 2), ("TORPEDO_6", 10), ("TORPEDO_6", 20) };   // GameDatabase.martItemInfoes index 1..6
 		static long shotCoins;   // the jackpot is 1% of every coin shot
+		static readonly Dictionary<string, (string item, int count)[]> giftCodes = new Dictionary<string, (string, int)[]> {
+			["NEWBEE888"] = new[] { ("COIN", 5000), ("TORPEDO_1", 1) }, ["VIP666"] = new[] { ("DIAMOND", 20) }, ["FISHKING"] = new[] { ("TORPEDO_2", 1) } };   // each opens once for a user
 
 		class Skin { public string skin_pojo_id, skin_id, price_id, expire_date = ""; public bool is_active, is_equiped, is_permanent; }
 
@@ -43,9 +45,17 @@ namespace GameServer
 				changed(u);
 				break;
 			}
-			case "open_gift":   // no gift codes are issued
-				fail(s, type, 271);
+			case "open_gift":   // one of giftCodes, not opened by this user before
+			{
+				(string item, int count)[] prizes;
+				if (!giftCodes.TryGetValue(m["code"], out prizes)) { fail(s, type, 271); break; }
+				if (!u.codesOpened.Add(m["code"])) { fail(s, type, 275); break; }
+				foreach (var p in prizes) give(u, p.item, p.count);
+				send(s, M(type));
+				changed(u);
+				send(s, items(u));
 				break;
+			}
 			case "promo_events_init":
 				send(s, M(type, "events", J(new object[] {
 					new { eventId = "1", startDate = "2020-01-01", endDate = "2030-12-31", mainTitle = "公告", subTitle = "欢迎", eventDesc = "欢迎来到捕鱼", imgAddress = "", webUrl = "",

@@ -43,6 +43,7 @@ namespace GameServer
 			public List<PoolFish> pool = new List<PoolFish>();
 			public List<PoundFish> pond = new List<PoundFish>();
 			public HashSet<string> sevenClaimed = new HashSet<string>();
+			public HashSet<string> codesOpened = new HashSet<string>();   // gift codes
 			public Dictionary<string, int> bets = new Dictionary<string, int>();
 			public Dictionary<string, int> bullets = new Dictionary<string, int>();
 			public Dictionary<string, string> torpedoSigns = new Dictionary<string, string>();
