@@ -131,7 +131,7 @@ namespace GameServer
 				toRoom(r, u, M(type, "user_id", u.puid, "torpedo_type", m["torpedo_type"], "direction", m["direction"], "torpedo_sign", m["torpedo_sign"]));
 				send(s, items(u));
 				break;
-			case "hit_torpedo":   // kills every listed fish still swimming
+			case "hit_torpedo":   // kills every listed fish still swimming; its prize fish count towards the lottery
 			{
 				string torpedo;
 				if (r == null || !u.torpedoSigns.TryGetValue(m["torpedo_sign"], out torpedo)) break;
