@@ -283,7 +283,7 @@ public class RoomTests
 
 	#region 16 torpedo
 	[Fact]
-	public void ATorpedoChosenOnTheSkillBarKillsTheFishItHits()
+	public void ATorpedoChosenOnTheSkillBarKillsTheFishItHitsAndIsSpent()
 	{
 		Host.ToLobby();
 		ToRoom();
@@ -300,22 +300,16 @@ public class RoomTests
 		Host.Until(() => hit.All(id => GameCenter.FM.GetFish(id) == null || GameCenter.FM.GetFish(id).isDeadFish), "the torpedo's fish did not die");
 		Assert.True(GameCenter.NowUser.coin > 10000);
 		Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
-	}
 
-	[Fact]
-	public void ATorpedoThePlayerDoesNotHoldCannotBeChosen()
-	{
-		Host.ToLobby();
-		ToRoom();
-
+		// the server tells the items it has left: the torpedo is gone from the skill bar and the bag, and cannot be chosen again
+		Host.Until(() => GameCenter.SKILL.skillTorpedoList[0].countLabel.text == "0", "the spent torpedo is still counted");
+		Assert.Equal(0, GameCenter.NowUser.GetItemCount("TORPEDO_2"));
 		UICamera.Notify(Skill(SkillType.Mutiple).gameObject, "OnClick", null);
-		UICamera.Notify(GameCenter.SKILL.skillTorpedoList[1].gameObject, "OnClick", null);   // TORPEDO_3: none
+		UICamera.Notify(GameCenter.SKILL.skillTorpedoList[0].gameObject, "OnClick", null);
 		Tap(Vector3.zero);
-
-		Assert.Equal("0", GameCenter.SKILL.skillTorpedoList[1].countLabel.text);
 		Assert.Equal(FireAmmoType.Bullet, GameCenter.NowFireStatus.nextShoot);
 		Host.Sent("shoot");
-		Assert.Equal(0, Host.Count("shoot_torpedo"));
+		Assert.Equal(1, Host.Count("shoot_torpedo"));
 	}
 
 	[Fact]
@@ -466,22 +460,51 @@ public class RoomTests
 
 	#region 21 lucky draw
 	[Fact]
-	public void TheLuckyDrawShowsTheKillsStillNeededAndDrawsNothingBefore()
+	public void TheLuckyDrawCountsThePrizeFishKilledAndADrawPaysIntoTheItems()
 	{
 		Host.ToLobby();
 		ToRoom();
 		GameWindowControl window = (GameWindowControl)GameCenter.WINDOW;
+		WindowLuckyDraw draw = window.windowLuckyDraw;
+		WindowDrawResult result = window.windowDrawResult;
 
 		window.openWindowLuckyDraw();
-		window.windowLuckyDraw.OpenLottey();
+		draw.OpenLottey();   // no prize fish killed yet: nothing to draw
 		Player.Run(0.3f);
-
-		Assert.Equal("0/5", window.windowLuckyDraw.hitLabel.text);
-		Assert.Equal("青铜抽奖", window.windowLuckyDraw.nameLabel.text);
-		Assert.True(window.windowLuckyDraw.buttonBook.gameObject.activeSelf);
-		Assert.False(window.windowLuckyDraw.buttonDraw.gameObject.activeSelf);
-		Assert.False(window.windowDrawResult.gameObject.activeSelf);
+		Assert.Equal("0/1", draw.hitLabel.text);
+		Assert.Equal("青铜抽奖", draw.nameLabel.text);
+		Assert.True(draw.buttonBook.gameObject.activeSelf);
+		Assert.False(draw.buttonDraw.gameObject.activeSelf);
+		Assert.False(result.gameObject.activeSelf);
 		Assert.Equal(0, Host.Count("lottery"));
+		window.closeWindowLuckyDraw();
+
+		// a torpedo kills the first fish on screen: fired when a prize fish is among them
+		Host.Until(() => GameCenter.FM.GetAllAliveFish().Take(GameCenter.TorpedoHitCount[TorpedoType.Level1]).Any(id => GameCenter.FM.GetFish(id).fishInfo.isPrizeFish),
+			"no prize fish swam in", 60f);
+		UICamera.Notify(Skill(SkillType.Mutiple).gameObject, "OnClick", null);
+		UICamera.Notify(GameCenter.SKILL.skillTorpedoList[0].gameObject, "OnClick", null);
+		Tap(Vector3.zero);
+		Host.Until(() => GameCenter.UIGAME.hitProgressLabel.text == "1/1", "the prize fish killed did not count");
+		Assert.True(GameCenter.UIGAME.buttonOpen.activeSelf);
+
+		window.openWindowLuckyDraw();
+		Assert.True(draw.buttonDraw.isEnabled);
+		LotteryInfo lottery = GameCenter.GD.lotteryInfoes.First(l => l.name == draw.nameLabel.text);   // the richest draw the prize fish paid for
+		System.Func<string, int> held = id => id == "COIN" ? GameCenter.NowUser.coin : id == "DIAMOND" ? GameCenter.NowUser.diamond : GameCenter.NowUser.GetItemCount(id);
+		var before = lottery.prizeList.ToDictionary(p => p.id, p => held(p.id));
+		draw.OpenLottey();
+		Assert.True(result.gameObject.activeSelf);
+		Host.Until(() => result.items[1].canClick, "the prizes were not turned over");
+		UICamera.Notify(result.items[1].gameObject, "OnClick", null);
+
+		Assert.Equal(lottery.index.ToString(), Host.Sent("lottery")["lottery_type"]);
+		Host.Until(() => result.buttonSure.activeSelf, "the prize drawn was not shown");
+		IdWithCount prize = lottery.prizeList.First(p => GameCenter.GD.GetItemInfo(p.id).name == result.items[1].nameLabel.text);
+		Assert.Equal(prize.count.ToString(), result.items[1].countLabel.text);
+		Host.Until(() => held(prize.id) == before[prize.id] + prize.count, "the prize drawn is not in the items");
+		Host.Until(() => GameCenter.UIGAME.hitProgressLabel.text == "0/1", "the draw did not start the count again");
+		Assert.False(GameCenter.UIGAME.buttonOpen.activeSelf);
 	}
 	#endregion
 

@@ -56,7 +56,7 @@ public class SceneTests
 	}
 
 	[Fact]
-	public void BankKeepsCoinInTheSafeBoxAndGivesItBackForItsPasswordThenReturnsToTheLobby()
+	public void BankKeepsCoinInTheSafeBoxAndGivesItBackForItsPasswordThenReturnsToTheLobbyAndCoolsDown()
 	{
 		UIBank bank = OpenBank();
 		Assert.Equal(SafePassword, Host.Sent("safe_pwd_modify")["pwd"]);
@@ -69,9 +69,19 @@ public class SceneTests
 		Host.Until(() => bank.bankCoinLabel.text == "3000", "the draw did not arrive");
 		Assert.Equal("7000", bank.coinLabel.text);
 
+		GameCenter.GS.BankCoolDownDuration = 3;   // the version XML's ten seconds, shortened
 		bank.ExitBank();
 		Scenes.Reach("Lobby");
 		Assert.Equal("7000", GameCenter.UILOBBY.coinLabel.text);
+
+		GameCenter.UILOBBY.OnUserJoinBank();   // within the cool-down that leaving started
+		Assert.Equal(GameCenter.DD.GetErrorText(ErrorDefine.BANK_ON_COOLDOWN), Host.Alerted());
+		GameCenter.ALERT.OnAction();
+		Player.Run(1f);
+		Assert.True(Host.InLobby());
+		Player.Run(2.2f);
+		GameCenter.UILOBBY.OnUserJoinBank();
+		Scenes.Reach("Bank");
 	}
 
 	[Fact]
@@ -106,10 +116,10 @@ public class SceneTests
 	public void BankCharmDialSpendsTheCharmAnotherPlayerGaveAndIsRefusedWithoutCharm()
 	{
 		Host.ToLobby();
-		Peer giver = new Peer("giver");   // a friend gives 10 charm, paid with 1000 of its safe's coin each
+		Peer giver = new Peer("giver");   // a friend gives ten gifts worth 10 charm, paid with 1000 of its safe's coin each
 		giver.Ask("safe_pwd_modify", "pwd", "999999");
 		giver.Ask("safe_coin_in", "score", "10000");
-		giver.Ask("charm_gift", "receive_puid", GameCenter.NowUser.puid, "num", "10", "pwd", "999999");
+		giver.Ask("charm_gift", "receive_puid", GameCenter.NowUser.puid, "gift_id", "1", "num", "10", "pwd", "999999");
 		UIBank bank = EnterBank();
 		Assert.Equal("10", bank.bankCharm.charmLabel.text);
 		Assert.Equal("3", bank.bankCharm.leftCountLabel.text);

@@ -43,6 +43,7 @@ namespace GameServer
 			public List<PoolFish> pool = new List<PoolFish>();
 			public List<PoundFish> pond = new List<PoundFish>();
 			public HashSet<string> sevenClaimed = new HashSet<string>();
+			public HashSet<string> codesOpened = new HashSet<string>();   // gift codes
 			public Dictionary<string, int> bets = new Dictionary<string, int>();
 			public Dictionary<string, int> bullets = new Dictionary<string, int>();
 			public Dictionary<string, string> torpedoSigns = new Dictionary<string, string>();
@@ -73,7 +74,7 @@ namespace GameServer
 				send(s, record(u, M(type)));
 				break;
 			case "user_item_list":
-				send(s, M(type, "items", J(u.items.Where(i => i.Value > 0).Select(i => new { propId = i.Key, count = i.Value })), "items_119", "[]", "items_120", "[]"));
+				send(s, items(u));
 				break;
 			case "name_ico_update":
 				u.name = m["name"];
@@ -157,7 +158,7 @@ namespace GameServer
 				break;
 			case "friend_list":
 				send(s, M(type, "list", J(u.friends.Select(p => users[p]).Select(f => new { id = f.puid, friendPuid = f.puid, friendUserName = f.name,
-					friendVip = f.vip, friendAvatar = f.avatar, friendCoin = f.coin, friendCharm = f.charm }))));
+					friendVip = f.vip, friendAvatar = f.avatar, friendCoin = f.coin, friendCharm = f.charm })), "gift_list", J(charmGifts.Select(g => new { g.id, g.desc, g.worth, g.limitNum }))));
 				break;
 			case "friend_req_list":
 				send(s, M(type, "list", J(u.requests)));
@@ -340,6 +341,12 @@ namespace GameServer
 			Msg m = M("user_update", "user_id", u.puid, "bullet", u.coin, "diamond", u.diamond, "coupons", u.coupons, "voucher", u.voucher);
 			if (u.room != null) toRoom(u.room, null, m);
 			else send(u, m);
+		}
+
+		/// <summary>The user's items, as user_item_list answers them; also sent unasked after the items change.</summary>
+		static Msg items(User u)
+		{
+			return M("user_item_list", "items", J(u.items.Where(i => i.Value > 0).Select(i => new { propId = i.Key, count = i.Value })), "items_119", "[]", "items_120", "[]");
 		}
 
 		static void fail(Session s, string type, int status, string desc = null)

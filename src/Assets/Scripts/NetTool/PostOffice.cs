@@ -242,9 +242,15 @@ public class PostOffice : MonoBehaviour {
 			GameCenter.userLogined = true;
 			MsgOut (NetMessageType.ItemList);
 			break;
-		case "user_item_list":	// items, items_119, items_120 : [{propId, count}]
+		case "user_item_list":	// items, items_119, items_120 : [{propId, count}]; 物品变化后 (鱼雷, 抽奖, 礼包) 也作推送
 			GameCenter.NowUser.SetItemList (json<ServerUserItemList> ("item_user", "items"), json<ServerUserItemList> ("item_user", "items_119"), json<ServerUserItemList> ("item_user", "items_120"));
 			GameCenter.userItemInited = true;
+			if (GameCenter.WINDOW != null) {
+				GameCenter.WINDOW.OnRefresh (WindowType.BagWindow);
+			}
+			if (GameCenter.SKILL != null) {
+				GameCenter.SKILL.OnSkillUpdate ();
+			}
 			break;
 		case "name_ico_update":	// name, avatar_index
 			GameCenter.UserOnUpdateUserInfo (text ("name"), number ("avatar_index"));
@@ -329,11 +335,13 @@ public class PostOffice : MonoBehaviour {
 		case "lock_fish":		// 其他玩家锁定 : user_id, fish_id ("NULL" 取消)
 			GameCenter.UserOnLockFish (userId, text ("fish_id"));
 			break;
-		case "hit":				// 鱼死 : user_id, fish_id, coin, diamond, items : [{id, count}]
+		case "hit":				// 鱼死 : user_id, fish_id, coin, diamond, items : [{id, count}], 奖金鱼时另有抽奖计数
 			GameCenter.UserOnFishDead (userId, text ("fish_id"), number ("coin"), number ("diamond"), array<IdWithCount> ("items"));
+			lotteryData (userId);
 			break;
-		case "hit_torpedo":		// user_id, fish_ids : "a,b", coin, ext_coin
+		case "hit_torpedo":		// user_id, fish_ids : "a,b", coin, ext_coin, 打死奖金鱼时另有抽奖计数
 			GameCenter.UserOnTorpedoFishDead (userId, list ("fish_ids"), number ("coin"), number ("ext_coin"));
+			lotteryData (userId);
 			break;
 		case "battery_upgrade":	// gun_value
 			GameCenter.UserOnBatteryUpgrade (number ("gun_value"));
@@ -360,8 +368,9 @@ public class PostOffice : MonoBehaviour {
 				GameCenter.UserOnDiamond (userId, isStart);
 			}
 			break;
-		case "lottery":			// coin, diamond, item ("NULL" 为无)
+		case "lottery":			// coin, diamond, item ("NULL" 为无), 抽奖计数 (清零)
 			GameCenter.UserOnOpenedLottery (number ("coin"), number ("diamond"), text ("item", "NULL"));
+			lotteryData (GameCenter.NowUser.userId);
 			break;
 		case "chat":			// 推送 : user_id, content
 			GameCenter.UserOnChat (userId, text ("content"));
@@ -439,7 +448,10 @@ public class PostOffice : MonoBehaviour {
 				Array.ConvertAll (array<ServerTopBoardInfo> ("list"), info => new TopBoardInfo (info)),
 				new TopBoardInfo (JsonUtility.FromJson<ServerTopBoardInfo> (text ("self", "{}"))));
 			break;
-		case "friend_list":		// list : [{id, friendPuid, friendUserName, friendVip, friendAvatar, friendCoin, friendCharm}]
+		case "friend_list":		// list : [{id, friendPuid, friendUserName, friendVip, friendAvatar, friendCoin, friendCharm}], gift_list : 可赠送的魅力礼物 [{id, desc, worth, limitNum}]
+			if (inMsg.ContainsKey ("gift_list")) {
+				GameCenter.NowCharmGiftList = array<CharmGiftInfo> ("gift_list");
+			}
 			GameCenter.UserOnGetFriendsList (Array.ConvertAll (array<ServerFriendInfo> ("list"), info => new FriendInfo (info)));
 			break;
 		case "friend_req_list":	// list : [{id, fromPuid, fromUserName, fromVip, fromAvatar}]
@@ -543,8 +555,9 @@ public class PostOffice : MonoBehaviour {
 			GameCenter.NowSmallGameType = number ("game_type");
 			GameCenter.GotoSmallGameScene ();
 			break;
-		case "safe_left":
+		case "safe_left":		// 离开保险柜后冷却 GS.BankCoolDownDuration 秒 (版本 XML 的 bankcooldownduration) 才能再进
 			if (GameCenter.IsState (SystemStatus.Bank)) {
+				GameCenter.BankCoolDownETA = DateTime.Now.AddSeconds (GameCenter.GS.BankCoolDownDuration);
 				GameCenter.GotoLobbySceneSimple ();
 			}
 			break;
@@ -701,6 +714,14 @@ public class PostOffice : MonoBehaviour {
 				GameCenter.UserOnErrorRespones (type, ErrorDefine.SUCCESS, false);
 			}
 		}
+	}
+
+	// 抽奖计数 (用户资料的字段名) : coin_fish_hit, coin_fish_prize, coin_fish_hit_limit; 只在有变化时随消息发来, 只算本人的
+	void lotteryData (string userId)
+	{
+		if (!inMsg.ContainsKey ("coin_fish_hit") || !GameCenter.IsUserMainUser (userId)) return;
+		GameCenter.NowUser.UpdateUserLotteryData (number ("coin_fish_hit"), number ("coin_fish_prize"), number ("coin_fish_hit_limit"));
+		GameCenter.UserOnUpdateLotteryButton ();
 	}
 	#endregion
 
