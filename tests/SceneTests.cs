@@ -396,21 +396,72 @@ public class SceneTests
 	#endregion
 
 	#region New-player guide
+	// the guide's hint window, once it may close, closed with a tap; its text
+	static string CloseHint(UINewGuide guide)
+	{
+		Host.Until(() => guide.hitWindow.holder.activeSelf && guide.hitWindow.hitWindowCanClose, "the hint window did not come up", 8f);
+		string text = guide.hitWindow.textLabel.text;
+		UICamera.Notify(guide.hitWindow.holder, "OnClick", null);
+		Assert.False(guide.hitWindow.holder.activeSelf);
+		return text;
+	}
+
+	// taps on the sea at the guide's fish until done() holds
+	static void TapUntil(UINewGuide guide, System.Func<bool> done, string what, float seconds = 30f)
+	{
+		for (float t = 0f; !done() && t < seconds; t += 0.25f)
+		{
+			FishControl fish = guide.AllFishList.Values.FirstOrDefault(f => f && !f.isDeadFish && f.isInScreen());
+			Vector3 p = Camera.main.WorldToScreenPoint(fish ? fish.transform.position : Vector3.zero);
+			UICamera.currentTouch.pos = new Vector2(p.x, p.y);
+			UICamera.Notify(guide.fireC.gameObject, "OnClick", null);
+			Player.RunUntil(done, 0.25f);
+		}
+		Assert.True(done(), what);
+	}
+
 	[Fact]
-	public void NewGuideWelcomesStartsItsFirstStepAndGoesBackToTheLobbyMarkedDone()
+	public void NewGuidePlaysThroughFiringLockingUpgradingAndTheSkillsThenGoesBackToTheLobbyMarkedDone()
 	{
 		Host.ToLobby();
 		GameCenter.UILOBBY.TestNewGuide();
 		Scenes.Reach("NewGuide");
 		UINewGuide guide = Object.FindObjectOfType<UINewGuide>();
 		Assert.Equal(NewGuideType.Idle, guide.ngType);
-		Assert.StartsWith("欢迎来到新手场", guide.hitWindow.textLabel.text);
-		Host.Until(() => guide.hitWindow.hitWindowCanClose, "the welcome could not be closed", 4f);
-		UICamera.Notify(guide.hitWindow.holder, "OnClick", null);
-		Assert.False(guide.hitWindow.holder.activeSelf);
+		Assert.StartsWith("欢迎来到新手场", CloseHint(guide));
 		Assert.Equal("点击屏幕向鱼儿开炮吧", guide.tipsLabel1.text);
+		Host.Until(() => guide.AllFishList.Count == 3, "the guide's fish did not come");
 
-		guide.GotoLobby();
+		TapUntil(guide, () => guide.AllFishList.Values.Any(f => f.isDeadFish), "no fish was killed");   // the first kill
+		Assert.Equal(guide.user.coin.ToString(), guide.batteryC.coinLabel.text);
+		Assert.Equal("F016", guide.oneFishType);
+		Assert.StartsWith("点击锁定道具", CloseHint(guide));   // step 2: lock
+		Assert.True(guide.hitWindow.pointHolder.activeSelf);
+		UICamera.Notify(guide.hitWindow.pointHolder, "OnClick", null);
+		Assert.True(guide.NowFireStatus.isLockFish);
+		Assert.Equal(NewGuideType.NewGuide3, guide.ngType);
+		TapUntil(guide, () => guide.ngType == NewGuideType.NewGuide4, "nine shots did not end the lock step");
+
+		Assert.StartsWith("大鱼不好捕获", CloseHint(guide));   // step 4: upgrade the gun to 5
+		guide.batteryC.AddGunValue();
+		Assert.True(guide.windowUpgrade.gameObject.activeInHierarchy);
+		foreach (int value in new[] { 2, 3, 5 })
+		{
+			guide.gameWindowControl.UpgradeBattery();
+			Assert.Equal(value.ToString(), guide.batteryC.gunValueLabel.text);
+			Player.Run(0.5f);
+		}
+		Host.Until(() => guide.ngType == NewGuideType.NewGuide5, "the upgrade did not end its step");
+
+		Assert.StartsWith("炮台升级完毕", CloseHint(guide));   // step 5: rage, then auto fire until the big fish dies
+		UICamera.Notify(guide.hitWindow.pointHolder, "OnClick", null);
+		Assert.True(guide.NowFireStatus.isRageFire);
+		Assert.Equal(NewGuideType.NewGuide6, guide.ngType);
+		UICamera.Notify(guide.skill.skillAuto.gameObject, "OnClick", null);   // the finger pointing at it is gone: the skill's own button
+		Assert.True(guide.NowFireStatus.isAutoFire);
+		Assert.True(Host.WaitOut(() => guide.ngType == NewGuideType.NewGuide7, 90f), "the auto fire did not kill the big fish");
+
+		Assert.StartsWith("本次引导就到这里", CloseHint(guide));
 		Assert.Equal("5", Host.Sent("newtask")["seq"]);
 		Scenes.Reach("Lobby");
 	}

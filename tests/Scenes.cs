@@ -67,10 +67,7 @@ static class Scenes
 			Hide(Player.Build<UISignUpPK>().buttonCancel);
 			break;
 		case "NewGuide":
-			UINewGuide guide = Player.Build<UINewGuide>();   // its upgrade window is the one its window control opens
-			Object.Destroy(guide.windowUpgrade.gameObject);
-			guide.windowUpgrade = guide.gameWindowControl.windowUpgrade;
-			Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder);
+			NewGuide();
 			return;
 		default:
 			return;
@@ -223,6 +220,52 @@ static class Scenes
 		Hide(skill.coolDown, skill.lockHolder);
 		skill.SendMessage("Awake");   // as it wakes with what the inspector sets
 		return skill;
+	}
+	#endregion
+
+	#region New-player guide
+	// the guide's sea as the Game scene's (cameras, spawn pools, its paths S103 and L804 among the GameDatabase's), its own
+	// gun at the bottom; its upgrade window is the one its window control opens, with a row for each gun value to reach
+	static void NewGuide()
+	{
+		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
+		main.tag = "MainCamera";
+		main.transform.position = new Vector3(0f, 0f, -20f);
+		new GameObject("UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		foreach (string pool in new[] { "FishPool", "BulletPool", "ParticlePool", "AnimationPool", "UIPool" })
+			new GameObject(pool).AddComponent<SpawnPool>();
+		UINewGuide guide = Player.Build<UINewGuide>();
+		Object.DestroyImmediate(guide.PATH.gameObject);
+		Paths();
+		guide.PATH = Object.FindObjectOfType<PathControl>();
+		Object.Destroy(guide.windowUpgrade.gameObject);
+		guide.windowUpgrade = guide.gameWindowControl.windowUpgrade;
+		guide.windowUpgrade.items = Rows<UIUpgradeItem>(guide.windowUpgrade, 5);
+		guide.batterys = new[] { guide.batteryC };
+		guide.batteryC.transform.position = new Vector3(-0.9f, -1f, 0f);
+		Hide(guide.batteryC.chatHolder);
+		NGSkillManager skill = guide.skill;   // its lock, auto and rage skills
+		skill.skills = new[] { skill.skillLock, skill.skillAuto, skill.skillRage };
+		for (int i = 0; i < 3; i++)
+		{
+			NGUISkill one = skill.skills[i];
+			one.skilltype = new[] { SkillType.Lock, SkillType.Auto, SkillType.Rage }[i];
+			one.skillSp.spriteName = "Skill" + one.skilltype + "1";
+			one.gameObject.AddComponent<BoxCollider>();
+			Hide(one.coolDown, one.lockHolder);
+			one.SendMessage("Awake");   // as it wakes with what the inspector sets
+		}
+		AnimationManager ani = guide.ani;   // the coins and the score fly from a dead fish to the gun
+		flyObject coin = Asset<flyObject>("Guide Coin"), score = Asset<flyObject>("Guide Score");
+		coin.gameObject.AddComponent<tk2dSprite>();
+		coin.gameObject.AddComponent<tk2dSpriteAnimator>();
+		coin.endEffect = particle;
+		score.gameObject.AddComponent<tk2dTextMesh>();
+		score.endEffect = null;
+		ani.coinPrefab = coin.transform;
+		ani.scorePrefab = score.transform;
+		ani.batteryPoints = new[] { guide.batteryC.transform };
+		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder, guide.cardBackCollider);
 	}
 	#endregion
 
