@@ -479,4 +479,40 @@ public class SceneTests
 		Assert.False(GameCenter.IsNowUserNewbee);
 	}
 	#endregion
+
+	#region Scenes opened by themselves
+	static T Open<T>(string scene) where T : MonoBehaviour
+	{
+		Host.Fresh();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+		Scenes.Reach(scene);
+		return Object.FindObjectOfType<T>();
+	}
+
+	[Fact]
+	public void SpecialMessageIsTakenWaitsUntilPublishedAndATooLongOneIsRefused()
+	{
+		SendSpicalMessage tool = Open<SendSpicalMessage>("SendSpicalMessage");
+		Assert.StartsWith("GUA-", tool.myGuidA.text);
+		string[] texts = { "今晚八点开PK赛", "欢迎来玩", "金龙出没" };
+		for (int i = 0; i < 3; i++) tool.contents[i].text = texts[i];
+		tool.onUserSendMessage();
+		Host.Until(() => tool.worker.activeSelf, "the message was not taken");
+		Assert.False(tool.idle.activeSelf);
+		Player.Run(2.5f);   // pinged: still waiting
+		Assert.Equal("提交成功！等待发布！\n", tool.outputBox.text);
+
+		WebServer.PublishSpecialSpeaks();
+		Host.Until(() => tool.outputBox.text.Contains("信息发布成功！"), "the publication was not seen", 3f);
+		Assert.Contains(texts, t => tool.outputBox.text.Contains("发布内容：" + t));
+		tool.onStop();
+		Assert.True(tool.idle.activeSelf);
+
+		tool.contents[1].text = "这一条特别消息写得太长了已经超过了二十个字符";
+		tool.onUserSendMessage();
+		Host.Until(() => tool.errorText.text.StartsWith("提交失败"), "a message of more than 20 characters was not refused");
+		Assert.True(tool.idle.activeSelf);
+		Assert.False(tool.worker.activeSelf);
+	}
+	#endregion
 }

@@ -39,6 +39,7 @@ static class Scenes
 	static void OnLoaded(Scene scene, LoadSceneMode mode)
 	{
 		if (scene.name == "Login") return;
+		if (scene.name == "SendSpicalMessage") { SpecialMessage(); return; }
 		if (!assets) Assets();
 		switch (scene.name)
 		{
@@ -266,6 +267,22 @@ static class Scenes
 		ani.scorePrefab = score.transform;
 		ani.batteryPoints = new[] { guide.batteryC.transform };
 		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder, guide.cardBackCollider);
+	}
+	#endregion
+
+	#region Scenes opened by themselves
+	// the special-message tool (uGUI): its three text boxes; it sends to the web server stand-in and pings it every second
+	static void SpecialMessage()
+	{
+		SendSpicalMessage tool = Player.Build<SendSpicalMessage>();
+		tool.contents = Enumerable.Range(1, 3).Select(i =>
+		{
+			UnityEngine.UI.Text text = new GameObject("Content" + i).AddComponent<UnityEngine.UI.Text>();
+			text.transform.SetParent(tool.transform, false);
+			return text;
+		}).ToArray();
+		tool.serverAdd = "http://127.0.0.1:" + GameServer.Servers.HttpPort + "/";
+		tool.duration = 1f;
 	}
 	#endregion
 

@@ -2,7 +2,7 @@
 // settings XML, login (the token and the socket address), the login notice (if one is put up), SMS codes, phone
 // binding, password changes, scan-to-login, the images named in the game data, and the pay calls, which answer unpaid.
 // Requests signed with a key of the branch setting (src/Assets/Resources/Database/EvroTixPCPackage.json) are checked
-// against the same key.
+// against the same key. The special user's messages (record_special_user_speak) wait until the operator publishes them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -96,6 +96,7 @@ namespace GameServer
 			{
 				sentCodes.Clear();
 				scanLogins.Clear();
+				specialSpeaks.Clear();
 				boundPhones.Clear();
 				secondPasswords.Clear();
 				notice = null;
@@ -152,6 +153,7 @@ namespace GameServer
 				case "/bind_phone": type = "application/json"; reply = BindPhone(p); break;
 				case "/modify_user_info": reply = ModifyPassword(p); break;
 				case "/scan_direct": reply = ScanLogin(p); break;
+				case "/record_special_user_speak": reply = SpecialSpeak(p); break;
 				case "/union_charge": type = "application/json"; reply = UnionCharge(p); break;
 				case "/ios_recharge": type = "application/json"; reply = IosRecharge(p); break;
 				case "/tencent_recharge":
@@ -318,6 +320,31 @@ namespace GameServer
 		}
 
 		// a=1&b=2 (url-encoded; the client's "&&" leaves empty pieces)
+		#region Special messages
+		static readonly Dictionary<string, bool> specialSpeaks = new Dictionary<string, bool>();	// gameid -> published
+
+		/// <summary>Publishes the special messages taken, as the operator would.</summary>
+		public static void PublishSpecialSpeaks()
+		{
+			lock (gate) foreach (string gameid in new List<string>(specialSpeaks.Keys)) specialSpeaks[gameid] = true;
+		}
+
+		// three texts of at most 20 characters each: "0" taken; a ping (the gameid alone): "0" waiting, "1" published; else "2"
+		static string SpecialSpeak(Dictionary<string, string> p)
+		{
+			string gameid = Get(p, "gameid");
+			bool published;
+			if (string.IsNullOrEmpty(gameid)) return "2";
+			if (!p.ContainsKey("speakContent1")) return specialSpeaks.TryGetValue(gameid, out published) ? (published ? "1" : "0") : "2";
+			foreach (string key in new[] { "speakContent1", "speakContent2", "speakContent3" })
+			{
+				if ((Get(p, key) ?? "").Length > 20) return "2";
+			}
+			specialSpeaks[gameid] = false;
+			return "0";
+		}
+		#endregion
+
 		static Dictionary<string, string> Parameters(string text)
 		{
 			var p = new Dictionary<string, string>();
