@@ -490,6 +490,44 @@ public class SceneTests
 	}
 
 	[Fact]
+	public void PKDemoStartsOnTheTipsTapAndItsKillsMoveThePlayersLivesThroughThreeStagesToItsEnd()
+	{
+		PKDemoControl demo = Open<PKDemoControl>("PKDemo");
+		Host.Until(() => demo.batteryC.nameLabel.text == "abcde", "the player did not take the gun");
+		Player.Run(1f);
+		Assert.Empty(demo.AllFishList);   // nothing before the tap
+		UICamera.Notify(demo.tipsHolder, "OnClick", null);
+		Assert.Equal("STAGE 1", demo.tipsLabel1.text);
+		Assert.Equal("100000/100000", demo.playerLabel1.text);
+		Host.Until(() => demo.AllFishList.Count == 4, "the first stage's fish did not come");
+
+		FishControl dead = null;   // the user's shots until a fish of another player dies: that player's life goes down
+		for (float t = 0f; dead == null && t < 40f; t += 0.25f)
+		{
+			FishControl fish = demo.AllFishList.Values.Where(f => f && !f.isDeadFish && f.isInScreen() && f.fishInfo.id != "F001").FirstOrDefault();
+			Vector3 p = Camera.main.WorldToScreenPoint(fish ? fish.transform.position : Vector3.zero);
+			UICamera.currentTouch.pos = new Vector2(p.x, p.y);
+			UICamera.Notify(demo.fireC.gameObject, "OnClick", null);
+			Player.RunUntil(() => (dead = demo.AllFishList.Values.FirstOrDefault(f => f && f.isDeadFish && f.fishInfo.id != "F001")) != null, 0.25f);
+		}
+		Assert.True(dead != null, "no fish of another player was killed");
+		UILabel life = new[] { null, demo.playerLabel1, demo.playerLabel2, demo.playerLabel3 }[int.Parse(dead.fishInfo.id.Substring(3)) - 1];
+		Assert.InRange(100000 - int.Parse(life.text.Split('/')[0]), 2, 9);   // its death rate times the gun's power (1)
+		Assert.Equal(demo.user.coin.ToString(), demo.batteryC.coinLabel.text);
+
+		Assert.True(Host.WaitOut(() => demo.tipsLabel1.text == "STAGE 2", 70f), "the second stage did not come");
+		Assert.Equal("60", demo.tipsLabel2.text);
+		Assert.True(Host.WaitOut(() => demo.tipsLabel1.text == "STAGE 3", 70f), "the third stage did not come");
+		Assert.Equal("30", demo.tipsLabel2.text);
+		Assert.True(Host.WaitOut(() => demo.tipsLabel2.text == "0", 40f), "the match did not end");
+		int coin = demo.user.coin;   // the end: the gun fires no more
+		UICamera.Notify(demo.fireC.gameObject, "OnClick", null);
+		Player.Run(0.5f);
+		Assert.Equal(coin, demo.user.coin);
+		Assert.Equal("STAGE 3", demo.tipsLabel1.text);
+	}
+
+	[Fact]
 	public void SpecialMessageIsTakenWaitsUntilPublishedAndATooLongOneIsRefused()
 	{
 		SendSpicalMessage tool = Open<SendSpicalMessage>("SendSpicalMessage");

@@ -40,6 +40,7 @@ static class Scenes
 	{
 		if (scene.name == "Login") return;
 		if (scene.name == "SendSpicalMessage") { SpecialMessage(); return; }
+		if (scene.name == "PKDemo") { PKDemo(); return; }
 		if (!assets) Assets();
 		switch (scene.name)
 		{
@@ -229,16 +230,8 @@ static class Scenes
 	// gun at the bottom; its upgrade window is the one its window control opens, with a row for each gun value to reach
 	static void NewGuide()
 	{
-		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
-		main.tag = "MainCamera";
-		main.transform.position = new Vector3(0f, 0f, -20f);
-		new GameObject("UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
-		foreach (string pool in new[] { "FishPool", "BulletPool", "ParticlePool", "AnimationPool", "UIPool" })
-			new GameObject(pool).AddComponent<SpawnPool>();
 		UINewGuide guide = Player.Build<UINewGuide>();
-		Object.DestroyImmediate(guide.PATH.gameObject);
-		Paths();
-		guide.PATH = Object.FindObjectOfType<PathControl>();
+		guide.PATH = Sea(guide.PATH);
 		Object.Destroy(guide.windowUpgrade.gameObject);
 		guide.windowUpgrade = guide.gameWindowControl.windowUpgrade;
 		guide.windowUpgrade.items = Rows<UIUpgradeItem>(guide.windowUpgrade, 5);
@@ -256,8 +249,29 @@ static class Scenes
 			Hide(one.coolDown, one.lockHolder);
 			one.SendMessage("Awake");   // as it wakes with what the inspector sets
 		}
-		AnimationManager ani = guide.ani;   // the coins and the score fly from a dead fish to the gun
-		flyObject coin = Asset<flyObject>("Guide Coin"), score = Asset<flyObject>("Guide Score");
+		Coins(guide.ani, guide.batteryC.transform);
+		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder, guide.cardBackCollider);
+	}
+
+	// the sea of a scene that plays by itself, as the Game scene's: cameras, spawn pools, the GameDatabase's paths in place of
+	// the blank path control
+	static PathControl Sea(PathControl blank)
+	{
+		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
+		main.tag = "MainCamera";
+		main.transform.position = new Vector3(0f, 0f, -20f);
+		new GameObject("UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		foreach (string pool in new[] { "FishPool", "BulletPool", "ParticlePool", "AnimationPool", "UIPool" })
+			new GameObject(pool).AddComponent<SpawnPool>();
+		Object.DestroyImmediate(blank.gameObject);
+		Paths();
+		return Object.FindObjectOfType<PathControl>();
+	}
+
+	// the coins and the score that fly from a dead fish to the gun
+	static void Coins(AnimationManager ani, params Transform[] guns)
+	{
+		flyObject coin = Asset<flyObject>("Coin"), score = Asset<flyObject>("Score");
 		coin.gameObject.AddComponent<tk2dSprite>();
 		coin.gameObject.AddComponent<tk2dSpriteAnimator>();
 		coin.endEffect = particle;
@@ -265,12 +279,33 @@ static class Scenes
 		score.endEffect = null;
 		ani.coinPrefab = coin.transform;
 		ani.scorePrefab = score.transform;
-		ani.batteryPoints = new[] { guide.batteryC.transform };
-		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder, guide.cardBackCollider);
+		ani.batteryPoints = guns;
 	}
 	#endregion
 
 	#region Scenes opened by themselves
+	// the PK demo: a four-player PK match with no Game Center, whose fish and guns are the GameDatabase asset's; each stage
+	// brings each player's fish (F001 the user's, F002-F004 the others', F005 all three's) and the big fish on S001, B001
+	static void PKDemo()
+	{
+		GameCenter.GD = Resources.Load("Database/GameDatabase") as GameDatabase;   // read by the prefab and path makers alone
+		if (!assets) Assets();
+		PKDemoControl demo = Player.Build<PKDemoControl>();
+		demo.PATH = Sea(demo.PATH);
+		GameCenter.GD = null;
+		demo.state1 = demo.state2 = demo.state3 = new[] { "F001", "F002", "F003", "F004" }.Select((fish, i) => new PKStateInfo { fishID = fish, pathID = "P0" + (i + 1), count = 1 }).ToArray();
+		demo.batterys = new[] { demo.batteryC }.Concat(Enumerable.Range(1, 3).Select(i => Player.Build<PKBatteryControl>("Battery " + i))).ToArray();
+		for (int i = 0; i < 4; i++)
+		{
+			PKBatteryControl b = demo.batterys[i];
+			b.registIndex = i;
+			b.transform.position = new Vector3(i % 2 == 0 ? -0.9f : 0.9f, i > 1 ? 1f : -1f, 0f);
+			Hide(b.chatHolder);
+		}
+		Coins(demo.ani, demo.batterys.Select(b => b.transform).ToArray());
+		Hide(demo.cardBackCollider);
+	}
+
 	// the special-message tool (uGUI): its three text boxes; it sends to the web server stand-in and pings it every second
 	static void SpecialMessage()
 	{
