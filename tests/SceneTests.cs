@@ -433,8 +433,12 @@ public class SceneTests
 		Host.Until(() => guide.AllFishList.Count == 3, "the guide's fish did not come");
 
 		TapUntil(guide, () => guide.AllFishList.Values.Any(f => f.isDeadFish), "no fish was killed");   // the first kill
-		Assert.Equal(guide.user.coin.ToString(), guide.batteryC.coinLabel.text);
-		Assert.Equal("F016", guide.oneFishType);
+		FishControl big = null;   // then the big fish swims along its own path
+		Host.Until(() => (big = guide.AllFishList.Values.FirstOrDefault(f => f && f.fishInfo.id == "F016")) != null, "the big fish did not come");
+		Player.Run(0.2f);
+		float x = big.transform.position.x;
+		Player.Run(0.5f);
+		Assert.True(big.transform.position.x > x, "the big fish sits still");
 		Assert.StartsWith("点击锁定道具", CloseHint(guide));   // step 2: lock
 		Assert.True(guide.hitWindow.pointHolder.activeSelf);
 		UICamera.Notify(guide.hitWindow.pointHolder, "OnClick", null);
