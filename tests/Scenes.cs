@@ -250,7 +250,7 @@ static class Scenes
 			one.SendMessage("Awake");   // as it wakes with what the inspector sets
 		}
 		Coins(guide.ani, guide.batteryC.transform);
-		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder, guide.cardBackCollider);
+		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder);
 	}
 
 	// the sea of a scene that plays by itself, as the Game scene's: cameras, spawn pools, the GameDatabase's paths in place of
@@ -284,15 +284,16 @@ static class Scenes
 	#endregion
 
 	#region Scenes opened by themselves
-	// the PK demo: a four-player PK match with no Game Center, whose fish and guns are the GameDatabase asset's; each stage
-	// brings each player's fish (F001 the user's, F002-F004 the others', F005 all three's) and the big fish on S001, B001
+	// the PK demo: a four-player PK match with no Game Center, whose fish, guns and paths are the GameDatabase asset's; each
+	// stage brings a fish of each player (F001 the user's, F002-F004 the others') on the paths P01-P04
 	static void PKDemo()
 	{
+		GameDatabase kept = GameCenter.GD;
 		GameCenter.GD = Resources.Load("Database/GameDatabase") as GameDatabase;   // read by the prefab and path makers alone
 		if (!assets) Assets();
 		PKDemoControl demo = Player.Build<PKDemoControl>();
 		demo.PATH = Sea(demo.PATH);
-		GameCenter.GD = null;
+		GameCenter.GD = kept;
 		demo.state1 = demo.state2 = demo.state3 = new[] { "F001", "F002", "F003", "F004" }.Select((fish, i) => new PKStateInfo { fishID = fish, pathID = "P0" + (i + 1), count = 1 }).ToArray();
 		demo.batterys = new[] { demo.batteryC }.Concat(Enumerable.Range(1, 3).Select(i => Player.Build<PKBatteryControl>("Battery " + i))).ToArray();
 		for (int i = 0; i < 4; i++)
@@ -303,7 +304,6 @@ static class Scenes
 			Hide(b.chatHolder);
 		}
 		Coins(demo.ani, demo.batterys.Select(b => b.transform).ToArray());
-		Hide(demo.cardBackCollider);
 	}
 
 	// the special-message tool (uGUI): its three text boxes; it sends to the web server stand-in and pings it every second

@@ -319,7 +319,6 @@ namespace GameServer
 			response.Close();
 		}
 
-		// a=1&b=2 (url-encoded; the client's "&&" leaves empty pieces)
 		#region Special messages
 		static readonly Dictionary<string, bool> specialSpeaks = new Dictionary<string, bool>();	// gameid -> published
 
@@ -345,6 +344,7 @@ namespace GameServer
 		}
 		#endregion
 
+		// a=1&b=2 (url-encoded; the client's "&&" leaves empty pieces)
 		static Dictionary<string, string> Parameters(string text)
 		{
 			var p = new Dictionary<string, string>();
