@@ -5,7 +5,8 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The separate-scene jobs (jobs.md 2.D, 40-47): the bank, the fish pound, the aquarium, the slot machine, PK, PvP,
-// the PK jackpot and the new-player guide, each from the lobby into its scene and back, against the server stand-in.
+// the PK jackpot and the new-player guide, each from the lobby into its scene and back, against the server stand-in;
+// then the two scenes that nothing loads, opened by themselves: the PK demo and the special-message tool.
 public class SceneTests
 {
 	const string SafePassword = "135790";
@@ -406,21 +407,76 @@ public class SceneTests
 	#endregion
 
 	#region New-player guide
+	// the guide's hint window, once it may close, closed with a tap; its text
+	static string CloseHint(UINewGuide guide)
+	{
+		Host.Until(() => guide.hitWindow.holder.activeSelf && guide.hitWindow.hitWindowCanClose, "the hint window did not come up", 8f);
+		string text = guide.hitWindow.textLabel.text;
+		UICamera.Notify(guide.hitWindow.holder, "OnClick", null);
+		Assert.False(guide.hitWindow.holder.activeSelf);
+		return text;
+	}
+
+	// taps on the sea at the guide's fish until done() holds
+	static void TapUntil(UINewGuide guide, System.Func<bool> done, string what, float seconds = 30f)
+	{
+		for (float t = 0f; !done() && t < seconds; t += 0.25f)
+		{
+			FishControl fish = guide.AllFishList.Values.FirstOrDefault(f => f && !f.isDeadFish && f.isInScreen());
+			Vector3 p = Camera.main.WorldToScreenPoint(fish ? fish.transform.position : Vector3.zero);
+			UICamera.currentTouch.pos = new Vector2(p.x, p.y);
+			UICamera.Notify(guide.fireC.gameObject, "OnClick", null);
+			Player.RunUntil(done, 0.25f);
+		}
+		Assert.True(done(), what);
+	}
+
 	[Fact]
-	public void NewGuideWelcomesStartsItsFirstStepAndGoesBackToTheLobbyMarkedDone()
+	public void NewGuidePlaysThroughFiringLockingUpgradingAndTheSkillsThenGoesBackToTheLobbyMarkedDone()
 	{
 		Host.ToLobby();
 		GameCenter.UILOBBY.TestNewGuide();
 		Scenes.Reach("NewGuide");
 		UINewGuide guide = Object.FindObjectOfType<UINewGuide>();
 		Assert.Equal(NewGuideType.Idle, guide.ngType);
-		Assert.StartsWith("欢迎来到新手场", guide.hitWindow.textLabel.text);
-		Host.Until(() => guide.hitWindow.hitWindowCanClose, "the welcome could not be closed", 4f);
-		UICamera.Notify(guide.hitWindow.holder, "OnClick", null);
-		Assert.False(guide.hitWindow.holder.activeSelf);
+		Assert.StartsWith("欢迎来到新手场", CloseHint(guide));
 		Assert.Equal("点击屏幕向鱼儿开炮吧", guide.tipsLabel1.text);
+		Host.Until(() => guide.AllFishList.Count == 3, "the guide's fish did not come");
 
-		guide.GotoLobby();
+		TapUntil(guide, () => guide.AllFishList.Values.Any(f => f.isDeadFish), "no fish was killed");   // the first kill
+		FishControl big = null;   // then the big fish swims along its own path
+		Host.Until(() => (big = guide.AllFishList.Values.FirstOrDefault(f => f && f.fishInfo.id == "F016")) != null, "the big fish did not come");
+		Player.Run(0.2f);
+		float x = big.transform.position.x;
+		Player.Run(0.5f);
+		Assert.True(big.transform.position.x > x, "the big fish sits still");
+		Assert.StartsWith("点击锁定道具", CloseHint(guide));   // step 2: lock
+		Assert.True(guide.hitWindow.pointHolder.activeSelf);
+		UICamera.Notify(guide.hitWindow.pointHolder, "OnClick", null);
+		Assert.True(guide.NowFireStatus.isLockFish);
+		Assert.Equal(NewGuideType.NewGuide3, guide.ngType);
+		TapUntil(guide, () => guide.ngType == NewGuideType.NewGuide4, "nine shots did not end the lock step");
+
+		Assert.StartsWith("大鱼不好捕获", CloseHint(guide));   // step 4: upgrade the gun to 5
+		guide.batteryC.AddGunValue();
+		Assert.True(guide.windowUpgrade.gameObject.activeInHierarchy);
+		foreach (int value in new[] { 2, 3, 5 })
+		{
+			guide.gameWindowControl.UpgradeBattery();
+			Assert.Equal(value.ToString(), guide.batteryC.gunValueLabel.text);
+			Player.Run(0.5f);
+		}
+		Host.Until(() => guide.ngType == NewGuideType.NewGuide5, "the upgrade did not end its step");
+
+		Assert.StartsWith("炮台升级完毕", CloseHint(guide));   // step 5: rage, then auto fire until the big fish dies
+		UICamera.Notify(guide.hitWindow.pointHolder, "OnClick", null);
+		Assert.True(guide.NowFireStatus.isRageFire);
+		Assert.Equal(NewGuideType.NewGuide6, guide.ngType);
+		UICamera.Notify(guide.skill.skillAuto.gameObject, "OnClick", null);   // the finger pointing at it is gone: the skill's own button
+		Assert.True(guide.NowFireStatus.isAutoFire);
+		Assert.True(Host.WaitOut(() => guide.ngType == NewGuideType.NewGuide7, 90f), "the auto fire did not kill the big fish");
+
+		Assert.StartsWith("本次引导就到这里", CloseHint(guide));
 		Assert.Equal("5", Host.Sent("newtask")["seq"]);
 		Scenes.Reach("Lobby");
 	}
@@ -436,6 +492,80 @@ public class SceneTests
 		Assert.Equal(1, GameCenter.NowUser.taskSign[4]);
 		Assert.True(GameCenter.IsNowUserFinishTutorial);
 		Assert.False(GameCenter.IsNowUserNewbee);
+	}
+	#endregion
+
+	#region Scenes opened by themselves
+	static T Open<T>(string scene) where T : MonoBehaviour
+	{
+		Host.Fresh();
+		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+		Scenes.Reach(scene);
+		return Object.FindObjectOfType<T>();
+	}
+
+	[Fact]
+	public void PKDemoStartsOnTheTipsTapAndItsKillsMoveThePlayersLivesThroughThreeStagesToItsEnd()
+	{
+		PKDemoControl demo = Open<PKDemoControl>("PKDemo");
+		Host.Until(() => demo.batteryC.nameLabel.text == "abcde", "the player did not take the gun");
+		Player.Run(1f);
+		Assert.Empty(demo.AllFishList);   // nothing before the tap
+		UICamera.Notify(demo.tipsHolder, "OnClick", null);
+		Assert.Equal("STAGE 1", demo.tipsLabel1.text);
+		Assert.Equal("100000/100000", demo.playerLabel1.text);
+		Host.Until(() => demo.AllFishList.Count == 4, "the first stage's fish did not come");
+
+		FishControl dead = null;   // the user's shots until a fish of another player dies: that player's life goes down
+		for (float t = 0f; dead == null && t < 40f; t += 0.25f)
+		{
+			FishControl fish = demo.AllFishList.Values.Where(f => f && !f.isDeadFish && f.isInScreen() && f.fishInfo.id != "F001").FirstOrDefault();
+			Vector3 p = Camera.main.WorldToScreenPoint(fish ? fish.transform.position : Vector3.zero);
+			UICamera.currentTouch.pos = new Vector2(p.x, p.y);
+			UICamera.Notify(demo.fireC.gameObject, "OnClick", null);
+			Player.RunUntil(() => (dead = demo.AllFishList.Values.FirstOrDefault(f => f && f.isDeadFish && f.fishInfo.id != "F001")) != null, 0.25f);
+		}
+		Assert.True(dead != null, "no fish of another player was killed");
+		UILabel life = new[] { null, demo.playerLabel1, demo.playerLabel2, demo.playerLabel3 }[int.Parse(dead.fishInfo.id.Substring(3)) - 1];
+		Assert.InRange(100000 - int.Parse(life.text.Split('/')[0]), 2, 9);   // its death rate times the gun's power (1)
+		Assert.Equal(demo.user.coin.ToString(), demo.batteryC.coinLabel.text);
+
+		Assert.True(Host.WaitOut(() => demo.tipsLabel1.text == "STAGE 2", 70f), "the second stage did not come");
+		Assert.Equal("60", demo.tipsLabel2.text);
+		Assert.True(Host.WaitOut(() => demo.tipsLabel1.text == "STAGE 3", 70f), "the third stage did not come");
+		Assert.Equal("30", demo.tipsLabel2.text);
+		Assert.True(Host.WaitOut(() => demo.tipsLabel2.text == "0", 40f), "the match did not end");
+		int coin = demo.user.coin;   // the end: the gun fires no more
+		UICamera.Notify(demo.fireC.gameObject, "OnClick", null);
+		Player.Run(0.5f);
+		Assert.Equal(coin, demo.user.coin);
+		Assert.Equal("STAGE 3", demo.tipsLabel1.text);
+	}
+
+	[Fact]
+	public void SpecialMessageIsTakenWaitsUntilPublishedAndATooLongOneIsRefused()
+	{
+		SendSpicalMessage tool = Open<SendSpicalMessage>("SendSpicalMessage");
+		Assert.StartsWith("GUA-", tool.myGuidA.text);
+		string[] texts = { "今晚八点开PK赛", "欢迎来玩", "金龙出没" };
+		for (int i = 0; i < 3; i++) tool.contents[i].text = texts[i];
+		tool.onUserSendMessage();
+		Host.Until(() => tool.worker.activeSelf, "the message was not taken");
+		Assert.False(tool.idle.activeSelf);
+		Player.Run(2.5f);   // pinged: still waiting
+		Assert.Equal("提交成功！等待发布！\n", tool.outputBox.text);
+
+		WebServer.PublishSpecialSpeaks();
+		Host.Until(() => tool.outputBox.text.Contains("信息发布成功！"), "the publication was not seen", 3f);
+		Assert.Contains(texts, t => tool.outputBox.text.Contains("发布内容：" + t));
+		tool.onStop();
+		Assert.True(tool.idle.activeSelf);
+
+		tool.contents[1].text = "这一条特别消息写得太长了已经超过了二十个字符";
+		tool.onUserSendMessage();
+		Host.Until(() => tool.errorText.text.StartsWith("提交失败"), "a message of more than 20 characters was not refused");
+		Assert.True(tool.idle.activeSelf);
+		Assert.False(tool.worker.activeSelf);
 	}
 	#endregion
 }

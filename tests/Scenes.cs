@@ -39,6 +39,8 @@ static class Scenes
 	static void OnLoaded(Scene scene, LoadSceneMode mode)
 	{
 		if (scene.name == "Login") return;
+		if (scene.name == "SendSpicalMessage") { SpecialMessage(); return; }
+		if (scene.name == "PKDemo") { PKDemo(); return; }
 		if (!assets) Assets();
 		switch (scene.name)
 		{
@@ -68,10 +70,7 @@ static class Scenes
 			Hide(Player.Build<UISignUpPK>().buttonCancel);
 			break;
 		case "NewGuide":
-			UINewGuide guide = Player.Build<UINewGuide>();   // its upgrade window is the one its window control opens
-			Object.Destroy(guide.windowUpgrade.gameObject);
-			guide.windowUpgrade = guide.gameWindowControl.windowUpgrade;
-			Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder);
+			NewGuide();
 			return;
 		default:
 			return;
@@ -248,6 +247,102 @@ static class Scenes
 		Hide(skill.coolDown, skill.lockHolder);
 		skill.SendMessage("Awake");   // as it wakes with what the inspector sets
 		return skill;
+	}
+	#endregion
+
+	#region New-player guide
+	// the guide's sea as the Game scene's (cameras, spawn pools, its paths S103 and L804 among the GameDatabase's), its own
+	// gun at the bottom; its upgrade window is the one its window control opens, with a row for each gun value to reach
+	static void NewGuide()
+	{
+		UINewGuide guide = Player.Build<UINewGuide>();
+		guide.PATH = Sea(guide.PATH);
+		Object.Destroy(guide.windowUpgrade.gameObject);
+		guide.windowUpgrade = guide.gameWindowControl.windowUpgrade;
+		guide.windowUpgrade.items = Rows<UIUpgradeItem>(guide.windowUpgrade, 5);
+		guide.batterys = new[] { guide.batteryC };
+		guide.batteryC.transform.position = new Vector3(-0.9f, -1f, 0f);
+		Hide(guide.batteryC.chatHolder);
+		NGSkillManager skill = guide.skill;   // its lock, auto and rage skills
+		skill.skills = new[] { skill.skillLock, skill.skillAuto, skill.skillRage };
+		for (int i = 0; i < 3; i++)
+		{
+			NGUISkill one = skill.skills[i];
+			one.skilltype = new[] { SkillType.Lock, SkillType.Auto, SkillType.Rage }[i];
+			one.skillSp.spriteName = "Skill" + one.skilltype + "1";
+			one.gameObject.AddComponent<BoxCollider>();
+			Hide(one.coolDown, one.lockHolder);
+			one.SendMessage("Awake");   // as it wakes with what the inspector sets
+		}
+		Coins(guide.ani, guide.batteryC.transform);
+		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder);
+	}
+
+	// the sea of a scene that plays by itself, as the Game scene's: cameras, spawn pools, the GameDatabase's paths in place of
+	// the blank path control
+	static PathControl Sea(PathControl blank)
+	{
+		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
+		main.tag = "MainCamera";
+		main.transform.position = new Vector3(0f, 0f, -20f);
+		new GameObject("UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
+		foreach (string pool in new[] { "FishPool", "BulletPool", "ParticlePool", "AnimationPool", "UIPool" })
+			new GameObject(pool).AddComponent<SpawnPool>();
+		Object.DestroyImmediate(blank.gameObject);
+		Paths();
+		return Object.FindObjectOfType<PathControl>();
+	}
+
+	// the coins and the score that fly from a dead fish to the gun
+	static void Coins(AnimationManager ani, params Transform[] guns)
+	{
+		flyObject coin = Asset<flyObject>("Coin"), score = Asset<flyObject>("Score");
+		coin.gameObject.AddComponent<tk2dSprite>();
+		coin.gameObject.AddComponent<tk2dSpriteAnimator>();
+		coin.endEffect = particle;
+		score.gameObject.AddComponent<tk2dTextMesh>();
+		score.endEffect = null;
+		ani.coinPrefab = coin.transform;
+		ani.scorePrefab = score.transform;
+		ani.batteryPoints = guns;
+	}
+	#endregion
+
+	#region Scenes opened by themselves
+	// the PK demo: a four-player PK match with no Game Center, whose fish, guns and paths are the GameDatabase asset's; each
+	// stage brings a fish of each player (F001 the user's, F002-F004 the others') on the paths P01-P04
+	static void PKDemo()
+	{
+		GameDatabase kept = GameCenter.GD;
+		GameCenter.GD = Resources.Load("Database/GameDatabase") as GameDatabase;   // read by the prefab and path makers alone
+		if (!assets) Assets();
+		PKDemoControl demo = Player.Build<PKDemoControl>();
+		demo.PATH = Sea(demo.PATH);
+		GameCenter.GD = kept;
+		demo.state1 = demo.state2 = demo.state3 = new[] { "F001", "F002", "F003", "F004" }.Select((fish, i) => new PKStateInfo { fishID = fish, pathID = "P0" + (i + 1), count = 1 }).ToArray();
+		demo.batterys = new[] { demo.batteryC }.Concat(Enumerable.Range(1, 3).Select(i => Player.Build<PKBatteryControl>("Battery " + i))).ToArray();
+		for (int i = 0; i < 4; i++)
+		{
+			PKBatteryControl b = demo.batterys[i];
+			b.registIndex = i;
+			b.transform.position = new Vector3(i % 2 == 0 ? -0.9f : 0.9f, i > 1 ? 1f : -1f, 0f);
+			Hide(b.chatHolder);
+		}
+		Coins(demo.ani, demo.batterys.Select(b => b.transform).ToArray());
+	}
+
+	// the special-message tool (uGUI): its three text boxes; it sends to the web server stand-in and pings it every second
+	static void SpecialMessage()
+	{
+		SendSpicalMessage tool = Player.Build<SendSpicalMessage>();
+		tool.contents = Enumerable.Range(1, 3).Select(i =>
+		{
+			UnityEngine.UI.Text text = new GameObject("Content" + i).AddComponent<UnityEngine.UI.Text>();
+			text.transform.SetParent(tool.transform, false);
+			return text;
+		}).ToArray();
+		tool.serverAdd = "http://127.0.0.1:" + GameServer.Servers.HttpPort + "/";
+		tool.duration = 1f;
 	}
 	#endregion
 
