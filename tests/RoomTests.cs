@@ -48,7 +48,7 @@ public class RoomTests
 
 	/// <summary>Fires at the fish on screen, the likeliest to die (the least valued) first, until the server kills one (it
 	/// answers a hit only when the fish dies); the dead fish.</summary>
-	static FishControl FireUntilAKill(float seconds = 30f)
+	internal static FishControl FireUntilAKill(float seconds = 30f)
 	{
 		FishControl dead = null;
 		for (float t = 0f; dead == null && t < seconds; t += 0.25f)

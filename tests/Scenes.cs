@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 // holder, as assets are: never in play themselves. The Login scene's scripts are the example's (Program).
 static class Scenes
 {
-	static Transform assets, particle;
+	static Transform assets, particle, pkAssets;
 
 	/// <summary>Runs once, when the Lobby scene next loads, before its scripts wake (what a test needs set up first).</summary>
 	public static Action BeforeLobby;
@@ -47,6 +47,7 @@ static class Scenes
 			break;
 		case "Game":
 			Game();
+			if (GameCenter.NowSceneInfo.isPKScene) PKRoom();
 			break;
 		case "Bank":
 			UIBank bank = Root<UIBank>();
@@ -88,7 +89,8 @@ static class Scenes
 		if (SoundManager.getInstance() == null)   // kept from the first lobby on; its clip lists hold one (blank) clip each
 		{
 			SoundManager sound = Player.Build<SoundManager>();
-			sound.bgMusic = sound.fire = sound.rage = sound.torpedo = sound.pkSkillEffect = sound.bossSoundEffect = new[] { new AudioClip() };
+			sound.bgMusic = sound.fire = sound.rage = sound.torpedo = sound.bossSoundEffect = new[] { new AudioClip() };
+			sound.pkSkillEffect = GameCenter.GD.pkSkillInfoes.Select(_ => new AudioClip()).ToArray();   // a PK skill's, by its screenEffectType
 		}
 		UILobby lobby = Root<UILobby>();
 		Hide(lobby.buttonDailyDial, lobby.cancelSollarenAuth, lobby.cancelOriginalAuth, lobby.cancelForkAuth);
@@ -182,9 +184,12 @@ static class Scenes
 
 	// the fish paths: each path group of the GameDatabase a child named by its id, holding its paths; every path crosses
 	// the sea from left to right at its own height, the paths of the small fish (G01) nearest the guns below
-	static void Paths()
+	static void Paths(PathControlType type = PathControlType.NormalGame)
 	{
-		PathControl control = Player.Build<PathControl>();
+		GameObject holder = new GameObject("PathControl " + type);   // the scene holds one for each kind of room: the other hides itself as it wakes
+		holder.SetActive(false);
+		PathControl control = holder.AddComponent<PathControl>();
+		control.pathControlType = type;
 		float y = 0.8f;
 		foreach (PathInfo info in GameCenter.GD.pathInfoes)
 		{
@@ -202,6 +207,7 @@ static class Scenes
 				}
 			}
 		}
+		holder.SetActive(true);
 		control.renewAllPath();
 	}
 
@@ -223,6 +229,61 @@ static class Scenes
 		Hide(skill.coolDown, skill.lockHolder);
 		skill.SendMessage("Awake");   // as it wakes with what the inspector sets
 		return skill;
+	}
+	#endregion
+
+	#region PK room
+	// what the Game scene holds for a PK room: the PK path control, the PK art of the UIPrefabSetting (the self fish with its
+	// four level borders), the PK skill flights, the triple gun, the PK buffer effects and skill buttons, the rank panel, the jackpot turntable and the play-again
+	static void PKRoom()
+	{
+		if (!pkAssets) PKAssets();
+		Paths(PathControlType.PKGame);
+		UIGameScene ui = GameCenter.UIGAME;
+		ui.prefabSetting.UISlefFish = pkAssets.Find("UISlefFish").gameObject;
+		AnimationManager ani = GameCenter.ANI;
+		ani.pkSoulPrefab = pkAssets.Find("PKSoul");
+		ani.pkSkillItemPrefab = pkAssets.Find("PKSkillItem");
+		ani.pkSkillEffectPrefabs = new[] { pkAssets.Find("PKSkillEffect0"), pkAssets.Find("PKSkillEffect1") };   // by screenEffectType
+		UISkillManager skills = Object.FindObjectOfType<UISkillManager>();   // the PK menu's triple gun
+		Object.Destroy(skills.skillTriple.gameObject);
+		skills.skillTriple = Skill(skills, SkillType.Triple);
+		foreach (BatteryControl b in ui.batterys)   // a battery's PK buffer effects, by batteryEffectType
+		{
+			b.buffControl.buffEffects = GameCenter.GD.pkSkillInfoes.Select(k => new GameObject("Buff" + k.batteryEffectType)).ToArray();
+			foreach (GameObject effect in b.buffControl.buffEffects) effect.transform.SetParent(b.buffControl.transform, false);
+			Hide(b.buffControl.buffEffects);
+		}
+		ui.pkSkills = Rows<UIPKSkill>(ui.pkMenuHolder.transform, GameCenter.GD.pkSkillInfoes.Length);
+		UIPKRankControl rank = ui.pkRankControl;
+		rank.items = Rows<UIPKRankItem>(rank.holder.transform, 4, prefab: row => row.rewardItems = Rows<UIItem>(row, 3));
+		for (int i = 0; i < 4; i++) rank.items[i].index = i + 1;
+		JackPotControl jack = ui.jackPotControl;   // open in a PK room, its panels closed
+		foreach (UIPanel reel in new[] { jack.ScrollPanl1, jack.ScrollPanl2, jack.ScrollPanl3 }) reel.gameObject.AddComponent<LotteryItemManager>();
+		jack.ruleTimeLabels = Rows<UILabel>(jack.RulePanel, 4);
+		jack.tableItems = Rows<UITurntableItem>(jack.JackPotTurntable.transform, 6);
+		Hide(rank.holder, jack.JackPotTurntablePanel, jack.turntable, jack.rankEffect, jack.WinEffect, jack.RunPanel, jack.win, jack.fail, jack.EffJack, jack.RulePanel, jack.JackPotGetItem);
+		jack.gameObject.SetActive(true);
+		Player.Build<UIPKPlayAgain>();
+	}
+
+	static void PKAssets()
+	{
+		GameObject holder = new GameObject("PK Assets");
+		holder.SetActive(false);
+		Object.DontDestroyOnLoad(holder);
+		pkAssets = holder.transform;
+		UIPKSelfFishControl fish = Player.Build<UIPKSelfFishControl>("UISlefFish");
+		fish.transform.SetParent(pkAssets, false);
+		fish.fishLvBorderResource = Enumerable.Range(0, 4).Select(i => new GameObject("Border" + i)).ToArray();
+		foreach (GameObject border in fish.fishLvBorderResource) border.transform.SetParent(pkAssets, false);
+		foreach (string name in new[] { "PKSoul", "PKSkillItem", "PKSkillEffect0", "PKSkillEffect1" })
+		{
+			flyObject fly = Player.Build<flyObject>(name);
+			fly.transform.SetParent(pkAssets, false);
+			fly.endEffect = null;
+		}
+		pkAssets.Find("PKSkillItem").gameObject.AddComponent<SpriteRenderer>();
 	}
 	#endregion
 

@@ -84,6 +84,7 @@ namespace GameServer
 				if (r == null) { fail(s, type, 2, "不在房间里"); break; }
 				int gun = int.Parse(m["bullet_type"]);
 				if (gun <= 0 || u.coin < gun) { fail(s, type, 3); offerHelp(u); break; }
+				if (!pkShot(u, r)) break;
 				u.coin -= gun;
 				u.bullets[m["bullet_id"]] = gun;
 				u.shots++;
@@ -112,6 +113,7 @@ namespace GameServer
 				int coin = gun * f.mult;
 				u.coin += coin;
 				u.kills++;
+				pkKill(u, r, id, f.mult);
 				if (f.prize)
 				{
 					u.fishHit++;
@@ -219,6 +221,7 @@ namespace GameServer
 				foreach (User x in q) send(x, M(type, "count", q.Count));
 				if (q.Count < MatchPlayers) break;
 				foreach (User x in q) send(x, M("pvp_ready", "pvp_type", p.index));
+				foreach (User x in q) pvpMatched[x] = p.index;
 				q.Clear();
 				break;
 			}
@@ -262,19 +265,17 @@ namespace GameServer
 				changed(u);
 				if (q.Count < MatchPlayers) break;
 				foreach (User x in q) send(x, M("pk_match_done"));
+				foreach (User x in q) pvpMatched.Remove(x);
 				q.Clear();
 				break;
 			}
 			case "pk_match_ready":
+				pkReady(u, r);
 				send(s, M(type, "prepare_time", 5, "energy_level", "30,60,100"));
 				break;
-			case "pk_skill_use":   // user_id names the victim
-			{
-				Msg reply = M(type, "user_id", u.puid, "skill_name", m["skill_name"], "victims", m["user_id"], "cd", 10);
-				if (r != null) toRoom(r, null, reply);
-				else send(s, reply);
+			case "pk_skill_use":   // the match's own rules (SocketServer.PK.cs)
+				pkSkill(s, u, r, m);
 				break;
-			}
 			default:
 				return false;
 			}
@@ -284,6 +285,7 @@ namespace GameServer
 		static void tickRooms()
 		{
 			DateTime now = DateTime.Now;
+			tickMatches();
 			foreach (Room r in rooms)
 			{
 				foreach (string id in r.fish.Where(f => f.Value.gone <= now).Select(f => f.Key).ToList()) r.fish.Remove(id);

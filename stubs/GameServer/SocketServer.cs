@@ -66,6 +66,9 @@ namespace GameServer
 				slotStage = 1;
 				slotNext = DateTime.Now.AddSeconds(slotSeconds[1]);
 				shotCoins = 0;
+				matches.Clear();
+				pvpMatched.Clear();
+				PKMatchSeconds = DefaultPKMatchSeconds;
 				Received.Clear();
 			}
 		}

@@ -603,8 +603,8 @@ public class PostOffice : MonoBehaviour {
 		case "pk_match_apply":
 			GameCenter.IsUserPKSignupDone = true;
 			break;
-		case "pk_match_done":	// 推送, 配对完成
-			GameCenter.SetState (SystemSignupPKStatus.Done);
+		case "pk_match_done":	// 推送, 配对完成 (每一场都重新进入 Done)
+			FindObjectOfType<GameControl> ().setState (SystemSignupPKStatus.Done);
 			break;
 		case "pk_match_ready":	// prepare_time, energy_level : "a,b,c"
 			GameCenter.PKSceneEnergyLevel = Array.ConvertAll<string, float> (list ("energy_level"), float.Parse);
@@ -648,6 +648,12 @@ public class PostOffice : MonoBehaviour {
 			break;
 		case "pk_skill_list":	// 推送 : user_id, skill_list : "a,b"
 			GameCenter.UserOnPKUpdatePKSkill (userId, list ("skill_list"));
+			break;
+		case "pk_result":		// 推送, 比赛结果 : result : PKPrizeInfoList (按名次), show_dial : 1 / 0, dial_list : [DailyDialItemInfo], dial_id, show_jp : 1 / 0
+			PKPrizeInfo[] ranks = JsonUtility.FromJson<PKPrizeInfoList> (text ("result")).list;
+			GameCenter.NowFireStatus.nowUserPKIndex = Array.Find (ranks, r => r.userId == GameCenter.NowUser.userId).seq;
+			GameCenter.UIGAME.OnPKEndResult (ranks);
+			GameCenter.UIGAME.OnPKEndResultFlag (text ("show_dial") == "1", array<DailyDialItemInfo> ("dial_list"), text ("dial_id"), text ("show_jp") == "1");
 			break;
 		#endregion
 

@@ -1,0 +1,104 @@
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+// The PK match (jobs.md 44-46) played in the PK room from the lobby: firing and kills, a PK skill, the time running out,
+// the rank panel with the prizes, the jackpot turntable, play again and back to the lobby; the PvP fast match to its end.
+public class PKTests
+{
+	/// <summary>From the lobby through the PK route into a PK room of the free room's match, made with three others who sit
+	/// in it too (when seated) and are ready; until the match starts.</summary>
+	static Peer[] ToPKMatch(int seconds, bool othersSeated)
+	{
+		Host.ToLobby();
+		SocketServer.PKMatchSeconds = seconds;
+		LobbyWindowControl window = Scenes.LobbyWindows;
+		window.openPVPFast();
+		Host.Until(() => window.windowPVP.pkGame.gameObject.activeSelf, "the PK window did not open");
+		Player.Step();
+		window.windowPVP.pkGame.PKStart();
+		Scenes.Reach("SignupPK", 15f);
+		Host.Until(() => GameCenter.IsUserPKSignupDone, "the sign-up was not confirmed");
+		Peer[] others = { new Peer("pk1"), new Peer("pk2"), new Peer("pk3") };
+		foreach (Peer other in others) other.Ask("pk_match_apply", "room_type", "5");
+		return Play(others, othersSeated);
+	}
+
+	static Peer[] Play(Peer[] others, bool othersSeated)
+	{
+		Scenes.Reach("Game");
+		if (othersSeated)
+		{
+			foreach (Peer other in others)
+			{
+				other.Ask("into_ship", "room_type", "5");
+				other.Ask("pk_match_ready");
+			}
+		}
+		Host.Until(() => GameCenter.IsPKStart, "the match did not start");
+		return others;
+	}
+
+	[Fact]
+	public void APKMatchIsFoughtUntilItsTimeRunsOutThenRanksThePlayersWithTheirPrizesTurnsTheJackpotAndGoesBackToTheLobby()
+	{
+		ToPKMatch(25, true);
+		UIGameScene ui = GameCenter.UIGAME;
+		RoomTests.FireUntilAKill();
+		Host.Until(() => ui.pkSkills[0].holder.activeSelf, "the kill dropped no PK skill");
+		UICamera.Notify(ui.pkSkills[0].skillSp.gameObject, "OnClick", null);
+		string skill = Host.Sent("pk_skill_use")["skill_name"];
+		Host.Until(() => GameCenter.ShipPKStatusList.Any(p => p != null && p.bufferList.Values.Any(b => b.id == skill)), "the skill took no effect");
+		Host.Until(() => !ui.pkSkills[0].holder.activeSelf, "the used skill stayed");
+
+		Host.Until(() => GameCenter.IsPKEnd, "the time did not run out", 30f);
+		Assert.Equal("已结束", ui.pkTimeLabel.text);
+		UIPKRankControl rank = ui.pkRankControl;
+		Host.Until(() => rank.holder.activeSelf, "no rank panel");
+		Assert.Equal("fisher", rank.items[0].userNameLabel.text);
+		Assert.Equal("3", rank.items[0].rewardItems[0].countLabel.text);
+		Assert.Equal("2", rank.items[1].rewardItems[0].countLabel.text);
+		Assert.False(rank.items[3].rewardItems[0].gameObject.activeSelf);
+		JackPotControl jack = ui.jackPotControl;
+		Host.Until(() => jack.JackPotTurntablePanel.activeSelf, "no jackpot turntable");
+		Host.Until(() => jack.WinEffect.activeSelf, "the turntable did not stop on its prize", 20f);
+		Host.Until(() => Object.FindObjectOfType<UIPKPlayAgain>().buttonPlayAgain.isEnabled, "no play again");
+
+		ui.OnUserPKEnd();
+		Scenes.Reach("Lobby", 20f);
+		Host.Until(Host.InLobby, "the lobby did not come up");
+	}
+
+	[Fact]
+	public void PlayAgainSignsUpForTheNextMatchAndGoesIntoItsRoom()
+	{
+		Peer[] others = ToPKMatch(3, false);
+		Host.Until(() => GameCenter.RestartPKTicketInfo != null, "no play again", 10f);
+		Object.FindObjectOfType<UIPKPlayAgain>().RestartPK();
+		Scenes.Reach("SignupPK", 15f);
+		Host.Until(() => GameCenter.IsUserPKSignupDone, "the sign-up was not confirmed");
+		foreach (Peer other in others) other.Ask("pk_match_apply", "room_type", "5");
+		Play(others, false);
+		Assert.Equal(2, Host.Count("into_ship"));
+	}
+
+	[Fact]
+	public void APvpFastMatchPlaysInThePKRoomUntilItsEndAndGoesBackToTheLobby()
+	{
+		Host.ToLobby();
+		SocketServer.PKMatchSeconds = 5;
+		LobbyWindowControl window = Scenes.LobbyWindows;
+		window.openPVPFast();
+		Host.Until(() => window.windowPVP.pkGame.gameObject.activeSelf, "the PK window did not open");
+		Player.Step();
+		window.windowPVP.pkGame.PVPStart();
+		Peer[] others = { new Peer("pvp1"), new Peer("pvp2"), new Peer("pvp3") };
+		foreach (Peer other in others) other.Ask("signup_pvp", "pvp_type", "6");
+		Play(others, true);
+		Assert.StartsWith("本场PVP已经结束", Host.Alerted(15f));
+		GameCenter.ALERT.OnAction();
+		Scenes.Reach("Lobby", 15f);
+	}
+}
