@@ -46,18 +46,24 @@ public class PKTests
 	{
 		ToPKMatch(25, true);
 		UIGameScene ui = GameCenter.UIGAME;
+		Host.Until(() => ui.pkTimeLabel.text.StartsWith("00:"), "the match's clock did not run");
 		RoomTests.FireUntilAKill();
+		UserData me = GameCenter.ShipUserList[GameCenter.ShipNowUserIndex];
+		Host.Until(() => me.pkHpNow == 100 - Host.Count("shoot") && me.pkEnergy > 0, "the shots cost no hp or the kill brought no energy");
 		Host.Until(() => ui.pkSkills[0].holder.activeSelf, "the kill dropped no PK skill");
 		UICamera.Notify(ui.pkSkills[0].skillSp.gameObject, "OnClick", null);
 		string skill = Host.Sent("pk_skill_use")["skill_name"];
 		Host.Until(() => GameCenter.ShipPKStatusList.Any(p => p != null && p.bufferList.Values.Any(b => b.id == skill)), "the skill took no effect");
 		Host.Until(() => !ui.pkSkills[0].holder.activeSelf, "the used skill stayed");
 
-		Host.Until(() => GameCenter.IsPKEnd, "the time did not run out", 30f);
+		Host.Until(() => Object.FindObjectsOfType<FishControl>().Any(f => f.isSpeedUp), "the second stage did not come at half time", 20f);
+		Host.Until(() => GameCenter.IsPKEnd, "the time did not run out", 20f);
 		Assert.Equal("已结束", ui.pkTimeLabel.text);
 		UIPKRankControl rank = ui.pkRankControl;
 		Host.Until(() => rank.holder.activeSelf, "no rank panel");
-		Assert.Equal("fisher", rank.items[0].userNameLabel.text);
+		Assert.Equal("fisher", rank.items[0].userNameLabel.text);   // the only one who scored
+		Assert.NotEqual("0", rank.items[0].scoreLabel.text);
+		Assert.Equal("0", rank.items[1].scoreLabel.text);
 		Assert.Equal("3", rank.items[0].rewardItems[0].countLabel.text);
 		Assert.Equal("2", rank.items[1].rewardItems[0].countLabel.text);
 		Assert.False(rank.items[3].rewardItems[0].gameObject.activeSelf);
@@ -72,10 +78,14 @@ public class PKTests
 	}
 
 	[Fact]
-	public void PlayAgainSignsUpForTheNextMatchAndGoesIntoItsRoom()
+	public void AMatchWithoutAScoreTurnsNoJackpotAndPlayAgainSignsUpForTheNextMatchAndGoesIntoItsRoom()
 	{
 		Peer[] others = ToPKMatch(3, false);
-		Host.Until(() => GameCenter.RestartPKTicketInfo != null, "no play again", 10f);
+		Host.Until(() => GameCenter.UIGAME.pkRankControl.holder.activeSelf, "no rank panel", 10f);
+		Assert.Equal("0", GameCenter.UIGAME.pkRankControl.items[0].scoreLabel.text);
+		Player.Run(0.5f);
+		Assert.False(GameCenter.UIGAME.jackPotControl.JackPotTurntablePanel.activeSelf);   // no score, no jackpot
+		Host.Until(() => GameCenter.RestartPKTicketInfo != null, "no play again");
 		Object.FindObjectOfType<UIPKPlayAgain>().RestartPK();
 		Scenes.Reach("SignupPK", 15f);
 		Host.Until(() => GameCenter.IsUserPKSignupDone, "the sign-up was not confirmed");
