@@ -95,7 +95,7 @@ public class PKTests
 	}
 
 	[Fact]
-	public void APvpFastMatchPlaysInThePKRoomUntilItsEndAndGoesBackToTheLobby()
+	public void APvpFastMatchPlaysInThePKRoomWhereAPlayerOutOfHpIsDeadUntilItsEndAndGoesBackToTheLobby()
 	{
 		Host.ToLobby();
 		SocketServer.PKMatchSeconds = 5;
@@ -107,6 +107,9 @@ public class PKTests
 		Peer[] others = { new Peer("pvp1"), new Peer("pvp2"), new Peer("pvp3") };
 		foreach (Peer other in others) other.Ask("signup_pvp", "pvp_type", "6");
 		Play(others, true);
+		for (int i = 0; i < 100; i++) others[0].Send("shoot", "bullet_type", "1", "direction", "0,0", "bullet_id", "b" + i);   // its hp, a shot each
+		BatteryControl dead = GameCenter.BatteryAll[System.Array.FindIndex(GameCenter.ShipUserList, u => u != null && u.userId == others[0].puid)];
+		Host.Until(() => dead.pkDead.activeSelf, "a player out of hp was not dead");
 		Assert.StartsWith("本场PVP已经结束", Host.Alerted(15f));
 		GameCenter.ALERT.OnAction();
 		Scenes.Reach("Lobby", 15f);

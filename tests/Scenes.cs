@@ -234,7 +234,8 @@ static class Scenes
 
 	#region PK room
 	// what the Game scene holds for a PK room: the PK path control, the PK art of the UIPrefabSetting (the self fish with its
-	// four level borders), the PK skill flights, the triple gun, the PK buffer effects and skill buttons, the rank panel, the jackpot turntable and the play-again
+	// four level borders), the PK skill flights, the triple gun, the PK buffer effects and skill buttons, the rank panel, the
+	// jackpot turntable and the play-again
 	static void PKRoom()
 	{
 		if (!pkAssets) PKAssets();
