@@ -86,6 +86,7 @@ namespace GameServer
 				if (r == null) { fail(s, type, 2, "不在房间里"); break; }
 				int gun = int.Parse(m["bullet_type"]);
 				if (gun <= 0 || u.coin < gun) { fail(s, type, 3); offerHelp(u); break; }
+				if (!pkShot(u, r)) break;
 				u.coin -= gun;
 				u.bullets[m["bullet_id"]] = gun;
 				u.shots++;
@@ -115,6 +116,7 @@ namespace GameServer
 				u.coin += coin;
 				u.kills++;
 				Msg dead = M(type, "user_id", u.puid, "fish_id", id, "coin", coin, "diamond", 0, "items", "[]");
+				pkKill(u, r, id, f.mult);
 				if (f.prize)
 				{
 					u.fishHit++;
@@ -231,6 +233,7 @@ namespace GameServer
 				foreach (User x in q) send(x, M(type, "count", q.Count));
 				if (q.Count < MatchPlayers) break;
 				foreach (User x in q) send(x, M("pvp_ready", "pvp_type", p.index));
+				foreach (User x in q) pvpMatched[x] = p.index;
 				q.Clear();
 				break;
 			}
@@ -274,19 +277,17 @@ namespace GameServer
 				changed(u);
 				if (q.Count < MatchPlayers) break;
 				foreach (User x in q) send(x, M("pk_match_done"));
+				foreach (User x in q) pvpMatched.Remove(x);
 				q.Clear();
 				break;
 			}
 			case "pk_match_ready":
+				pkReady(u, r);
 				send(s, M(type, "prepare_time", 5, "energy_level", "30,60,100"));
 				break;
-			case "pk_skill_use":   // user_id names the victim
-			{
-				Msg reply = M(type, "user_id", u.puid, "skill_name", m["skill_name"], "victims", m["user_id"], "cd", 10);
-				if (r != null) toRoom(r, null, reply);
-				else send(s, reply);
+			case "pk_skill_use":   // the match's own rules (SocketServer.PK.cs)
+				pkSkill(s, u, r, m);
 				break;
-			}
 			default:
 				return false;
 			}
@@ -296,6 +297,7 @@ namespace GameServer
 		static void tickRooms()
 		{
 			DateTime now = DateTime.Now;
+			tickMatches();
 			foreach (Room r in rooms)
 			{
 				foreach (string id in r.fish.Where(f => f.Value.gone <= now).Select(f => f.Key).ToList()) r.fish.Remove(id);

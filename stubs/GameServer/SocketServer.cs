@@ -68,6 +68,9 @@ namespace GameServer
 				shotCoins = 0;
 				TideEvery = TideEveryMs;
 				TideLength = TideMs;
+				matches.Clear();
+				pvpMatched.Clear();
+				PKMatchSeconds = DefaultPKMatchSeconds;
 				Received.Clear();
 			}
 		}
