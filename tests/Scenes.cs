@@ -140,25 +140,11 @@ static class Scenes
 	#region Game
 	static void Game()
 	{
-		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
-		main.tag = "MainCamera";
-		main.transform.position = new Vector3(0f, 0f, -20f);
-		new GameObject("UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
 		new GameObject("System");
-		foreach (string pool in new[] { "FishPool", "BulletPool", "ParticlePool", "AnimationPool", "UIPool" })
-			new GameObject(pool).AddComponent<SpawnPool>();
-
-		Paths();
+		Sea(null);
 		Player.Build<FishFormaitionManager>();
 		AnimationManager ani = Player.Build<AnimationManager>();
-		flyObject coin = Asset<flyObject>("Coin"), score = Asset<flyObject>("Score");
-		coin.gameObject.AddComponent<tk2dSprite>();
-		coin.gameObject.AddComponent<tk2dSpriteAnimator>();
-		coin.endEffect = particle;
-		score.gameObject.AddComponent<tk2dTextMesh>();
-		score.endEffect = null;
-		ani.coinPrefab = coin.transform;
-		ani.scorePrefab = score.transform;
+		Coins(ani, new Transform[4]);
 		ani.fishDeadParticles = new IdWithGameObject[0];
 		Player.Build<FishManager>();
 
@@ -171,7 +157,6 @@ static class Scenes
 		Object.Destroy(window.windowLuckyDraw.windowDrawResult.gameObject);   // the lucky draw's result window is the window control's own
 		window.windowLuckyDraw.windowDrawResult = window.windowDrawResult;
 		ui.batterys = new BatteryControl[4];
-		ani.batteryPoints = new Transform[4];
 		for (int i = 0; i < 4; i++)
 		{
 			BatteryControl b = ui.batterys[i] = Player.Build<BatteryControl>("Battery " + i);
@@ -284,8 +269,8 @@ static class Scenes
 		Hide(guide.hitWindow.pointHolder, guide.tipsHolder1, guide.tipsHolder2, guide.windowHolder, guide.gameWindowControl.holder);
 	}
 
-	// the sea of a scene that plays by itself, as the Game scene's: cameras, spawn pools, the GameDatabase's paths in place of
-	// the blank path control
+	// the sea of the Game scene and of a scene that plays by itself: cameras, spawn pools, the GameDatabase's paths (in place
+	// of the blank path control, if there is one)
 	static PathControl Sea(PathControl blank)
 	{
 		Camera main = new GameObject("Main Camera").AddComponent<Camera>();
@@ -294,7 +279,7 @@ static class Scenes
 		new GameObject("UI Camera").AddComponent<Camera>().gameObject.AddComponent<UICamera>();
 		foreach (string pool in new[] { "FishPool", "BulletPool", "ParticlePool", "AnimationPool", "UIPool" })
 			new GameObject(pool).AddComponent<SpawnPool>();
-		Object.DestroyImmediate(blank.gameObject);
+		if (blank) Object.DestroyImmediate(blank.gameObject);
 		Paths();
 		return Object.FindObjectOfType<PathControl>();
 	}
