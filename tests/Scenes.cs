@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 // holder, as assets are: never in play themselves. The Login scene's scripts are the example's (Program).
 static class Scenes
 {
-	static Transform assets, particle, pkAssets;
+	static Transform assets, particle;
 
 	/// <summary>Runs once, when the Lobby scene next loads, before its scripts wake (what a test needs set up first).</summary>
 	public static Action BeforeLobby;
@@ -343,14 +343,14 @@ static class Scenes
 	// jackpot turntable and the play-again
 	static void PKRoom()
 	{
-		if (!pkAssets) PKAssets();
+		if (!assets.Find("UISlefFish")) PKAssets();
 		Paths(PathControlType.PKGame);
 		UIGameScene ui = GameCenter.UIGAME;
-		ui.prefabSetting.UISlefFish = pkAssets.Find("UISlefFish").gameObject;
+		ui.prefabSetting.UISlefFish = assets.Find("UISlefFish").gameObject;
 		AnimationManager ani = GameCenter.ANI;
-		ani.pkSoulPrefab = pkAssets.Find("PKSoul");
-		ani.pkSkillItemPrefab = pkAssets.Find("PKSkillItem");
-		ani.pkSkillEffectPrefabs = new[] { pkAssets.Find("PKSkillEffect0"), pkAssets.Find("PKSkillEffect1") };   // by screenEffectType
+		ani.pkSoulPrefab = assets.Find("PKSoul");
+		ani.pkSkillItemPrefab = assets.Find("PKSkillItem");
+		ani.pkSkillEffectPrefabs = new[] { assets.Find("PKSkillEffect0"), assets.Find("PKSkillEffect1") };   // by screenEffectType
 		UISkillManager skills = Object.FindObjectOfType<UISkillManager>();   // the PK menu's triple gun
 		Object.Destroy(skills.skillTriple.gameObject);
 		skills.skillTriple = Skill(skills, SkillType.Triple);
@@ -373,23 +373,14 @@ static class Scenes
 		Player.Build<UIPKPlayAgain>();
 	}
 
+	// the PK art, made once a play among the other assets
 	static void PKAssets()
 	{
-		GameObject holder = new GameObject("PK Assets");
-		holder.SetActive(false);
-		Object.DontDestroyOnLoad(holder);
-		pkAssets = holder.transform;
-		UIPKSelfFishControl fish = Player.Build<UIPKSelfFishControl>("UISlefFish");
-		fish.transform.SetParent(pkAssets, false);
+		UIPKSelfFishControl fish = Asset<UIPKSelfFishControl>("UISlefFish");
 		fish.fishLvBorderResource = Enumerable.Range(0, 4).Select(i => new GameObject("Border" + i)).ToArray();
-		foreach (GameObject border in fish.fishLvBorderResource) border.transform.SetParent(pkAssets, false);
-		foreach (string name in new[] { "PKSoul", "PKSkillItem", "PKSkillEffect0", "PKSkillEffect1" })
-		{
-			flyObject fly = Player.Build<flyObject>(name);
-			fly.transform.SetParent(pkAssets, false);
-			fly.endEffect = null;
-		}
-		pkAssets.Find("PKSkillItem").gameObject.AddComponent<SpriteRenderer>();
+		foreach (GameObject border in fish.fishLvBorderResource) border.transform.SetParent(assets, false);
+		foreach (string name in new[] { "PKSoul", "PKSkillItem", "PKSkillEffect0", "PKSkillEffect1" }) Asset<flyObject>(name).endEffect = null;
+		assets.Find("PKSkillItem").gameObject.AddComponent<SpriteRenderer>();
 	}
 	#endregion
 
