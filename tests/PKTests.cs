@@ -14,11 +14,7 @@ public class PKTests
 	{
 		Host.ToLobby();
 		SocketServer.PKMatchSeconds = seconds;
-		LobbyWindowControl window = Scenes.LobbyWindows;
-		window.openPVPFast();
-		Host.Until(() => window.windowPVP.pkGame.gameObject.activeSelf, "the PK window did not open");
-		Player.Step();
-		window.windowPVP.pkGame.PKStart();
+		SceneTests.OpenPKWindow().PKStart();
 		Scenes.Reach("SignupPK", 15f);
 		Host.Until(() => GameCenter.IsUserPKSignupDone, "the sign-up was not confirmed");
 		Peer[] others = { new Peer("pk1"), new Peer("pk2"), new Peer("pk3") };
@@ -95,17 +91,21 @@ public class PKTests
 	}
 
 	[Fact]
-	public void APvpFastMatchPlaysInThePKRoomWhereAPlayerOutOfHpIsDeadUntilItsEndAndGoesBackToTheLobby()
+	public void APvpFastMatchCountsThePlayersUntilFourPlayInThePKRoomWhereAPlayerOutOfHpIsDeadUntilItsEndAndGoesBackToTheLobby()
 	{
 		Host.ToLobby();
 		SocketServer.PKMatchSeconds = 5;
-		LobbyWindowControl window = Scenes.LobbyWindows;
-		window.openPVPFast();
-		Host.Until(() => window.windowPVP.pkGame.gameObject.activeSelf, "the PK window did not open");
-		Player.Step();
-		window.windowPVP.pkGame.PVPStart();
+		UIPKGame pk = SceneTests.OpenPKWindow();
+		pk.PVPStart();
+		Assert.True(pk.waitJoinHolder.activeSelf);
+		Assert.Equal("6", Host.Sent("signup_pvp")["pvp_type"]);
+		Host.Until(() => pk.playerCountLabel.text == "加入人数： 1/4", "the count did not arrive");
 		Peer[] others = { new Peer("pvp1"), new Peer("pvp2"), new Peer("pvp3") };
-		foreach (Peer other in others) other.Ask("signup_pvp", "pvp_type", "6");
+		others[0].Ask("signup_pvp", "pvp_type", "6");
+		others[1].Ask("signup_pvp", "pvp_type", "6");
+		Host.Until(() => pk.playerCountLabel.text == "加入人数： 3/4", "the count did not follow");
+		others[2].Ask("signup_pvp", "pvp_type", "6");
+		Assert.Equal("5", Host.Sent("into_ship")["room_type"]);
 		Play(others, true);
 		for (int i = 0; i < 100; i++) others[0].Send("shoot", "bullet_type", "1", "direction", "0,0", "bullet_id", "b" + i);   // its hp, a shot each
 		BatteryControl dead = GameCenter.BatteryAll[System.Array.FindIndex(GameCenter.ShipUserList, u => u != null && u.userId == others[0].puid)];

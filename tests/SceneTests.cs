@@ -286,7 +286,7 @@ public class SceneTests
 	#endregion
 
 	#region PK, PvP and the PK jackpot
-	static UIPKGame OpenPKWindow()
+	internal static UIPKGame OpenPKWindow()
 	{
 		LobbyWindowControl window = Scenes.LobbyWindows;
 		window.openPVPFast();
@@ -339,25 +339,6 @@ public class SceneTests
 		Assert.Equal("10万", pk.coinItem.countLabel.text);
 		pk.UpdatePKInfo1();
 		Assert.True(pk.buttonJoin.isEnabled);
-	}
-
-	[Fact]
-	public void PvpFastMatchSignsUpAndCountsThePlayersUntilFourGoIntoTheRoom()
-	{
-		Host.ToLobby();
-		UIPKGame pk = OpenPKWindow();
-		pk.PVPStart();
-		Assert.True(pk.waitJoinHolder.activeSelf);
-		Assert.Equal("6", Host.Sent("signup_pvp")["pvp_type"]);
-		Host.Until(() => pk.playerCountLabel.text == "加入人数： 1/4", "the count did not arrive");
-
-		Peer[] others = { new Peer("pvp1"), new Peer("pvp2"), new Peer("pvp3") };
-		others[0].Ask("signup_pvp", "pvp_type", "6");
-		others[1].Ask("signup_pvp", "pvp_type", "6");
-		Host.Until(() => pk.playerCountLabel.text == "加入人数： 3/4", "the count did not follow");
-		others[2].Ask("signup_pvp", "pvp_type", "6");
-		Assert.Equal("5", Host.Sent("into_ship")["room_type"]);
-		Scenes.Reach("Game");
 	}
 
 	[Fact]
