@@ -5,7 +5,8 @@ using UnityEngine.StandIn;
 using Xunit;
 
 // The PK match (jobs.md 44-46) played in the PK room from the lobby: firing and kills, a PK skill, the time running out,
-// the rank panel with the prizes, the jackpot turntable, play again and back to the lobby; the PvP fast match to its end.
+// the rank panel with the prizes, the jackpot turntable and its slot run (won or missed), play again and back to the lobby;
+// the PvP fast match to its end.
 public class PKTests
 {
 	/// <summary>From the lobby through the PK route into a PK room of the free room's match, made with three others who sit
@@ -38,15 +39,20 @@ public class PKTests
 	}
 
 	[Fact]
-	public void APKMatchIsFoughtUntilItsTimeRunsOutThenRanksThePlayersWithTheirPrizesTurnsTheJackpotAndGoesBackToTheLobby()
+	public void APKMatchIsFoughtUntilItsTimeRunsOutThenRanksThePlayersWithTheirPrizesTurnsTheJackpotRunsItsSlotToTheWinAndGoesBackToTheLobby()
 	{
 		ToPKMatch(25, true);
+		SocketServer.JackpotChance = 1;
+		Peer watcher = new Peer("watcher");   // a player in another room
+		watcher.Ask("into_ship", "room_type", "0");
 		UIGameScene ui = GameCenter.UIGAME;
 		Host.Until(() => ui.pkTimeLabel.text.StartsWith("00:"), "the match's clock did not run");
 		RoomTests.FireUntilAKill();
 		UserData me = GameCenter.ShipUserList[GameCenter.ShipNowUserIndex];
 		Host.Until(() => me.pkHpNow == 100 - Host.Count("shoot") && me.pkEnergy > 0, "the shots cost no hp or the kill brought no energy");
 		Host.Until(() => ui.pkSkills[0].holder.activeSelf, "the kill dropped no PK skill");
+		JackPotControl jack = ui.jackPotControl;
+		Host.Until(() => jack.progressbar.value > 0, "the shots did not fill the jackpot pool", 11f);
 		UICamera.Notify(ui.pkSkills[0].skillSp.gameObject, "OnClick", null);
 		string skill = Host.Sent("pk_skill_use")["skill_name"];
 		Host.Until(() => GameCenter.ShipPKStatusList.Any(p => p != null && p.bufferList.Values.Any(b => b.id == skill)), "the skill took no effect");
@@ -63,9 +69,18 @@ public class PKTests
 		Assert.Equal("3", rank.items[0].rewardItems[0].countLabel.text);
 		Assert.Equal("2", rank.items[1].rewardItems[0].countLabel.text);
 		Assert.False(rank.items[3].rewardItems[0].gameObject.activeSelf);
-		JackPotControl jack = ui.jackPotControl;
 		Host.Until(() => jack.JackPotTurntablePanel.activeSelf, "no jackpot turntable");
 		Host.Until(() => jack.WinEffect.activeSelf, "the turntable did not stop on its prize", 20f);
+		Host.Until(() => jack.RunPanel.gameObject.activeSelf, "no slot run after the turntable");
+		UICamera.Notify(jack.RunPanel.gameObject, "OnClick", null);
+		Host.Until(() => jack.win.gameObject.activeSelf, "the slot run did not end in the win", 30f);
+		Assert.Equal(new[] { GameCenter.GD.GetItemIcon("TICKET_JACK_PORT"), "x 1" }, new[] { jack.GetItemIcon.spriteName, jack.LabelCount.text });
+		Assert.Equal(1, GameCenter.NowUser.GetItemCount("TICKET_JACK_PORT"));
+		Assert.Equal("[ffff00]恭喜fisher获得PK场JACKPOT大奖:[-][ffffff]1[-][ffff00]个奖池券[-]", GameCenter.WINDOW.worldMessage.JackPotLabel.text);   // the barrage in the rooms
+		var barrage = watcher.Next("barrage");
+		Assert.Equal(new[] { "fisher", "2", "TICKET_JACK_PORT" }, new[] { barrage["name"], barrage["barrage_type"], barrage["item_id"] });
+		UICamera.Notify(jack.win.gameObject, "OnClick", null);
+		Host.Until(() => jack.progressbar.value == 0, "the jackpot pool was not emptied");
 		Host.Until(() => Object.FindObjectOfType<UIPKPlayAgain>().buttonPlayAgain.isEnabled, "no play again");
 
 		ui.OnUserPKEnd();
@@ -74,7 +89,7 @@ public class PKTests
 	}
 
 	[Fact]
-	public void AMatchWithoutAScoreTurnsNoJackpotAndPlayAgainSignsUpForTheNextMatchAndGoesIntoItsRoom()
+	public void AMatchWithoutAScoreTurnsNoJackpotAndPlayAgainGoesIntoTheNextMatchWhoseJackpotSlotRunCanMiss()
 	{
 		Peer[] others = ToPKMatch(3, false);
 		Host.Until(() => GameCenter.UIGAME.pkRankControl.holder.activeSelf, "no rank panel", 10f);
@@ -82,12 +97,22 @@ public class PKTests
 		Player.Run(0.5f);
 		Assert.False(GameCenter.UIGAME.jackPotControl.JackPotTurntablePanel.activeSelf);   // no score, no jackpot
 		Host.Until(() => GameCenter.RestartPKTicketInfo != null, "no play again");
+		SocketServer.PKMatchSeconds = 15;   // time for a kill
+		SocketServer.JackpotChance = 0;
 		Object.FindObjectOfType<UIPKPlayAgain>().RestartPK();
 		Scenes.Reach("SignupPK", 15f);
 		Host.Until(() => GameCenter.IsUserPKSignupDone, "the sign-up was not confirmed");
 		foreach (Peer other in others) other.Ask("pk_match_apply", "room_type", "5");
 		Play(others, false);
 		Assert.Equal(2, Host.Count("into_ship"));
+
+		RoomTests.FireUntilAKill();
+		JackPotControl jack = GameCenter.UIGAME.jackPotControl;
+		Host.Until(() => jack.RunPanel.gameObject.activeSelf, "no slot run after the turntable", 30f);
+		UICamera.Notify(jack.RunPanel.gameObject, "OnClick", null);
+		Host.Until(() => jack.fail.activeSelf, "the slot run did not end in the miss", 30f);
+		Assert.False(jack.win.gameObject.activeSelf);
+		Assert.Equal(0, GameCenter.NowUser.GetItemCount("TICKET_JACK_PORT"));
 	}
 
 	[Fact]

@@ -23,6 +23,12 @@ sealed class Peer
 	public Dictionary<string, string> Ask(string type, params string[] kv)
 	{
 		Send(type, kv);
+		return Next(type);
+	}
+
+	/// <summary>Reads until a message of this type, a reply or a push (those before it are skipped).</summary>
+	public Dictionary<string, string> Next(string type)
+	{
 		while (true)
 		{
 			byte[] body = Read(ToInt(Read(4), 0));

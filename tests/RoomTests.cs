@@ -460,10 +460,11 @@ public class RoomTests
 
 	#region 21 lucky draw
 	[Fact]
-	public void TheLuckyDrawCountsThePrizeFishKilledAndADrawPaysIntoTheItems()
+	public void TheLuckyDrawCountsThePrizeFishKilledAndADrawPaysIntoTheItemsAndIsAnnounced()
 	{
 		Host.ToLobby();
 		ToRoom();
+		Peer other = new Peer("other");   // a player in the lobby
 		GameWindowControl window = (GameWindowControl)GameCenter.WINDOW;
 		WindowLuckyDraw draw = window.windowLuckyDraw;
 		WindowDrawResult result = window.windowDrawResult;
@@ -503,6 +504,10 @@ public class RoomTests
 		IdWithCount prize = lottery.prizeList.First(p => GameCenter.GD.GetItemInfo(p.id).name == result.items[1].nameLabel.text);
 		Assert.Equal(prize.count.ToString(), result.items[1].countLabel.text);
 		Host.Until(() => held(prize.id) == before[prize.id] + prize.count, "the prize drawn is not in the items");
+		var barrage = other.Next("barrage");
+		Assert.Equal(new[] { "fisher", "1", prize.id }, new[] { barrage["name"], barrage["barrage_type"], barrage["item_id"] });
+		Host.Until(() => Object.FindObjectsOfType<danmakuObject>().Any(d => d.GetComponent<UILabel>().text == "恭喜[00fcff]fisher[-]获得[ff0000]" + result.items[1].nameLabel.text + "[-]"),
+			"the prize was not announced on the screen");
 		Host.Until(() => GameCenter.UIGAME.hitProgressLabel.text == "0/1", "the draw did not start the count again");
 		Assert.False(GameCenter.UIGAME.buttonOpen.activeSelf);
 	}

@@ -92,6 +92,7 @@ static class Scenes
 			sound.bgMusic = sound.fire = sound.rage = sound.torpedo = sound.bossSoundEffect = new[] { new AudioClip() };
 			sound.pkSkillEffect = GameCenter.GD.pkSkillInfoes.Select(_ => new AudioClip()).ToArray();   // a PK skill's, by its screenEffectType
 		}
+		new GameObject("UIPool").AddComponent<SpawnPool>();   // the screen barrages'
 		UILobby lobby = Root<UILobby>();
 		Hide(lobby.buttonDailyDial, lobby.cancelSollarenAuth, lobby.cancelOriginalAuth, lobby.cancelForkAuth);
 		LobbyWindowControl window = Windows(Player.Build<LobbyWindowControl>());
@@ -366,6 +367,7 @@ static class Scenes
 		for (int i = 0; i < 4; i++) rank.items[i].index = i + 1;
 		JackPotControl jack = ui.jackPotControl;   // open in a PK room, its panels closed
 		foreach (UIPanel reel in new[] { jack.ScrollPanl1, jack.ScrollPanl2, jack.ScrollPanl3 }) reel.gameObject.AddComponent<LotteryItemManager>();
+		foreach (Component tap in new Component[] { jack.RunPanel, jack.win, jack.GetItemPanel }) tap.gameObject.AddComponent<BoxCollider>();   // the slot run's pull, the win's and its item's close
 		jack.ruleTimeLabels = Rows<UILabel>(jack.RulePanel, 4);
 		jack.tableItems = Rows<UITurntableItem>(jack.JackPotTurntable.transform, 6);
 		Hide(rank.holder, jack.JackPotTurntablePanel, jack.turntable, jack.rankEffect, jack.WinEffect, jack.RunPanel, jack.win, jack.fail, jack.EffJack, jack.RulePanel, jack.JackPotGetItem);
@@ -506,6 +508,7 @@ static class Scenes
 			weapon.diamondBullet = Bullet(weapon.id + " Diamond Bullet");
 		}
 		foreach (TorpedoInfo torpedo in GameCenter.GD.torpedoInfos) torpedo.prefab = Asset<UIParticle>("Torpedo " + torpedo.type).transform;
+		Asset<danmakuObject>("Danmaku").gameObject.AddComponent<UILabel>();   // a screen barrage's line
 	}
 
 	static Transform Bullet(string name)
@@ -545,6 +548,8 @@ static class Scenes
 		battery.buyItems = Rows<UIItem>(battery, 3);
 		foreach (GameObject sw in new[] { window.windowSetting.musicSwitch, window.windowSetting.soundEffectSwitch, window.windowSetting.soundBulletSwitch })
 			sw.AddComponent<TweenPosition>();
+		window.worldMessage.danmakuPrefab = assets.Find("Danmaku");   // the screen barrages, from the UI pool; the PK jackpot's line closed
+		Hide(window.worldMessage.JackPotHolder);
 		Panels(window);
 		return window;
 	}

@@ -11,6 +11,7 @@ namespace GameServer
 	{
 		const int SpeakerDiamond = 10;
 		const int JackpotTarget = 1000000;
+		const string JackpotItem = "TICKET_JACK_PORT";   // the jackpot pool's prize, one
 		static readonly (string id, string item, int count)[] dialPrizes = { ("1", "COIN", 1000), ("2", "DIAMOND", 5), ("3", "TOOLSLOCK", 1), ("4", "COIN", 5000),
 			("5", "TOOLSRAGE", 1), ("6", "COUPONS", 10), ("7", "TORPEDO_1", 1), ("8", "VOUCHER", 100), ("9", "TORPEDO_2", 1), ("10", "THANKS", 0) };
 		static readonly int[] promoTargets = { 10, 50, 100 };   // fish killed
@@ -184,7 +185,7 @@ namespace GameServer
 				send(s, M(type, "list", J(Enumerable.Range(0, 10).Select(t => new { type = t, count = roomCount(t) }))));
 				break;
 			case "jackpot_pool":
-				send(s, M(type, "item_id", "TICKET_JACK_PORT", "count", 1, "progress", Math.Min(1f, shotCoins / 100f / JackpotTarget), "prize_pool", shotCoins / 100));
+				send(s, M(type, "item_id", JackpotItem, "count", 1, "progress", Math.Min(1f, shotCoins / 100f / JackpotTarget), "prize_pool", shotCoins / 100));
 				break;
 			case "system_config":
 				send(s, M(type, "pk_open", 1, "grand_open", 1));
@@ -226,6 +227,14 @@ namespace GameServer
 		static int roomCount(int type)
 		{
 			return rooms.Where(r => r.type == type).Sum(r => r.seats.Count(x => x != null));
+		}
+
+		/// <summary>A screen barrage of the user's prize: type 1 (an item prize) to the players in the lobby and in rooms, type 2
+		/// (the PK jackpot) to the players in rooms.</summary>
+		static void barrage(User u, int type, string item, int count)
+		{
+			foreach (Session o in sessions.Where(x => x.user != null && (type == 1 || x.user.room != null)))
+				send(o, M("barrage", "name", u.name, "barrage_type", type, "item_id", item, "item_num", count, "content", ""));
 		}
 	}
 }

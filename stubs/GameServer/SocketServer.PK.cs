@@ -2,8 +2,9 @@
 // The match starts with the first pk_match_ready of the room and lasts PKMatchSeconds: each shot costs 1 hp, a player with
 // no hp left is dead; a kill scores the fish's multiplier (twice under PK_DOUBLE) and as much energy; every PKSkillKills-th
 // kill drops a PK skill. At half time the fish speed up; at the end the players still in the room get pk_scene_end and
-// their result: PK players the rank by score with the prizes of the room's rewardList (and the winner the jackpot dial),
-// PvP players pvp_end with the prize by mail.
+// their result: PK players the rank by score with the prizes of the room's rewardList (and the winner the jackpot dial and
+// the jackpot's draw against the pool, hit at JackpotChance: the pool's item, the pool emptied, a barrage to the players in
+// rooms), PvP players pvp_end with the prize by mail.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -16,6 +17,9 @@ namespace GameServer
 		/// <summary>The length of a PK match in seconds; a test may set it short.</summary>
 		public static int PKMatchSeconds = DefaultPKMatchSeconds;
 		const int DefaultPKMatchSeconds = 180;
+		/// <summary>The chance that the winner's jackpot draw hits the pool; a test may set it.</summary>
+		public static double JackpotChance = DefaultJackpotChance;
+		const double DefaultJackpotChance = 0.1;
 		const int PKHp = 100, PKSkillKills = 3, PKSkillsHeld = 3, PKFreezeSeconds = 3, PKDoubleSeconds = 10, PKSkillCd = 10;
 		static readonly int[] pkEnergyLevels = { 30, 60, 100 };   // pk_match_ready's energy_level
 		static readonly string[] pkSkillNames = { "PK_FREEZE", "PK_SHIELD", "PK_DOUBLE" };   // GameDatabase.pkSkillInfoes
@@ -159,6 +163,7 @@ namespace GameServer
 			var results = ranked.Select((x, i) => new { seq = i + 1, shipNum = x.Value.seat, pkScore = x.Value.score, groove = pkEnergyLevels.Count(l => x.Value.energy >= l),
 				userName = x.Key.name, userId = x.Key.puid, prizes = rewards.Skip(i).Take(1).Select(p => new { id = p.item, p.count }), hp = x.Value.hp, isFirstWin = false }).ToList();
 			var dial = jackpotDial[random.Next(jackpotDial.Length)];
+			bool hit = random.NextDouble() < JackpotChance;   // the winner's draw: status 0 a hit, 1 a miss
 			for (int i = 0; i < ranked.Count; i++)
 			{
 				User u = ranked[i].Key;
@@ -173,8 +178,15 @@ namespace GameServer
 				}
 				if (i < rewards.Length) give(u, rewards[i].item, rewards[i].count);
 				if (won) give(u, dial.item, dial.count);
-				if (seated) send(u, M("pk_result", "result", J(new { list = results }), "show_dial", won ? 1 : 0, "show_jp", 0, "dial_id", dial.id,
-					"dial_list", J(jackpotDial.Select(d => new { d.id, itemId = d.item, d.count }))));
+				if (won && hit)
+				{
+					give(u, JackpotItem, 1);
+					shotCoins = 0;
+					barrage(u, 2, JackpotItem, 1);
+					send(u, items(u));
+				}
+				if (seated) send(u, M("pk_result", "result", J(new { list = results }), "show_dial", won ? 1 : 0, "show_jp", won ? 1 : 0, "dial_id", dial.id,
+					"dial_list", J(jackpotDial.Select(d => new { d.id, itemId = d.item, d.count })), "jp_status", won && hit ? 0 : 1, "jp_item_id", JackpotItem, "jp_count", 1));
 				changed(u);
 			}
 		}

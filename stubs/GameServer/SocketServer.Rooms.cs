@@ -181,17 +181,20 @@ namespace GameServer
 			case "skill_info":
 				send(s, M(type, "infos", J(skills.Select(k => new { itemId = k.item, k.ts, k.diamond, server = 1, k.asSwitch, renew = 0 }))));
 				break;
-			case "lottery":   // after LotteryHits prize fish whose pay reaches the lottery's pool: one of its prizes at random
+			case "lottery":   // after LotteryHits prize fish whose pay reaches the lottery's pool: one of its prizes at random, announced by a barrage
 			{
 				var l = lotteries[int.Parse(m["lottery_type"]) - 1];
 				if (u.fishHit < LotteryHits || u.fishPrize < l.pool) { fail(s, type, 2, "奖金鱼击杀不足"); break; }
 				int pick = random.Next(3);
 				u.fishHit = 0;
 				u.fishPrize = 0;
-				give(u, pick == 0 ? "COIN" : pick == 1 ? "DIAMOND" : l.torpedo, pick == 0 ? l.coin : pick == 1 ? l.diamond : 1);
+				string prize = pick == 0 ? "COIN" : pick == 1 ? "DIAMOND" : l.torpedo;
+				int n = pick == 0 ? l.coin : pick == 1 ? l.diamond : 1;
+				give(u, prize, n);
 				send(s, lotteryData(u, M(type, "coin", pick == 0 ? l.coin : 0, "diamond", pick == 1 ? l.diamond : 0, "item", pick == 2 ? l.torpedo : "NULL")));
 				changed(u);
 				if (pick == 2) send(s, items(u));
+				barrage(u, 1, prize, n);
 				break;
 			}
 			case "online_prize_get":   // ready OnlinePrizeMs after entering a room or after the last one

@@ -71,6 +71,7 @@ namespace GameServer
 				matches.Clear();
 				pvpMatched.Clear();
 				PKMatchSeconds = DefaultPKMatchSeconds;
+				JackpotChance = DefaultJackpotChance;
 				Received.Clear();
 			}
 		}

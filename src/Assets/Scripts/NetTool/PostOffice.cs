@@ -689,10 +689,14 @@ public class PostOffice : MonoBehaviour {
 		case "pk_skill_list":	// 推送 : user_id, skill_list : "a,b"
 			GameCenter.UserOnPKUpdatePKSkill (userId, list ("skill_list"));
 			break;
-		case "pk_result":		// 推送, 比赛结果 : result : PKPrizeInfoList (按名次), show_dial : 1 / 0, dial_list : [DailyDialItemInfo], dial_id, show_jp : 1 / 0
+		case "pk_result":		// 推送, 比赛结果 : result : PKPrizeInfoList (按名次), show_dial : 1 / 0, dial_list : [DailyDialItemInfo], dial_id, show_jp : 1 / 0, jp_status : "0" 彩金中奖 / 其他 未中, jp_item_id, jp_count
 			PKPrizeInfo[] ranks = JsonUtility.FromJson<PKPrizeInfoList> (text ("result")).list;
 			GameCenter.NowFireStatus.nowUserPKIndex = Array.Find (ranks, r => r.userId == GameCenter.NowUser.userId).seq;
 			GameCenter.UIGAME.OnPKEndResult (ranks);
+			if (text ("show_jp") == "1") {
+				GameCenter.UIGAME.jackPotControl.InitStatus (text ("jp_status"));
+				if (text ("jp_status") == "0") GameCenter.UIGAME.jackPotControl.InitItemIwc (new IdWithCount (text ("jp_item_id"), number ("jp_count")));
+			}
 			GameCenter.UIGAME.OnPKEndResultFlag (text ("show_dial") == "1", array<DailyDialItemInfo> ("dial_list"), text ("dial_id"), text ("show_jp") == "1");
 			break;
 		#endregion
