@@ -24,10 +24,10 @@ public class LobbyTests
 		Object.FindObjectOfType<IntentControl>().OnMessagePayMoneyResult("{\"payOrder\":\"" + order + "\",\"result\":" + result + ",\"errorText\":\"\"}");
 	}
 
-	/// <summary>The mail window, once the mail list has come.</summary>
-	static WindowMail Mail()
+	/// <summary>The mail window, once the mail list has come (with this many mails).</summary>
+	internal static WindowMail Mail(int count = 1)
 	{
-		Host.Until(() => GameCenter.NowUserMailList.Count > 0, "the mail list did not come");
+		Host.Until(() => GameCenter.NowUserMailList.Count >= count, "the mail list did not come");
 		return Scenes.LobbyWindows.windowMail;
 	}
 
@@ -204,6 +204,8 @@ public class LobbyTests
 
 		UICamera.Notify(mail.items[0].gameObject, "OnClick", null);
 		Assert.Equal("欢迎来到捕鱼, 送上1000金币", mail.descLabel.text);
+		Assert.Equal("1000", mail.annexItems[0].countLabel.text);   // its attachment row: the coin
+		Assert.False(mail.annexItems[1].gameObject.activeSelf);
 		Assert.True(mail.buttonGetOne.gameObject.activeSelf);
 		string id = Host.Sent("mail_read")["mail_id"];
 		Host.Until(() => GameCenter.NowUserMailList[id].isRead, "the mail was not marked read");
@@ -481,9 +483,7 @@ public class LobbyTests
 		Assert.Equal("123456", Host.Sent("sec_pwd_modify")["pwd"]);
 		Host.Until(() => card.bankPass.activeSelf, "the bank password input did not open");
 
-		GameCenter.POST.MsgOut(NetMessageType.BankDeposit, 5000);   // a gift is paid with the safe's coin: put there as the Bank scene does
-		Host.Until(() => GameCenter.NowUser.coin == 5000, "the coins did not go into the safe box");
-		Assert.Equal("香水", card.items[1].titleLabel.text);
+		Assert.Equal("香水", card.items[1].titleLabel.text);   // a gift is paid with the purse's coin
 		card.bankPassInput.value = "123456";
 		UICamera.Notify(card.items[0].gameObject, "OnClick", null);   // flowers, worth a charm point each
 		Assert.Equal("1", card.giveCountInput.value);
@@ -493,6 +493,7 @@ public class LobbyTests
 		Assert.Equal(angler.puid, gift["receive_puid"]);
 		Assert.Equal("123456", gift["pwd"]);
 		Host.Until(() => angler.Ask("get_user_info")["charm"] == "1", "the friend got no charm");
+		Host.Until(() => GameCenter.UILOBBY.coinLabel.text == "9000", "the gift's worth was not taken from the purse shown");
 
 		friends.friendItems[0].RemoveFriend();
 		Assert.Equal("确定删除该好友吗？", Host.Alerted());

@@ -113,5 +113,16 @@ public class PKTests
 		Assert.StartsWith("本场PVP已经结束", Host.Alerted(15f));
 		GameCenter.ALERT.OnAction();
 		Scenes.Reach("Lobby", 15f);
+
+		WindowMail mail = LobbyTests.Mail(2);   // the prize came by mail: its attachment row shows; claimed, it stays at the next start
+		Scenes.LobbyWindows.openWindowMail();
+		Player.Step();
+		UIMailItem result = mail.items.First(m => m.titleLabel.text == "PVP赛果");
+		UICamera.Notify(result.gameObject, "OnClick", null);
+		int prize = int.Parse(mail.annexItems[0].countLabel.text);
+		mail.GetMailAnnex();
+		Host.Until(() => GameCenter.NowUser.GetItemCount("TICKET_PK_FRAG") == prize, "the mail's items were not added");
+		Host.Restart();
+		Host.Until(() => GameCenter.NowUser.GetItemCount("TICKET_PK_FRAG") == prize, "the mail's items were gone at the next start");
 	}
 }

@@ -117,9 +117,8 @@ public class SceneTests
 	public void BankCharmDialSpendsTheCharmAnotherPlayerGaveAndIsRefusedWithoutCharm()
 	{
 		Host.ToLobby();
-		Peer giver = new Peer("giver");   // a friend gives ten gifts worth 10 charm, paid with 1000 of its safe's coin each
+		Peer giver = new Peer("giver");   // a friend gives ten gifts worth 10 charm, paid with 1000 of its coin each
 		giver.Ask("safe_pwd_modify", "pwd", "999999");
-		giver.Ask("safe_coin_in", "score", "10000");
 		giver.Ask("charm_gift", "receive_puid", GameCenter.NowUser.puid, "gift_id", "1", "num", "10", "pwd", "999999");
 		UIBank bank = EnterBank();
 		Assert.Equal("10", bank.bankCharm.charmLabel.text);
@@ -435,6 +434,7 @@ public class SceneTests
 		Assert.True(guide.hitWindow.pointHolder.activeSelf);
 		UICamera.Notify(guide.hitWindow.pointHolder, "OnClick", null);
 		Assert.True(guide.NowFireStatus.isLockFish);
+		Assert.Equal(big.id, guide.NowFireStatus.lockFishId);   // the big fish, on the screen
 		Assert.Equal(NewGuideType.NewGuide3, guide.ngType);
 		TapUntil(guide, () => guide.ngType == NewGuideType.NewGuide4, "nine shots did not end the lock step");
 
@@ -497,24 +497,32 @@ public class SceneTests
 		Assert.Equal("100000/100000", demo.playerLabel1.text);
 		Host.Until(() => demo.AllFishList.Count == 4, "the first stage's fish did not come");
 
-		FishControl dead = null;   // the user's shots until a fish of another player dies: that player's life goes down
-		for (float t = 0f; dead == null && t < 40f; t += 0.25f)
+		FishControl dead = null;   // the user's shots at the fish of the given kind until done() holds
+		void ShootAt(System.Func<FishControl, bool> kind, System.Func<bool> done, string what)
 		{
-			FishControl fish = demo.AllFishList.Values.Where(f => f && !f.isDeadFish && f.isInScreen() && f.fishInfo.id != "F001").FirstOrDefault();
-			Vector3 p = Camera.main.WorldToScreenPoint(fish ? fish.transform.position : Vector3.zero);
-			UICamera.currentTouch.pos = new Vector2(p.x, p.y);
-			UICamera.Notify(demo.fireC.gameObject, "OnClick", null);
-			Player.RunUntil(() => (dead = demo.AllFishList.Values.FirstOrDefault(f => f && f.isDeadFish && f.fishInfo.id != "F001")) != null, 0.25f);
+			for (float t = 0f; !done() && t < 40f; t += 0.25f)
+			{
+				FishControl fish = demo.AllFishList.Values.Where(f => f && !f.isDeadFish && f.isInScreen() && kind(f)).FirstOrDefault();
+				Vector3 p = Camera.main.WorldToScreenPoint(fish ? fish.transform.position : Vector3.zero);
+				UICamera.currentTouch.pos = new Vector2(p.x, p.y);
+				UICamera.Notify(demo.fireC.gameObject, "OnClick", null);
+				Player.RunUntil(done, 0.25f);
+			}
+			Assert.True(done(), what);
 		}
-		Assert.True(dead != null, "no fish of another player was killed");
+		ShootAt(f => f.fishInfo.id != "F001", () => (dead = demo.AllFishList.Values.FirstOrDefault(f => f && f.isDeadFish && f.fishInfo.id != "F001")) != null,
+			"no fish of another player was killed");   // that player's life goes down
 		UILabel life = new[] { null, demo.playerLabel1, demo.playerLabel2, demo.playerLabel3 }[int.Parse(dead.fishInfo.id.Substring(3)) - 1];
 		Assert.InRange(100000 - int.Parse(life.text.Split('/')[0]), 2, 9);   // its death rate times the gun's power (1)
 		Assert.Equal(demo.user.coin.ToString(), demo.batteryC.coinLabel.text);
+		Host.Until(() => !demo.AllFishList.ContainsValue(dead), "the dead fish did not leave");
 
 		Assert.True(Host.WaitOut(() => demo.tipsLabel1.text == "STAGE 2", 70f), "the second stage did not come");
 		Assert.Equal("60", demo.tipsLabel2.text);
+		ShootAt(f => f.fishInfo.id == "F005", () => demo.fishDeadRate >= 50, "no fish of path B001 was hit");   // the big fish's death rate, drawn as it is hit
 		Assert.True(Host.WaitOut(() => demo.tipsLabel1.text == "STAGE 3", 70f), "the third stage did not come");
 		Assert.Equal("30", demo.tipsLabel2.text);
+		ShootAt(f => f.fishInfo.id == "F006", () => demo.AllFishList.Values.Any(f => f && f.isDeadFish && f.fishInfo.id == "F006"), "no fish of path S001 was killed");
 		Assert.True(Host.WaitOut(() => demo.tipsLabel2.text == "0", 40f), "the match did not end");
 		int coin = demo.user.coin;   // the end: the gun fires no more
 		UICamera.Notify(demo.fireC.gameObject, "OnClick", null);

@@ -102,6 +102,7 @@ static class Scenes
 		window.windowMail.items = Rows<UIMailItem>(window.windowMail, 5);
 		window.windowMail.recordItems = Rows<UIMailItem>(window.windowMail, 5);
 		window.windowMail.annexManager.gameObject.AddComponent<UIGrid>();
+		window.windowMail.annexItems = Rows<UIAnnexItem>(window.windowMail.annexManager, 4);   // a mail's attachments
 		window.windowBag.items = Rows<UIItem>(window.windowBag, 12).ToList();
 		WindowFriend friends = window.windowFriend;
 		friends.friendItems = Rows<UIFriendItem>(friends, 5);
@@ -171,7 +172,7 @@ static class Scenes
 	}
 
 	// the fish paths: each path group of the GameDatabase a child named by its id, holding its paths; every path crosses
-	// the sea from left to right at its own height, the paths of the small fish (G01) nearest the guns below
+	// the sea from left to right at its own height, from 0.8 down, all fourteen on the screen (its edge ±1.0, GameSetting)
 	static void Paths(PathControlType type = PathControlType.NormalGame)
 	{
 		GameObject holder = new GameObject("PathControl " + type);   // the scene holds one for each kind of room: the other hides itself as it wakes
@@ -183,7 +184,7 @@ static class Scenes
 		{
 			Transform group = new GameObject(info.id).transform;
 			group.SetParent(control.transform, false);
-			for (int i = 0; i < info.assignList.Length; i++, y -= 0.2f)
+			for (int i = 0; i < info.assignList.Length; i++, y -= 0.12f)
 			{
 				Transform path = new GameObject(info.id + "_" + i).AddComponent<PathManager>().transform;
 				path.SetParent(group, false);

@@ -10,7 +10,7 @@ namespace GameServer
 {
 	public static partial class SocketServer
 	{
-		const int CharmGiftCoin = 1000;   // bank coin for each charm point given
+		const int CharmGiftCoin = 1000;   // coin for each charm point given
 		static readonly (string id, string desc, int worth, int limitNum)[] charmGifts = { ("1", "鲜花", 1000, 1), ("2", "香水", 5000, 1), ("3", "钻戒", 20000, 1) };   // CharmGiftInfo: worth in coin, limitNum the fewest given
 		const int FoodDiamond = 2;        // diamonds for each missing fish food
 		const int GrowMs = 60000, EarnMs = 60000, EarnCoin = 500, SpeedUpCoin = 1000, SpeedUpDiamond = 10;
@@ -106,17 +106,18 @@ namespace GameServer
 				changed(u);
 				break;
 			}
-			case "charm_gift":   // num of one of charmGifts, paid at its worth with bank coin; the receiver gets a charm point for each CharmGiftCoin of it
+			case "charm_gift":   // num of one of charmGifts, paid at its worth with the purse's coin (UIFriendInfoControl checks NowUser.coin); the receiver gets a charm point for each CharmGiftCoin of it
 			{
 				User to = find(m["receive_puid"]);
 				var g = charmGifts.First(x => x.id == m["gift_id"]);
 				int n = int.Parse(m["num"]);
 				if (to == null || to == u) { fail(s, type, 222); break; }
 				if (m["pwd"] != u.bankPwd) { fail(s, type, 2, "密码错误"); break; }
-				if (n < g.limitNum || u.bank < n * g.worth) { fail(s, type, 3); break; }
-				u.bank -= n * g.worth;
+				if (n < g.limitNum || u.coin < n * g.worth) { fail(s, type, 3); break; }
+				u.coin -= n * g.worth;
 				to.charm += n * g.worth / CharmGiftCoin;
 				send(s, M(type));
+				changed(u);
 				break;
 			}
 			case "fry_init":

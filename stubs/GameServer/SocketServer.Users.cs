@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Newtonsoft.Json;
 using Msg = System.Collections.Generic.Dictionary<string, string>;
 
 namespace GameServer
@@ -144,6 +145,7 @@ namespace GameServer
 				{
 					u.coin += mail.coin;
 					u.diamond += mail.diamond;
+					foreach (var item in JsonConvert.DeserializeAnonymousType(mail.items, new[] { new { id = "", count = 0 } })) give(u, item.id, item.count);
 				}
 				send(s, M(type, "mail_id", mail.id));
 				if (type == "mail_get") changed(u);

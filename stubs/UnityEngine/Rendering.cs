@@ -158,7 +158,8 @@ namespace UnityEngine
 		public bool IsTag(string tag) { return state == tag; }
 	}
 
-	// with no clips here, each state lasts one second and its tag is its name
+	// with no clips here, each state lasts one second and its tag is its name; as the fish's controller, "dead" set leads
+	// from any state into the dead state
 	public class Animator : Behaviour
 	{
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
@@ -195,7 +196,7 @@ namespace UnityEngine
 			stateTime = normalizedTime;
 		}
 
-		public void SetBool(string name, bool value) { bools[name] = value; }
+		public void SetBool(string name, bool value) { bools[name] = value; if (name == "dead" && value) Play(name); }
 
 		public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
 
