@@ -432,6 +432,8 @@ public class RoomTests
 			Player.Run(0.3f);
 		}
 		Host.Until(() => packet.StatusLabel.text == "可领取", "the red packet did not become ready");
+		Host.Until(() => Object.FindObjectsOfType<BulletControl>().Length == 0, "the shots are still flying");   // a late kill pays too
+		Player.Run(1f);
 		int coin = GameCenter.NowUser.coin;
 		packet.RedPacketBtnOnClick();
 
