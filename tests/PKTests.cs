@@ -41,16 +41,22 @@ public class PKTests
 	public void APKMatchIsFoughtUntilItsTimeRunsOutThenRanksThePlayersWithTheirPrizesTurnsTheJackpotAndGoesBackToTheLobby()
 	{
 		ToPKMatch(25, true);
+		SocketServer.PKSkillKills = 1;   // a skill a kill
 		UIGameScene ui = GameCenter.UIGAME;
 		Host.Until(() => ui.pkTimeLabel.text.StartsWith("00:"), "the match's clock did not run");
-		RoomTests.FireUntilAKill();
+		FishControl[] killed = { RoomTests.FireUntilAKill() };
 		UserData me = GameCenter.ShipUserList[GameCenter.ShipNowUserIndex];
 		Host.Until(() => me.pkHpNow == 100 - Host.Count("shoot") && me.pkEnergy > 0, "the shots cost no hp or the kill brought no energy");
 		Host.Until(() => ui.pkSkills[0].holder.activeSelf, "the kill dropped no PK skill");
+		while (!ui.pkSkills[1].holder.activeSelf)
+			killed = killed.Append(RoomTests.FireUntilAKill(among: f => !killed.Contains(f))).ToArray();
+		Player.Run(1f);   // the shots still flying land
+		int held = ui.pkSkills.Count(k => k.holder.activeSelf);
 		UICamera.Notify(ui.pkSkills[0].skillSp.gameObject, "OnClick", null);
 		string skill = Host.Sent("pk_skill_use")["skill_name"];
 		Host.Until(() => GameCenter.ShipPKStatusList.Any(p => p != null && p.bufferList.Values.Any(b => b.id == skill)), "the skill took no effect");
-		Host.Until(() => !ui.pkSkills[0].holder.activeSelf, "the used skill stayed");
+		Host.Until(() => !ui.pkSkills[held - 1].holder.activeInHierarchy, "the used skill stayed");
+		Assert.True(ui.pkSkills[0].holder.activeInHierarchy);   // the others held
 
 		Host.Until(() => Object.FindObjectsOfType<FishControl>().Any(f => f.isSpeedUp), "the second stage did not come at half time", 20f);
 		Host.Until(() => GameCenter.IsPKEnd, "the time did not run out", 20f);
@@ -110,6 +116,7 @@ public class PKTests
 		for (int i = 0; i < 100; i++) others[0].Send("shoot", "bullet_type", "1", "direction", "0,0", "bullet_id", "b" + i);   // its hp, a shot each
 		BatteryControl dead = GameCenter.BatteryAll[System.Array.FindIndex(GameCenter.ShipUserList, u => u != null && u.userId == others[0].puid)];
 		Host.Until(() => dead.pkDead.activeSelf, "a player out of hp was not dead");
+		Assert.False(GameCenter.BatteryAll[GameCenter.ShipNowUserIndex].pkDead.activeSelf);   // the living player's gun
 		Assert.StartsWith("本场PVP已经结束", Host.Alerted(15f));
 		GameCenter.ALERT.OnAction();
 		Scenes.Reach("Lobby", 15f);

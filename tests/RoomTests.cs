@@ -552,6 +552,7 @@ public class RoomTests
 		SocketServer.TideLength = 6000;
 		ToRoom();
 		UIGameScene ui = GameCenter.UIGAME;
+		Assert.False(ui.fishTideTag.gameObject.activeSelf || ui.fishTideTimeLabel.gameObject.activeSelf);   // none before the tide
 
 		Host.Until(() => ui.fishTideTag.gameObject.activeSelf && ui.fishTideTag.spriteName == "fishtide-01", "no fish tide was told to come", 6f);
 		Host.Until(() => GameCenter.SceneOnFormaiton, "the fish tide did not start", 5f);

@@ -150,7 +150,8 @@ static class Scenes
 
 		UIGameScene ui = Root<UIGameScene>();
 		GameWindowControl window = Windows(ui.gameWindowControl);
-		Hide(window.windowLuckyDraw, window.windowDrawResult, window.windowChat, window.windowPVP, ui.jackPotControl, ui.redpacketControl.tipHolder);
+		Hide(window.windowLuckyDraw, window.windowDrawResult, window.windowChat, window.windowPVP, ui.jackPotControl, ui.redpacketControl.tipHolder,
+			ui.fishTideTag, ui.fishTideTimeLabel);
 		window.windowLuckyDraw.buttons = Rows<UIToggle>(window.windowLuckyDraw, GameCenter.GD.lotteryInfoes.Count, "Button");   // "Button1".. : its handler reads the number
 		window.windowLuckyDraw.items = Rows<UILuckyDrawItem>(window.windowLuckyDraw, 3);
 		window.windowDrawResult.items = Rows<UILuckyDrawResultItem>(window.windowDrawResult, 3);
@@ -161,7 +162,7 @@ static class Scenes
 		{
 			BatteryControl b = ui.batterys[i] = Player.Build<BatteryControl>("Battery " + i);
 			b.registIndex = i;
-			Hide(b.relifeHolder, b.chatHolder, b.batteryUpgradeTip);
+			Hide(b.relifeHolder, b.chatHolder, b.batteryUpgradeTip, b.pkDead);
 			b.transform.position = new Vector3(i % 2 == 0 ? -0.9f : 0.9f, i > 1 ? 1f : -1f, 0f);
 			if (i > 1) b.transform.localEulerAngles = new Vector3(0f, 0f, 180f);
 			ani.batteryPoints[i] = b.transform;
@@ -360,7 +361,7 @@ static class Scenes
 			foreach (GameObject effect in b.buffControl.buffEffects) effect.transform.SetParent(b.buffControl.transform, false);
 			Hide(b.buffControl.buffEffects);
 		}
-		ui.pkSkills = Rows<UIPKSkill>(ui.pkMenuHolder.transform, GameCenter.GD.pkSkillInfoes.Length);
+		ui.pkSkills = Rows<UIPKSkill>(ui.pkMenuHolder.transform, GameCenter.GD.pkSkillInfoes.Length, prefab: row => Hide(row.holder));   // no skill held yet
 		UIPKRankControl rank = ui.pkRankControl;
 		rank.items = Rows<UIPKRankItem>(rank.holder.transform, 4, prefab: row => row.rewardItems = Rows<UIItem>(row, 3));
 		for (int i = 0; i < 4; i++) rank.items[i].index = i + 1;

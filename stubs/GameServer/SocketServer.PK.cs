@@ -16,7 +16,10 @@ namespace GameServer
 		/// <summary>The length of a PK match in seconds; a test may set it short.</summary>
 		public static int PKMatchSeconds = DefaultPKMatchSeconds;
 		const int DefaultPKMatchSeconds = 180;
-		const int PKHp = 100, PKSkillKills = 3, PKSkillsHeld = 3, PKFreezeSeconds = 3, PKDoubleSeconds = 10, PKSkillCd = 10;
+		/// <summary>A player's every PKSkillKills-th kill drops a PK skill; a test may set it lower.</summary>
+		public static int PKSkillKills = DefaultPKSkillKills;
+		const int DefaultPKSkillKills = 3;
+		const int PKHp = 100, PKSkillsHeld = 3, PKFreezeSeconds = 3, PKDoubleSeconds = 10, PKSkillCd = 10;
 		static readonly int[] pkEnergyLevels = { 30, 60, 100 };   // pk_match_ready's energy_level
 		static readonly string[] pkSkillNames = { "PK_FREEZE", "PK_SHIELD", "PK_DOUBLE" };   // GameDatabase.pkSkillInfoes
 		// GameDatabase.pvpSignUpInfoes' rewardList by sign-up index: ranks 1..3

@@ -71,6 +71,7 @@ namespace GameServer
 				matches.Clear();
 				pvpMatched.Clear();
 				PKMatchSeconds = DefaultPKMatchSeconds;
+				PKSkillKills = DefaultPKSkillKills;
 				Received.Clear();
 			}
 		}

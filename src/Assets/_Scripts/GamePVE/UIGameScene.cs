@@ -644,9 +644,9 @@ public class UIGameScene : MonoBehaviour
 	{
 		if(infos.Length > 0)
 		{
-			for(int i =0; i < infos.Length; i ++)
+			for(int i =0; i < pkSkills.Length; i ++)
 			{
-				if(i < pkSkills.Length)
+				if(i < infos.Length)
 				{
 					pkSkills[i].gameObject.SetActive(true);
 					pkSkills[i].SetPKSkill(infos[i]);
