@@ -20,7 +20,10 @@ namespace GameServer
 		/// <summary>The chance that the winner's jackpot draw hits the pool; a test may set it.</summary>
 		public static double JackpotChance = DefaultJackpotChance;
 		const double DefaultJackpotChance = 0.1;
-		const int PKHp = 100, PKSkillKills = 3, PKSkillsHeld = 3, PKFreezeSeconds = 3, PKDoubleSeconds = 10, PKSkillCd = 10;
+		/// <summary>A player's every PKSkillKills-th kill drops a PK skill; a test may set it lower.</summary>
+		public static int PKSkillKills = DefaultPKSkillKills;
+		const int DefaultPKSkillKills = 3;
+		const int PKHp = 100, PKSkillsHeld = 3, PKFreezeSeconds = 3, PKDoubleSeconds = 10, PKSkillCd = 10;
 		static readonly int[] pkEnergyLevels = { 30, 60, 100 };   // pk_match_ready's energy_level
 		static readonly string[] pkSkillNames = { "PK_FREEZE", "PK_SHIELD", "PK_DOUBLE" };   // GameDatabase.pkSkillInfoes
 		// GameDatabase.pvpSignUpInfoes' rewardList by sign-up index: ranks 1..3

@@ -72,6 +72,7 @@ namespace GameServer
 				pvpMatched.Clear();
 				PKMatchSeconds = DefaultPKMatchSeconds;
 				JackpotChance = DefaultJackpotChance;
+				PKSkillKills = DefaultPKSkillKills;
 				Received.Clear();
 			}
 		}
