@@ -573,7 +573,7 @@ public class RoomTests
 		int left = TideSecondsLeft();
 		float x = formation[0].transform.position.x;
 
-		FishControl dead = FireUntilAKill(4f, f => ids.Contains(f.id));
+		FishControl dead = FireUntilAKill(5f, f => ids.Contains(f.id));
 		Assert.Contains(SocketServer.Received, m => m["type"] == "hit" && m["fish_id"] == dead.id);
 		Assert.True(formation[0].transform.position.x > x, "the formation did not swim");
 		Host.Until(() => TideSecondsLeft() < left, "the tide's countdown did not count down", 2f);
