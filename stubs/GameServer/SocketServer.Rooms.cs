@@ -191,7 +191,7 @@ namespace GameServer
 				string prize = pick == 0 ? "COIN" : pick == 1 ? "DIAMOND" : l.torpedo;
 				int n = pick == 0 ? l.coin : pick == 1 ? l.diamond : 1;
 				give(u, prize, n);
-				send(s, lotteryData(u, M(type, "coin", pick == 0 ? l.coin : 0, "diamond", pick == 1 ? l.diamond : 0, "item", pick == 2 ? l.torpedo : "NULL")));
+				send(s, lotteryData(u, M(type, "coin", pick == 0 ? n : 0, "diamond", pick == 1 ? n : 0, "item", pick == 2 ? prize : "NULL")));
 				changed(u);
 				if (pick == 2) send(s, items(u));
 				barrage(u, 1, prize, n);
