@@ -9,6 +9,17 @@ using Xunit;
 // the PvP fast match to its end.
 public class PKTests
 {
+	/// <summary>Marks the first frame in which a swimming fish is sped up, as the PK match's second stage does.</summary>
+	class SpeedUpSeen : MonoBehaviour
+	{
+		public bool seen;
+
+		void Update()
+		{
+			seen |= FindObjectsOfType<FishControl>().Any(f => f.isSpeedUp);
+		}
+	}
+
 	/// <summary>From the lobby through the PK route into a PK room of the free room's match, made with three others who sit
 	/// in it too (when seated) and are ready; until the match starts.</summary>
 	static Peer[] ToPKMatch(int seconds, bool othersSeated)
@@ -42,6 +53,7 @@ public class PKTests
 	public void APKMatchIsFoughtUntilItsTimeRunsOutThenRanksThePlayersWithTheirPrizesTurnsTheJackpotRunsItsSlotToTheWinAndGoesBackToTheLobby()
 	{
 		ToPKMatch(25, true);
+		SpeedUpSeen stage = new GameObject("stage watch").AddComponent<SpeedUpSeen>();   // half time may come at any step below
 		SocketServer.JackpotChance = 1;
 		Peer watcher = new Peer("watcher");   // a player in another room
 		watcher.Ask("into_ship", "room_type", "0");
@@ -64,7 +76,7 @@ public class PKTests
 		Host.Until(() => !ui.pkSkills[held - 1].holder.activeInHierarchy, "the used skill stayed");
 		Assert.True(ui.pkSkills[0].holder.activeInHierarchy);   // the others held
 
-		Host.Until(() => Object.FindObjectsOfType<FishControl>().Any(f => f.isSpeedUp), "the second stage did not come at half time", 20f);
+		Host.Until(() => stage.seen, "the second stage did not come at half time", 20f);
 		Host.Until(() => GameCenter.IsPKEnd, "the time did not run out", 20f);
 		Assert.Equal("已结束", ui.pkTimeLabel.text);
 		UIPKRankControl rank = ui.pkRankControl;
