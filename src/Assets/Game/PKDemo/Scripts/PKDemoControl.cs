@@ -178,11 +178,15 @@ public class PKDemoControl : MonoBehaviour
 			else if (ngType == PKDemoIndex.NewGuide2)
 			{
 				CancelInvoke("refreshStateFish");
+				CancelInvoke("refreshS1");
+				CancelInvoke("refreshB1");
 				setStage(3);
 			}
 			else if (ngType == PKDemoIndex.NewGuide3)
 			{
 				CancelInvoke("refreshStateFish");
+				CancelInvoke("refreshS2");
+				CancelInvoke("refreshB2");
 				canFire = false;
 			}
 		}
@@ -288,6 +292,10 @@ public class PKDemoControl : MonoBehaviour
 	private void doFishDead(string fishId)
 	{
 		FishControl fish = getFish(fishId);
+		if (fish == null)
+		{
+			return;
+		}
 		string str = fish.fishInfo.id;
 		var lifeChange = fishDeadRate * Mathf.CeilToInt(Mathf.Sqrt(gunPower));
 		if (str == "F001")
@@ -686,7 +694,7 @@ public class PKDemoControl : MonoBehaviour
 		{
 			string bulletId = GetBulletId();
 			
-			FishControl fish = GetUserLockFish(user.userId);
+			FishControl fish = NowFireStatus.isLockFish ? GetUserLockFish(user.userId) : null;
 			int gunValue = user.nowGunValue;
 			batteryC.OnFire(pos, user.nowGunValue, bulletId, fish);
 			changeUserCoin(user.coin -= gunValue);
