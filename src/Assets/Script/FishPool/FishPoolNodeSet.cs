@@ -95,7 +95,10 @@ public class FishPoolNodeSet : MonoBehaviour {
                 }
             }
             int[] arr = canSelect.ToArray();
-            nowIndex = arr[Random.Range(0, arr.Length)];
+            if (arr.Length > 0)
+            {
+                nowIndex = arr[Random.Range(0, arr.Length)];
+            }
         }
         return myNodeList[nowIndex];
     }
