@@ -194,10 +194,10 @@ public class FishPoundManager
             switch (isEnough.id)
             {
                 case "DIAMOND":
-                    back = mainUser.diamond >= isEnough.count;
+                    back = back && mainUser.diamond >= isEnough.count;
                     break;
                 default:
-                    back = getFishFoodCount(isEnough.id) >= isEnough.count;
+                    back = back && getFishFoodCount(isEnough.id) >= isEnough.count;
                     break;
             }
         }
