@@ -114,7 +114,7 @@ public class MovingBackground
 	
 	public void transpos()
 	{
-		GameObject go = insts[index];
+		GameObject go = insts[insts.Length - 1 - index];
 		go.transform.Translate(new Vector3(direction * count * width,0,0));
 		
 		index++;
