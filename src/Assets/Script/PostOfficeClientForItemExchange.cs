@@ -283,13 +283,12 @@ public class PostOfficeClientForItemExchange : PostOfficeClient
 	/// </summary>
 	public void onItemExchangeList(Action<ItemExchangeRecorder[]> callback)
 	{
-		this.isOnPostCall = true;
-		this.lastCallPost = DateTime.Now;
-		
 		this.listCallback = callback;
 		
 		if(DateTime.Now.Subtract(lastQueryListDate).TotalSeconds >= queryListProtectLenth)
 		{
+			this.isOnPostCall = true;
+			this.lastCallPost = DateTime.Now;
 			POST.MsgOut(NetMessageType.ItemExchangeList, new object[0]);
 		}
 		else
@@ -308,12 +307,11 @@ public class PostOfficeClientForItemExchange : PostOfficeClient
 	/// <param name="callback">Callback.</param>
 	public void onItemExchangeShopList(Action<ItemExchangeShopCategory[]> callback)
 	{
-		this.isOnPostCall = true;
-		this.lastCallPost = DateTime.Now;
-		
 		this.shopCallback = callback;
 		if(DateTime.Now.Subtract(lastQueryShopList).TotalSeconds >= queryListProtectLenth)
 		{
+			this.isOnPostCall = true;
+			this.lastCallPost = DateTime.Now;
 			POST.MsgOut(NetMessageType.ItemExchangeShopList, new object[0]);
 		}
 		else
