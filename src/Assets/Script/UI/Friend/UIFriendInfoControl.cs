@@ -99,7 +99,9 @@ public class UIFriendInfoControl : MonoBehaviour
 		
 		if (isSelectGift && giveCountInput.value != "999") {
 			
-			giveCountInput.value = (int.Parse (giveCountInput.value) + 1).ToString ();
+			int addBase;
+			int.TryParse (giveCountInput.value, out addBase);
+			giveCountInput.value = (addBase + 1).ToString ();
 			nowCount = int.Parse (giveCountInput.value);
 			CorrectInput ();
 		}
@@ -109,9 +111,11 @@ public class UIFriendInfoControl : MonoBehaviour
 	{
 		if (isSelectGift) {
 
-			if (int.Parse (giveCountInput.value) > nowCharmGiftInfo.limitNum) {
+			int minusBase;
+			int.TryParse (giveCountInput.value, out minusBase);
+			if (minusBase > nowCharmGiftInfo.limitNum) {
 				
-				giveCountInput.value = (int.Parse (giveCountInput.value) - 1).ToString ();
+				giveCountInput.value = (minusBase - 1).ToString ();
 
 				nowCount = int.Parse (giveCountInput.value);
 
