@@ -435,7 +435,7 @@ public partial class GameCenter : MonoBehaviour
             return;
         }
         int showIndex = BatteryIndexList[index];
-        if (fish.IsMultipleColliders)
+        if (fish != null && fish.IsMultipleColliders)
         {
             if (fish.IsAlterIdForCoinDropShow && fish.coinDropShowId != null)
             {
@@ -451,6 +451,16 @@ public partial class GameCenter : MonoBehaviour
     public static void UserOnFishDead(string userId, string fishId, int coin, int diamond, IdWithCount[] items)
     {
         int selfIndex = getUserIndexFromUserId(userId);
+        if (selfIndex < 0)
+        {
+            Debug.Log("getUserIndexFromUserId _ error:" + userId);
+            FishControl deadFish = FM.GetFish(fishId);
+            if (deadFish != null && !deadFish.isDeadFish)
+            {
+                deadFish.OnDead();
+            }
+            return;
+        }
         int showIndex = BatteryIndexList[selfIndex];
         if (IsUserMainUser(userId))
         {
@@ -510,6 +520,19 @@ public partial class GameCenter : MonoBehaviour
     public static void UserOnTorpedoFishDead(string userId, string[] fishIdList, int coin, int extCoin = 0)
     {
         int selfIndex = getUserIndexFromUserId(userId);
+        if (selfIndex < 0)
+        {
+            Debug.Log("getUserIndexFromUserId _ error:" + userId);
+            foreach (string deadFishId in fishIdList)
+            {
+                FishControl deadFish = FM.GetFish(deadFishId);
+                if (deadFish != null && !deadFish.isDeadFish)
+                {
+                    deadFish.OnDead();
+                }
+            }
+            return;
+        }
         int showIndex = BatteryIndexList[selfIndex];
         if (fishIdList.Length > 0)
         {
