@@ -907,11 +907,13 @@ public partial class GameCenter : MonoBehaviour {
         {
             List<int> victimsIndex = new List<int>();
             var userIndex = getUserIndexFromUserId(userId);
+            if (userIndex < 0) return;
             var index = BatteryIndexList[userIndex];
             BatteryAll[userIndex].UserOnPKCastSkill(skillInfo);
             foreach (var victim in victims)
             {
                 var vIndex = getUserIndexFromUserId(victim);
+                if (vIndex < 0) continue;
                 var tIndex = BatteryIndexList[vIndex];
                 victimsIndex.Add(tIndex);
             }
@@ -931,7 +933,9 @@ public partial class GameCenter : MonoBehaviour {
         if (GD.GetPKSkillInfo(skillId, out skillInfo))
         {
             var index = getUserIndexFromUserId(userId);
-            BatteryAll[index].onPKSkillHpChange(ShipUserList[getUserIndexFromUserId(casterUserId)], skillInfo.name, hp);
+            var casterIndex = getUserIndexFromUserId(casterUserId);
+            if (index < 0 || casterIndex < 0) return;
+            BatteryAll[index].onPKSkillHpChange(ShipUserList[casterIndex], skillInfo.name, hp);
         }
     }
     public static void UserOnPKActiveBuffer(string userId,string skillId,string casterUserId,float duration)
@@ -940,6 +944,7 @@ public partial class GameCenter : MonoBehaviour {
         if (GD.GetPKSkillInfo(skillId, out skillInfo))
         {
             var index = getUserIndexFromUserId(userId);
+            if (index < 0) return;
             ShipPKStatusList[index].activeBuffer(skillInfo, duration);
         }
     }
