@@ -73,7 +73,7 @@ public class FishFormationGroupControl : MonoBehaviour
         {
             foreach (var holder in holderList)
             {
-                if (holder.gameObject != null)
+                if (holder != null)
                 {
                     Destroy(holder.gameObject);
                 }
