@@ -141,6 +141,7 @@ public class FishPoolManager
                 }
             }
             IdWithCount newGet = new IdWithCount("DUST", waste);
+            mainUser.dust += waste;
             if (onEarnMoneyResult != null)
             {
                 onEarnMoneyResult(newGet);
