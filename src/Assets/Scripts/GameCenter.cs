@@ -1170,7 +1170,7 @@ public partial class GameCenter : MonoBehaviour {
     /// <returns></returns>
     public static bool GetXmlDocAttribute(XmlDocument xmlDoc, XMLSettingKey settingKey, bool defaulteRsult) {
         string key = getXmlDocKey(settingKey, NowPuppetInfo.type);
-        string result = GetXmlDocAttribute(xmlDoc, key, defaulteRsult.ToString());
+        string result = GetXmlDocAttribute(xmlDoc, key, defaulteRsult.ToString().ToLower());
         return (result == "true");
     }
     /// <summary>
