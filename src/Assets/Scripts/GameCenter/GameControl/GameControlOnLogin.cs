@@ -248,6 +248,9 @@ public class GameControlOnLogin : MonoBehaviour {
                             GC.setState(SystemLoginStatus.GetGameServer);
                             Application.OpenURL(url);
                             GameCenter.SystemConnectionStatus.triggerSollaRenQueryAuth(token);
+                        } else {
+                            GC.setState(SystemLoginStatus.Idle);
+                            GameCenter.UserOnErrorRespones(NetMessageType.Login, ErrorDefine.LOGIN_AUTH_FAIL, true);
                         }
 
                     } else if (GameCenter.SystemConnectionStatus.HTTPRequestType == ConnectionHTTPType.SollaRenQueryAuth) {
