@@ -176,7 +176,7 @@ public class WindowMail : MonoBehaviour
             recordScrollView.enabled = false;
 
 
-            for (int i = 0; i < items.Length; i++)
+            for (int i = 0; i < recordItems.Length; i++)
             {
                 recordItems[i].transform.localPosition = new Vector3(0, -i * recordManager.itemSize, 0);
                 recordItems[i].nowIndex = -i;
