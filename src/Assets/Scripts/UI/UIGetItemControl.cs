@@ -52,7 +52,7 @@ public class UIGetItemControl : MonoBehaviour
             }
             grid.enabled = true;
             StartCoroutine(showItems());
-            StartCoroutine(HideEffect());
+            StartCoroutine("HideEffect");
         }
     }
 
@@ -76,7 +76,7 @@ public class UIGetItemControl : MonoBehaviour
             }
             grid.enabled = true;
             StartCoroutine(showWeaponItems());
-            StartCoroutine(HideEffect());
+            StartCoroutine("HideEffect");
         }
     }
 
@@ -100,7 +100,7 @@ public class UIGetItemControl : MonoBehaviour
             }
             grid.enabled = true;
             StartCoroutine(showItemWithSpriteName());
-            StartCoroutine(HideEffect());
+            StartCoroutine("HideEffect");
         }
     }
 
@@ -111,6 +111,7 @@ public class UIGetItemControl : MonoBehaviour
         if (isShowing == false)
         {
             totalTime = itemList.Length + WeaponList.Length > 4 ? itemList.Length + WeaponList.Length : 4;
+            onEffectDone = null;
             isShowing = true;
             CancelInvoke("closeEffect");
             StopAllCoroutines();
@@ -124,7 +125,7 @@ public class UIGetItemControl : MonoBehaviour
             }
             grid.enabled = true;
             StartCoroutine(ShowAllItems());
-            StartCoroutine(HideEffect());
+            StartCoroutine("HideEffect");
         }
     }
     IEnumerator  ShowAllItems()
@@ -180,7 +181,7 @@ public class UIGetItemControl : MonoBehaviour
             }
             grid.enabled = true;
             StartCoroutine(showTestItems());
-            StartCoroutine(HideEffect());
+            StartCoroutine("HideEffect");
         }      
     }
 
