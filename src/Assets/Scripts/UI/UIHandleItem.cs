@@ -76,11 +76,19 @@ public class UIHandleItem : MonoBehaviour
             }
             if (giveNumInputLabel.value.Length > 0)
             {
-                if (int.Parse(giveNumInputLabel.value) > nowIwc.count)
+                int giveNum;
+                if (!int.TryParse(giveNumInputLabel.value, out giveNum) || giveNum <= 0)
                 {
-                    giveNumInputLabel.value = nowIwc.count.ToString();
+                    buttonGive.isEnabled = false;
                 }
-                buttonGive.isEnabled = giveNumInputLabel.value.Substring(0, 1) == "0" ? false : true;
+                else
+                {
+                    if (giveNum > nowIwc.count)
+                    {
+                        giveNumInputLabel.value = nowIwc.count.ToString();
+                    }
+                    buttonGive.isEnabled = giveInputLabel.value != string.Empty && giveNumInputLabel.value.Substring(0, 1) != "0";
+                }
             }        
         }
         if (saleHolder.activeSelf)
@@ -91,11 +99,19 @@ public class UIHandleItem : MonoBehaviour
             }
             if (saleNumInputLabel.value.Length > 0)
             {
-                if (int.Parse(saleNumInputLabel.value) > nowIwc.count)
+                int saleNum;
+                if (!int.TryParse(saleNumInputLabel.value, out saleNum) || saleNum <= 0)
                 {
-                    saleNumInputLabel.value = nowIwc.count.ToString();
+                    buttonSale.isEnabled = false;
                 }
-                buttonSale.isEnabled = saleNumInputLabel.value.Substring(0, 1) == "0" ? false : true;
+                else
+                {
+                    if (saleNum > nowIwc.count)
+                    {
+                        saleNumInputLabel.value = nowIwc.count.ToString();
+                    }
+                    buttonSale.isEnabled = saleNumInputLabel.value.Substring(0, 1) == "0" ? false : true;
+                }
             }        
         }   
     }
