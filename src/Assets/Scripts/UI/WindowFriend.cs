@@ -195,7 +195,9 @@ public class WindowFriend : MonoBehaviour {
 				if (needRefresh) {
 					if (!isDel) {
 						messageManager.RefreshAllChildren(false);
-						updateMailDetail(infos[-messageManager.selectIndex]);
+						if (messageManager.selectIndex != 1) {
+							updateMailDetail(infos[-messageManager.selectIndex]);
+						}
 					}
 					else {
 						updateMailDetail(null);
