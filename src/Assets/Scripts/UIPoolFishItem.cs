@@ -62,6 +62,7 @@ public class UIPoolFishItem : MonoBehaviour
 		this.stateTagSp.gameObject.SetActive(false);
 		this.icon.gameObject.SetActive(false);
 		this.mark.gameObject.SetActive(false);
+		this.isEquiped.SetActive(false);
 		this.selectEffect.SetActive(false);
 	}
 
