@@ -100,6 +100,7 @@ public class WindowBag : MonoBehaviour {
         } else {
             if (iwc.Length <= items.Count) {
                 for (int i = 0; i < items.Count; i++) {
+                    items[i].gameObject.SetActive(true);
                     if (i < iwc.Length) {
                         items[i].UpdateItem(iwc[i]);
                         UIEventListener.Get(items[i].gameObject).onClick = clickItem;
@@ -120,6 +121,7 @@ public class WindowBag : MonoBehaviour {
                         newItem.transform.localScale = Vector3.one;
                         items.Add(newItem);
                     }
+                    items[i].gameObject.SetActive(true);
                     items[i].UpdateItem(iwc[i]);
                     UIEventListener.Get(items[i].gameObject).onClick = clickItem;
                 }
