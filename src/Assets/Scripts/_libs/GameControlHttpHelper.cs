@@ -205,8 +205,8 @@ public class GameControlHttpHelper : MonoBehaviour
 				}
 				else
 				{
-					address.Append ("user_name=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userInputName).Append ("&")
-						.Append ("password=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userPass).Append ("&")
+					address.Append ("user_name=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.storeUserInfo.userInputName)).Append ("&")
+						.Append ("password=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.storeUserInfo.userPass)).Append ("&")
 							.Append ("mac=").Append (GameCenter.SystemConnectionStatus.storeUDID).Append ("&")
 								.Append ("plat_type=").Append (GameCenter.GetLoginPlatSign (GameCenter.SystemConnectionStatus.storePlatType)).Append ("&")
 									.Append ("nickname=").Append (GameCenter.SystemConnectionStatus.storeUserInfo.userNickName).Append ("&")
@@ -242,8 +242,8 @@ public class GameControlHttpHelper : MonoBehaviour
 				
 				address.Append (GameCenter.NowBranchSetting.GetServerAddress (GC.loginRetryCount));
 				address.Append ("login_pc?");
-				address.Append ("user_name=").Append (GameCenter.SystemConnectionStatus.commandLineArgs.userName).Append ("&")
-					.Append ("password=").Append (GameCenter.SystemConnectionStatus.commandLineArgs.userSign).Append ("&")
+				address.Append ("user_name=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.commandLineArgs.userName)).Append ("&")
+					.Append ("password=").Append (WWW.EscapeURL (GameCenter.SystemConnectionStatus.commandLineArgs.userSign)).Append ("&")
 						.Append ("mac=").Append (GameCenter.SystemConnectionStatus.storeUDID).Append ("&")
 							.Append ("plat_type=").Append (GameCenter.GetLoginPlatSign (GameCenter.SystemConnectionStatus.commandLineArgs.logintype)).Append ("&")
 								.Append ("nickname=").Append (string.Empty).Append ("&")
