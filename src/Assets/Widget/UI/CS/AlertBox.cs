@@ -95,11 +95,12 @@ public class AlertBox : MonoBehaviour
 
     public void OnAction()
     {
-        if (action != null)
-        {
-            action();
-        }
+        System.Action _current = action;
         closeAlertBox();
+        if (_current != null)
+        {
+            _current();
+        }
     }
 
     public void OnCancel()
