@@ -23,6 +23,7 @@ public class GravityBacakgroundControl : MonoBehaviour {
     public GravityBGInfo[] formationBgList;
     public bool isFormation;
     public bool testFormationChange;
+    Vector3[] basePositions;
 
 
     void Awake() {
@@ -33,6 +34,10 @@ public class GravityBacakgroundControl : MonoBehaviour {
     {
         filterX = new LowPassFilter(0.2f);
         filterY = new LowPassFilter(0.2f);
+        basePositions = new Vector3[bgList.Length];
+        for (int i = 0; i < bgList.Length; i++) {
+            basePositions[i] = bgList[i].target.transform.position;
+        }
         if (isUseFormationBackground) {
             changeActivity();
         }
@@ -48,9 +53,10 @@ public class GravityBacakgroundControl : MonoBehaviour {
         float x = filterX.NextStep(Time.deltaTime, Input.acceleration.x);
         float y = filterY.NextStep(Time.deltaTime, Input.acceleration.y);
         if (bgList.Length > 0) {
-            foreach (GravityBGInfo bg in bgList) {
-                Vector3 place = bg.target.transform.position;
-                bg.target.transform.position =new Vector3( bg.distanceMax.x * x, bg.distanceMax.y * y,place.z);
+            for (int i = 0; i < bgList.Length; i++) {
+                GravityBGInfo bg = bgList[i];
+                Vector3 place = basePositions[i];
+                bg.target.transform.position =new Vector3( place.x + bg.distanceMax.x * x, place.y + bg.distanceMax.y * y,place.z);
             }
         }
     }
