@@ -15,12 +15,19 @@ public partial class GameCenter : MonoBehaviour
 		{
 			int userIndex = getUserIndexFromUserId(userId);
 
-			ShipPKStatusList[userIndex].removeBuffer(targetInfo);
+			if (userIndex >= 0)
+			{
+				ShipPKStatusList[userIndex].removeBuffer(targetInfo);
+			}
 		}
 	}
 	public static void UserOnPKUpdatePKSkill(string userId, string[] skillList)
 	{
 		int userIndex = getUserIndexFromUserId(userId);
+		if (userIndex < 0)
+		{
+			return;
+		}
 		List<PKSkillInfo> skillInfoList = new List<PKSkillInfo>();
 		if (skillList.Length > 0)
 		{
@@ -158,7 +165,7 @@ public partial class GameCenter : MonoBehaviour
 		{
 			return;
 		}
-		if (NowUserOwnWeaponViewList.Length > 0)
+		if (NowUserOwnWeaponViewList != null)
 		{
 			for (int i = 0; i < WeaponViewShopItemList.Length; i++)
 			{
