@@ -370,7 +370,7 @@ public class BatteryControl : MonoBehaviour
 
 	public	void	OnSetGunValue(int value, bool playEffect = true)
 	{
-		WeaponInfo wi = GameCenter.GD.GetWeaponInfo(nowBatteryInfo.GetWeaponInfoId(userDate.nowGunValue));
+		WeaponInfo wi = GameCenter.GD.GetWeaponInfo(nowBatteryInfo.GetWeaponInfoId(value));
 		ChangeBattery(wi);
 
 		this.gunValueLabel.text = value.ToString();
@@ -472,8 +472,8 @@ public class BatteryControl : MonoBehaviour
 		chatLabel.text = desc;
 
 		iTween.ScaleFrom(chatHolder, iTween.Hash("scale",Vector3.one * 0.1f, "time",0.3f, "easetype",iTween.EaseType.easeOutBack));
-		this.StopAllCoroutines();
-		this.StartCoroutine(this.hideChat());
+		this.StopCoroutine("hideChat");
+		this.StartCoroutine("hideChat");
 	}
 
 	private	IEnumerator hideChat()
@@ -887,7 +887,7 @@ public class BatteryControl : MonoBehaviour
 	{
 		this.pkHPChangeLabel.gameObject.SetActive(true);
 		this.pkHPChangeLabel.alpha = 1;
-		this.pkHPChangeLabel.text = skillDesc != null ? skillDesc : string.Empty + (plus ? "+" : "-") + hp;
+		this.pkHPChangeLabel.text = (skillDesc != null ? skillDesc : string.Empty) + (plus ? "+" : "-") + Mathf.Abs(hp);
 		if(plus)
 		{
 			this.pkHPChangeLabel.gradientTop = Color.green;
