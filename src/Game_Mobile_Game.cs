@@ -270,7 +270,7 @@ public class GameCenterHttpHelper
 								.Append (GameCenter.SystemConnectionStatus.storeGeTuiCID);
 			} else {
 				returnString.Append ("user_name=")
-								.Append (GameCenter.SystemConnectionStatus.storeUserInfo.userInputName)
+								.Append (Uri.EscapeDataString (GameCenter.SystemConnectionStatus.storeUserInfo.userInputName ?? string.Empty))
 								.Append ("&")
 								.Append ("password=")
 								.Append (GameCenter.SystemConnectionStatus.storeUserInfo.userPass)
@@ -309,10 +309,10 @@ public class GameCenterHttpHelper
 			returnString.Append (GameCenter.GetLoginServer ());
 			returnString.Append ("login_pc?");
 			returnString.Append ("user_name=")
-						.Append (GameCenter.SystemConnectionStatus.commandLineArgs.userName)
+						.Append (Uri.EscapeDataString (GameCenter.SystemConnectionStatus.commandLineArgs.userName ?? string.Empty))
 						.Append ("&")
 						.Append ("password=")
-						.Append (GameCenter.SystemConnectionStatus.commandLineArgs.userSign)
+						.Append (Uri.EscapeDataString (GameCenter.SystemConnectionStatus.commandLineArgs.userSign ?? string.Empty))
 						.Append ("&")
 						.Append ("mac=")
 						.Append (GameCenter.SystemConnectionStatus.storeUDID)
