@@ -321,8 +321,8 @@ public class DroidBatteryControl : MonoBehaviour {
             "time", 0.3f,
             "easetype", iTween.EaseType.easeOutBack
         ));
-        StopAllCoroutines();
-        StartCoroutine(hideChat());
+        StopCoroutine("hideChat");
+        StartCoroutine("hideChat");
     }
 
     IEnumerator hideChat() {
@@ -608,7 +608,7 @@ public class DroidBatteryControl : MonoBehaviour {
     public void OnHpChangeEffectText(int hp, bool plus, string skillDesc = null) {
         pkHPChangeLabel.gameObject.SetActive(true);
         pkHPChangeLabel.alpha = 1;
-        pkHPChangeLabel.text = skillDesc != null ? skillDesc : string.Empty + (plus ? "+" : "-") + hp;
+        pkHPChangeLabel.text = (skillDesc != null ? skillDesc : string.Empty) + (plus ? "+" : "-") + Mathf.Abs(hp);
         if (plus) {
             pkHPChangeLabel.gradientTop = Color.green;
             pkHPChangeLabel.gradientBottom = Color.green;
