@@ -160,7 +160,7 @@ public class NGBatteryControl : MonoBehaviour {
     }
 
     public void OnSetGunValue(int value) {
-        var _weaponInfo = uiNewGuide.GD.GetWeaponInfo(nowBatteryInfo.GetWeaponInfoId(userDate.nowGunValue));
+        var _weaponInfo = uiNewGuide.GD.GetWeaponInfo(nowBatteryInfo.GetWeaponInfoId(value));
         ChangeBattery(_weaponInfo);
         gunValueLabel.text = value.ToString();
     }
@@ -194,8 +194,8 @@ public class NGBatteryControl : MonoBehaviour {
         chatHolder.SetActive(true);
         chatLabel.text = desc;
         iTween.ScaleFrom(chatHolder, iTween.Hash("scale", Vector3.one / 10.0f, "time", 0.3f, "easetype", iTween.EaseType.easeOutBack));
-        StopAllCoroutines();
-        StartCoroutine(hideChat());
+        StopCoroutine("hideChat");
+        StartCoroutine("hideChat");
     }
 
     IEnumerator hideChat() {
