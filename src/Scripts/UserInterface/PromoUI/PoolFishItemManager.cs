@@ -48,7 +48,7 @@ public class PoolFishItemManager : UIWrapContent {
 		UIFishPoolItemRow row = go.GetComponentInChildren<UIFishPoolItemRow>();
 		int start = Mathf.Abs(realIndex) * row.items.Length;
 		PoolFish[] fishs = new PoolFish[Mathf.Clamp(infos.Length - start, 0, row.items.Length)];
-		Array.Copy(infos, start, fishs, 0, fishs.Length);
+		Array.Copy(infos, Mathf.Min(start, infos.Length), fishs, 0, fishs.Length);
 		row.UpdateItem(go, index, realIndex, fishs, selectRowIndex, selectColumnIndex);
 	}
 
