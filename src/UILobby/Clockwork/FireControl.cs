@@ -292,8 +292,8 @@ public class FireControl : MonoBehaviour {
     {
 		if (GameCenter.NowFireStatus.isDiamondFire && !GameCenter.GetSkillInfo(SkillType.Diamond).serverRenew)
         {
-            GameCenter.UserOnUseSkill(SkillType.Auto, false);
-            GameCenter.SKILL.SetAuto(SkillStatus.Disabled, true);
+            GameCenter.UserOnUseSkill(SkillType.Diamond, false);
+            GameCenter.SKILL.SetDiamond(SkillStatus.Disabled, true);
         }
     }
 }
