@@ -198,7 +198,7 @@ public class FishControl : MonoBehaviour {
 		{
 			targetFrame.gameObject.SetActive(true);
 		}
-		targetFrame.Translate (MainBoxCollider.transform.position);
+		targetFrame.position = MainBoxCollider.transform.position;
 		isLockedShow = true;
 	}
 
@@ -452,6 +452,10 @@ public class FishControl : MonoBehaviour {
 
 	private void hideSpecialSign()
 	{
+		if (dropItem == null)
+		{
+			return;
+		}
 		dropItem.gameObject.SetActive(false);
 		chain.gameObject.SetActive(false);
 		similar.gameObject.SetActive(false);
