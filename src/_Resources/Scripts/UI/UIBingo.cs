@@ -34,8 +34,8 @@ public class UIBingo : MonoBehaviour {
 		}
 		coinBgr.MakePixelPerfect();
 		
-		StopCoroutine (hideBingo());
-		StartCoroutine (hideBingo());
+		StopCoroutine ("hideBingo");
+		StartCoroutine ("hideBingo");
 	}
 	
 	private IEnumerator hideBingo()
