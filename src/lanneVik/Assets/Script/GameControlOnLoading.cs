@@ -315,6 +315,8 @@ public class GameControlOnLoading : MonoBehaviour {
         WWW www = new WWW(address.ToString());
         yield return www;
 
+        if (!GameCenter.IsState(SystemLoadingStatus.CheckVersion)) yield break;
+
         versionXmlHasResponsed = true;
         versionXmlResponse = www.text;
 
