@@ -1,10 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.Serialization;
 
 
 namespace Zalretec{
 	//深度克隆
 	public class CloneIssue {
+		[ThreadStatic] private static ObjectIDGenerator idGen;
+		[ThreadStatic] private static Dictionary<long, object> cloned;
+
 		/// <summary>
 		/// 深度克隆Class
 		/// </summary>
@@ -14,7 +19,27 @@ namespace Zalretec{
 		{
 			if (obj == null)
 				throw new ArgumentNullException("Object is null");
-			return (T)CloneProcedure(obj);
+			ObjectIDGenerator prevIdGen = idGen;
+			Dictionary<long, object> prevCloned = cloned;
+			idGen = new ObjectIDGenerator();
+			cloned = new Dictionary<long, object>();
+			try
+			{
+				return (T)CloneProcedure(obj);
+			}
+			finally
+			{
+				idGen = prevIdGen;
+				cloned = prevCloned;
+			}
+		}
+
+		private static FieldInfo[] GetAllFields(Type type)
+		{
+			var list = new List<FieldInfo>();
+			for (Type t = type; t != null; t = t.BaseType)
+				list.AddRange(t.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+			return list.ToArray();
 		}
 
 		private static object CloneProcedure(object obj)
@@ -26,12 +51,18 @@ namespace Zalretec{
 			
 			if (type.IsPrimitive || type.IsEnum || type == typeof(string))
 				return obj;
+
+			bool firstTime;
+			long id = idGen.GetId(obj, out firstTime);
+			if (!firstTime)
+				return cloned[id];
 			
 			if (type.IsArray)
 			{
 				Type typeElement = type.GetElementType();
 				var array = obj as Array;
 				Array copied = Array.CreateInstance(typeElement, array.Length);
+				cloned[id] = copied;
 				for (int i = 0; i < array.Length; i++)
 				{
 					copied.SetValue(CloneProcedure(array.GetValue(i)), i);
@@ -41,8 +72,9 @@ namespace Zalretec{
 			
 			if (type.IsClass || type.IsValueType)
 			{
-				object target = Activator.CreateInstance(obj.GetType());
-				FieldInfo[] fields = type.GetFields(BindingFlags.Public | BindingFlags.Instance | BindingFlags.NonPublic);
+				object target = FormatterServices.GetUninitializedObject(obj.GetType());
+				cloned[id] = target;
+				FieldInfo[] fields = GetAllFields(type);
 				foreach (FieldInfo field in fields)
 				{					
 					object fieldValue = field.GetValue(obj);
