@@ -16,6 +16,7 @@ namespace Zalretec{
 				}
 			}
 
+			System.Array.Resize (ref directChildren, i);
 			return directChildren;
 		}
 	}
