@@ -221,6 +221,8 @@ public class GameCenterHttpWorker {
                     Application.OpenURL(url0);
                     GameCenter.SystemConnectionStatus.actionSollaRenQueryAuth(token0);
                     GameCenterLoginWorker.StartQueryAuth();
+                } else {
+                    GameCenter.UserOnErrorRespones(NetMessageType.Login, ErrorDefine.LOGIN_AUTH_FAIL, true);
                 }
                 break;
             case ConnectionHTTPType.SollaRenQueryAuth:
