@@ -309,8 +309,9 @@ public class UIBank : PostOfficeClient
 		}
 
 
-		buttonDeposit.isEnabled = (depositCoinInput.value.Length > 0 && int.Parse(depositCoinInput.value) >= 1000);
-		buttonWithdrawal.isEnabled = (withdrawalCoinInput.value.Length > 0 && int.Parse(withdrawalCoinInput.value) >= 1000 && withdrawalSecondPassInput.value.Length >= 6);
+		int depositCoin, withdrawalCoin;
+		buttonDeposit.isEnabled = (int.TryParse(depositCoinInput.value, out depositCoin) && depositCoin >= 1000);
+		buttonWithdrawal.isEnabled = (int.TryParse(withdrawalCoinInput.value, out withdrawalCoin) && withdrawalCoin >= 1000 && withdrawalSecondPassInput.value.Length >= 6);
 
 		buttonChangePass.isEnabled = (passwordInput.value.Length > 5 && passwordInputRepeat.value.Length > 5);
 	}
