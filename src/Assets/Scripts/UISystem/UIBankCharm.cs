@@ -50,15 +50,16 @@ public class UIBankCharm : MonoBehaviour
 
     public void CorrectInput()
     {
-        if (exchangeCharmInput.value.Length > 0 && int.Parse(exchangeCharmInput.value.Substring(0, 1)) == 0)
+        if (exchangeCharmInput.value.Length > 0 && exchangeCharmInput.value.Substring(0, 1) == "0")
         {
             exchangeCharmInput.value = string.Empty;
         }
 
+        int charm;
         buttonExchange.isEnabled =
-            exchangeCharmInput.value.Length > 0
-            && int.Parse(exchangeCharmInput.value) > 0
-            && int.Parse(exchangeCharmInput.value) <= nowCharm
+            int.TryParse(exchangeCharmInput.value, out charm)
+            && charm > 0
+            && charm <= nowCharm
             && passInput.value.Length >= 6;
     }
 
