@@ -51,7 +51,7 @@ public class UILevelUpEffect : MonoBehaviour
             }
             grid.enabled = true;
             StartCoroutine(showItems());
-            StartCoroutine(HideEffect());
+            StartCoroutine("HideEffect");
         }
     }
 
@@ -75,7 +75,7 @@ public class UILevelUpEffect : MonoBehaviour
             }
             grid.enabled = true;
             StartCoroutine(showTestItems());
-            StartCoroutine(HideEffect());
+            StartCoroutine("HideEffect");
         }
     }
 
