@@ -140,6 +140,9 @@ public class LobbyFeatureTests
 	public void AnEventBoxIsOpenedForDiamondsAndItsItemsAreAdded()
 	{
 		Host.ToLobby();
+		UIGetItemControl shown = GameCenter.UILOBBY.getItemControl;
+		GameCenter.UILOBBY.ShowGift();   // an earlier popup with its own close: the newcomer's gift
+		Assert.True(Host.WaitOut(() => !shown.IsOnGetItem(), 10f), "the gift was not closed");
 		Host.Sent("chests_activity");
 		Host.Until(() => GameCenter.UILOBBY.lobbyBranchControl.eventBoxButton.activeSelf && GameCenter.EventBoxInfo != null, "the event box button did not show");
 
@@ -153,6 +156,9 @@ public class LobbyFeatureTests
 		Host.Until(() => GameCenter.NowUser.diamond == 90, "the diamonds were not taken");
 		Assert.True(GameCenter.NowUser.itemList.Sum(i => i.count) > before);
 		Assert.False(Scenes.LobbyWindows.IsOnLoading());
+		Host.Until(() => shown.IsOnGetItem(), "the box's items were not shown");
+		Assert.True(Host.WaitOut(() => !shown.IsOnGetItem(), 10f), "the box's items were not closed");
+		Assert.Equal(90, GameCenter.NowUser.diamond);   // the gift's close is not run again
 	}
 
 	[Fact]

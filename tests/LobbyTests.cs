@@ -308,6 +308,12 @@ public class LobbyTests
 
 		UICamera.Notify(bag.items[locks].gameObject, "OnClick", null);
 		bag.handleItem.OpenGiveItem();
+		foreach (string count in new[] { "2", "-" })   // no one to give to yet, or no count: the button stays off
+		{
+			bag.handleItem.giveNumInputLabel.value = count;
+			bag.handleItem.CorrectInput();
+			Assert.False(bag.handleItem.buttonGive.isEnabled);
+		}
 		bag.handleItem.giveInputLabel.value = angler.puid;
 		bag.handleItem.giveNumInputLabel.value = "2";
 		bag.handleItem.CorrectInput();
@@ -486,6 +492,12 @@ public class LobbyTests
 		Assert.Equal("香水", card.items[1].titleLabel.text);   // a gift is paid with the purse's coin
 		card.bankPassInput.value = "123456";
 		UICamera.Notify(card.items[0].gameObject, "OnClick", null);   // flowers, worth a charm point each
+		Assert.Equal("1", card.giveCountInput.value);
+		card.giveCountInput.value = "";   // the count cleared, then plus or minus
+		card.AddCount();
+		Assert.Equal("1", card.giveCountInput.value);
+		card.giveCountInput.value = "";
+		card.MinusCount();
 		Assert.Equal("1", card.giveCountInput.value);
 		Assert.True(card.buttonGive.isEnabled);
 		card.OnUsetGiveCharmGift();

@@ -326,6 +326,15 @@ public class LoginTests
 		Assert.True(Player.HasQuit);
 	}
 
+	[Fact]
+	public void TheLauncherLoginSendsAPasswordWithQueryCharactersAsTyped()
+	{
+		Host.Start(() => Accounts.Login("angler", "tide&reel+1"),
+			new[] { "username=angler", "usersign=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("tide&reel+1")), "logintype=0" });
+		Host.Until(Host.InLobby, "the password with & and + did not log in", 30f);
+		Assert.Equal(Accounts.OfName("angler").puid, GameCenter.NowUser.puid);
+	}
+
 	// BranchSetting: after the version XML, the login servers are its publicloginserver then its backups, and the game
 	// servers its list; GameCenterLoginWorker goes on to the next when one fails.
 	[Fact]

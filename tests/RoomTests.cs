@@ -348,6 +348,15 @@ public class RoomTests
 		Host.Until(() => GameCenter.NowUser.maxGunValue == 2, "the battery was not upgraded");
 		Assert.Equal("2", Mine().gunValueLabel.text);
 		Host.Until(() => Mine().diamondLabel.text == "99" && Mine().coinLabel.text == "10100", "the upgrade was not paid for and rewarded");
+
+		foreach (int gun in new[] { 3, 5, 10 })   // on to the next weapon's gun values: the gun changes with them
+		{
+			Player.Run(1.1f);
+			Mine().OnUserUpgradeBattery();
+			Host.Until(() => GameCenter.NowUser.maxGunValue == gun, "the battery was not upgraded to " + gun);
+		}
+		Assert.Equal("10", Mine().gunValueLabel.text);
+		Assert.Equal("W1(Clone)", Mine().gunAnimator.name);
 	}
 
 	[Fact]
@@ -524,6 +533,7 @@ public class RoomTests
 		GameWindowControl window = (GameWindowControl)GameCenter.WINDOW;
 		window.openWindowChat();
 		WindowChat chat = window.windowChat;
+		Assert.True(Mine().deskTag.activeSelf);   // the seat's tag, up for three seconds after the join
 
 		chat.channelTog.value = true;   // the room
 		chat.SwitchChannelChange();
@@ -532,6 +542,8 @@ public class RoomTests
 		Assert.Equal("hello", Host.Sent("chat")["content"]);
 		Host.Until(() => Mine().chatLabel.text == "hello", "the chat was not shown over the gun");
 		Assert.True(Mine().chatHolder.activeSelf);
+		Player.Run(3f);
+		Assert.False(Mine().deskTag.activeSelf, "the chat kept the seat's tag up");
 
 		chat.channelTog.value = false;   // the world
 		chat.SwitchChannelChange();

@@ -236,6 +236,11 @@ public class SceneTests
 		list.onFishPoolActionChangeName();
 		Host.Until(() => pool.fishPoolManager.getPoolFish(fish.fryId).name == "阿福", "the new name did not arrive");
 		Assert.Equal("阿福", list.fishNameLabel.text);
+
+		list.onFishPoolActionSale();   // its dust goes to the user
+		GameCenter.ALERT.OnAction();
+		Host.Until(() => pool.fishPoolManager.getAllPoolFish().Length == 0, "the fish was not sold");
+		Assert.Equal(10, GameCenter.NowUser.dust);
 	}
 	#endregion
 
@@ -529,6 +534,9 @@ public class SceneTests
 		Player.Run(0.5f);
 		Assert.Equal(coin, demo.user.coin);
 		Assert.Equal("STAGE 3", demo.tipsLabel1.text);
+		var ids = demo.AllFishList.Keys.ToList();   // nor do the stages' fish come any more
+		Player.Run(11f);
+		Assert.Empty(demo.AllFishList.Keys.Except(ids));
 	}
 
 	[Fact]
