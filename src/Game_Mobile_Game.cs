@@ -33,9 +33,9 @@ public class GameCenterHttpHelper
 			break;
 		case ConnectionHTTPType.EvroTixModifyLoginPassword:
 
-			string _3NewPass = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);
-			string _3OldPass = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeOldUserPass);
-			string _3CheckSum = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			string _3NewPass = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);
+			string _3OldPass = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeOldUserPass);
+			string _3CheckSum = Zalretec.EncryptTool.Md5Sum (new object[] {
 							"3",
 							GameCenter.SystemConnectionStatus.storeUserInfo.userName,
 							_3NewPass,
@@ -49,9 +49,9 @@ public class GameCenterHttpHelper
 			break;
 		case ConnectionHTTPType.EvroTixModifySceondPassword:
 
-			string _4NewPass = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);
-			string _4OldPass = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeOldUserPass);
-			string _4CheckSum = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			string _4NewPass = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);
+			string _4OldPass = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeOldUserPass);
+			string _4CheckSum = Zalretec.EncryptTool.Md5Sum (new object[] {
 							"2",
 							GameCenter.SystemConnectionStatus.storeUserInfo.userName,
 							_4NewPass,
@@ -66,15 +66,15 @@ public class GameCenterHttpHelper
 			break;
 		case ConnectionHTTPType.EvroTixIosPayMoney:
 
-			string checkSum_Pre = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPass);
-			string checkSum = Zalretec.EncryptIssue.Md5Sum (new object[] {	GameCenter.SystemConnectionStatus.storeUserInfo.userName,
+			string checkSum_Pre = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPass);
+			string checkSum = Zalretec.EncryptTool.Md5Sum (new object[] {	GameCenter.SystemConnectionStatus.storeUserInfo.userName,
 																	checkSum_Pre,
 																	GameCenter.SystemConnectionStatus.storeTransctionId,
 																	GameCenter.SystemConnectionStatus.storeTransctionData,
 																	GameCenter.SystemConnectionStatus.storePayOrder,
 																	GameCenter.NowBranchSetting.GetServerSetting ("MobileIosRechargeKey")});
 
-			string signSum = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			string signSum = Zalretec.EncryptTool.Md5Sum (new object[] {
 								GameCenter.NowBranchSetting.GetServerSetting ("MobileIosRechargeKey"),
 								GameCenter.NowBranchSetting.GetServerSetting ("Mid"),
 								GameCenter.SystemConnectionStatus.storePsId,
@@ -99,7 +99,7 @@ public class GameCenterHttpHelper
 			retValue.Add ("sign", signSum);
 			break;
 		case ConnectionHTTPType.EvroTixGetBindPhoneStatus:
-				string getBindPhone = Zalretec.EncryptIssue.Md5Sum (new object[] {
+				string getBindPhone = Zalretec.EncryptTool.Md5Sum (new object[] {
 								GameCenter.SystemConnectionStatus.storeUserInfo.userPuid,
 								GameCenter.NowBranchSetting.GetServerSetting ("MobileLoginKey")});
 
@@ -107,8 +107,8 @@ public class GameCenterHttpHelper
 			retValue.Add ("m", getBindPhone);
 			break;
 		case ConnectionHTTPType.EvroTixBindPhone:
-			string bindPhoneReset = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);
-			string bindPhoneCheckSum = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			string bindPhoneReset = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);
+			string bindPhoneCheckSum = Zalretec.EncryptTool.Md5Sum (new object[] {
 								GameCenter.SystemConnectionStatus.storeUserInfo.userPuid,
 								bindPhoneReset,
 								GameCenter.NowBranchSetting.GetServerSetting ("MobileLoginKey")});
@@ -123,13 +123,13 @@ public class GameCenterHttpHelper
 		case ConnectionHTTPType.EvroTixLoginFromMobile:
 			System.Text.StringBuilder retString = new System.Text.StringBuilder ();
 			retString.Append (GameCenter.SystemConnectionStatus.storeScanClientId).Append ("|").Append (GameCenter.NowUser.gameid).Append ("|").Append ((int)(DateTime.Now.Subtract (new DateTime (1970, 1, 1, 0, 0, 0, 0))).TotalSeconds);
-			string resultDirectString = Zalretec.EncryptIssue.DES3Encrypt (retString.ToString (), GameCenter.NowBranchSetting.GetServerSetting ("ScanDirectKey"));
+			string resultDirectString = Zalretec.EncryptTool.DES3Encrypt (retString.ToString (), GameCenter.NowBranchSetting.GetServerSetting ("ScanDirectKey"));
 			
 			UnityEngine.Debug.Log ("[GAMECENTER] [HTTPHELPER] Login From Mobile : " + retString.ToString ());
 			retValue.Add ("key", resultDirectString);
 			break;
 		case ConnectionHTTPType.EvroTixUnionGoodsGetGoods:
-			string checkSum_goodsID = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			string checkSum_goodsID = Zalretec.EncryptTool.Md5Sum (new object[] {
 							GameCenter.NowBranchSetting.GetServerSetting ("MobileIosRechargeKey"),
 							GameCenter.NowBranchSetting.GetServerSetting ("Mid"),
 							GameCenter.SystemConnectionStatus.storePsId,
@@ -152,7 +152,7 @@ public class GameCenterHttpHelper
 			unionGetToken = "1";
 			#endif
 
-			string checkSum_OrderToken = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			string checkSum_OrderToken = Zalretec.EncryptTool.Md5Sum (new object[] {
 							GameCenter.NowBranchSetting.GetServerSetting ("MobileIosRechargeKey"),
 							GameCenter.NowBranchSetting.GetServerSetting ("Mid"),
 							GameCenter.SystemConnectionStatus.storePsId,
@@ -339,7 +339,7 @@ public class GameCenterHttpHelper
 						.Append (pcloginPk);
 			break;
 		case ConnectionHTTPType.EvroTixSMSLoginSendPhoneCode:
-			sign = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			sign = Zalretec.EncryptTool.Md5Sum (new object[] {
 													GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber,
 													GameCenter.NowBranchSetting.GetServerSetting ("MobileLoginKey")});
 			
@@ -356,7 +356,7 @@ public class GameCenterHttpHelper
 					.Append (sign);
 			break;
 		case ConnectionHTTPType.EvroTixBindPhoneSendPhoneCode:
-			sign = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			sign = Zalretec.EncryptTool.Md5Sum (new object[] {
 							GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber,
 							GameCenter.NowBranchSetting.GetServerSetting ("MobileLoginKey")});
 			
@@ -402,7 +402,7 @@ public class GameCenterHttpHelper
 					.Append (GameCenter.NowBranchSetting.nowVersionString);
 			break;
 		case ConnectionHTTPType.SollaRenGetPayOrder:
-			sign = Zalretec.EncryptIssue.Md5Sum (new object[] {
+			sign = Zalretec.EncryptTool.Md5Sum (new object[] {
 							GameCenter.SystemConnectionStatus.storeGameId,
 							"0",
 							GameCenter.NowBranchSetting.nowVersionString,

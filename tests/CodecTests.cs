@@ -12,11 +12,11 @@ public class CodecTests
 	[Fact]
 	public void StoredPasswordSurvivesTheDesRoundTripOnlyWithItsKey()
 	{
-		string stored = EncryptIssue.DesEncrypt("密碼pass123", "Fish3DLocalKey");
+		string stored = EncryptTool.DesEncrypt("密碼pass123", "Fish3DLocalKey");
 
 		Assert.NotEqual("密碼pass123", stored);
-		Assert.Equal("密碼pass123", EncryptIssue.DesDecrypt(stored, "Fish3DLocalKey"));
-		Assert.NotEqual("密碼pass123", EncryptIssue.DesDecrypt(stored, "OtherKeyXX"));
+		Assert.Equal("密碼pass123", EncryptTool.DesDecrypt(stored, "Fish3DLocalKey"));
+		Assert.NotEqual("密碼pass123", EncryptTool.DesDecrypt(stored, "OtherKeyXX"));
 	}
 
 	[Fact]

@@ -73,8 +73,8 @@ public class LoginTests
 		Assert.Equal(Accounts.OfName("fisher").puid, GameCenter.NowUser.puid);	// the launcher's account is sent
 		Assert.Null(Accounts.OfName("angler"));
 		Assert.NotEqual("reel4567", PlayerPrefs.GetString("StoreUserPass"));
-		Assert.Equal("angler", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserName"), GameCenter.GS.LocalStorageMD5Key));
-		Assert.Equal("reel4567", EncryptIssue.DesDecrypt(PlayerPrefs.GetString("StoreUserPass"), GameCenter.GS.LocalStorageMD5Key));
+		Assert.Equal("angler", EncryptTool.DesDecrypt(PlayerPrefs.GetString("StoreUserName"), GameCenter.GS.LocalStorageMD5Key));
+		Assert.Equal("reel4567", EncryptTool.DesDecrypt(PlayerPrefs.GetString("StoreUserPass"), GameCenter.GS.LocalStorageMD5Key));
 		Assert.Equal((int)LoginPlatType.EvroTix, PlayerPrefs.GetInt("UserAutoLoginType"));
 	}
 
@@ -84,8 +84,8 @@ public class LoginTests
 		Host.Start(() =>
 		{
 			PlayerPrefs.SetInt("IsStoreUserInfo", 1);
-			PlayerPrefs.SetString("StoreUserName", EncryptIssue.DesEncrypt("angler", "f3dLocalStorage"));
-			PlayerPrefs.SetString("StoreUserPass", EncryptIssue.DesEncrypt("reel4567", "f3dLocalStorage"));
+			PlayerPrefs.SetString("StoreUserName", EncryptTool.DesEncrypt("angler", "f3dLocalStorage"));
+			PlayerPrefs.SetString("StoreUserPass", EncryptTool.DesEncrypt("reel4567", "f3dLocalStorage"));
 		});
 
 		Host.Until(() => GameCenter.UILOGIN != null, "the Login scene was not loaded");

@@ -691,8 +691,8 @@ public partial class GameCenter:MonoBehaviour
 		string userNameKey = PrefsSettingKey.StoreUserName.ToString ();
 		string userPassKey = PrefsSettingKey.StoreUserPass.ToString ();
 		string isSaveKey = PrefsSettingKey.IsStoreUserInfo.ToString ();
-		string localUserName = PlayerPrefs.HasKey (userNameKey)?EncryptIssue.DesDecrypt (PlayerPrefs.GetString (userNameKey), GS.LocalStorageMD5Key):null;
-		string localUserPass = PlayerPrefs.HasKey (userPassKey)?EncryptIssue.DesDecrypt (PlayerPrefs.GetString (userPassKey), GS.LocalStorageMD5Key):null;
+		string localUserName = PlayerPrefs.HasKey (userNameKey)?EncryptTool.DesDecrypt (PlayerPrefs.GetString (userNameKey), GS.LocalStorageMD5Key):null;
+		string localUserPass = PlayerPrefs.HasKey (userPassKey)?EncryptTool.DesDecrypt (PlayerPrefs.GetString (userPassKey), GS.LocalStorageMD5Key):null;
 		bool localIsSave = PlayerPrefs.HasKey (isSaveKey)?PlayerPrefs.GetInt (isSaveKey) == 1:false;
 
 		IsStoredMid = PlayerPrefs.HasKey(PrefsSettingKey.StoreMid.ToString());
@@ -754,8 +754,8 @@ public partial class GameCenter:MonoBehaviour
 			if (IsNowBranch (BranchIdentifier.EvroTix)) {
 				string userNameKey = PrefsSettingKey.StoreUserName.ToString ();
 				string userPassKey = PrefsSettingKey.StoreUserPass.ToString ();
-				string localUserName = PlayerPrefs.HasKey (userNameKey)?EncryptIssue.DesDecrypt (PlayerPrefs.GetString (userNameKey), GS.LocalStorageMD5Key):null;
-				string localUserPass = PlayerPrefs.HasKey (userPassKey)?EncryptIssue.DesDecrypt (PlayerPrefs.GetString (userPassKey), GS.LocalStorageMD5Key):null;
+				string localUserName = PlayerPrefs.HasKey (userNameKey)?EncryptTool.DesDecrypt (PlayerPrefs.GetString (userNameKey), GS.LocalStorageMD5Key):null;
+				string localUserPass = PlayerPrefs.HasKey (userPassKey)?EncryptTool.DesDecrypt (PlayerPrefs.GetString (userPassKey), GS.LocalStorageMD5Key):null;
 				if (localUserName != null || localUserPass != null) {
 					LoginUser (localUserName, localUserPass, LoginPlatType.EvroTix, true);
 					returnStatus = true;

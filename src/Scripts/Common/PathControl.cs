@@ -36,7 +36,7 @@ public class PathControl : MonoBehaviour {
 
     void getAllPath() {
         allPath = new Dictionary<string, PathRegisteInfo>();
-        Transform[] childrens = UnityIssue.GetFirstChildren(this.transform, true);
+        Transform[] childrens = UnityTool.GetFirstChildren(this.transform, true);
         for (int i = 0; i < childrens.Length; i++) {
             PathRegisteInfo tmp;
             tmp = new PathRegisteInfo();

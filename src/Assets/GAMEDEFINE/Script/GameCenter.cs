@@ -12,8 +12,8 @@ public partial class GameCenter : MonoBehaviour
 			if(loginType != LoginPlatType.Visitor){
 				SavePrefsSettings (PrefsSettingKey.IsStoreUserInfo, saveLoginInfo);
 				if (saveLoginInfo) {
-					SavePrefsSettings (PrefsSettingKey.StoreUserName, EncryptIssue.DesEncrypt (name, GS.LocalStorageMD5Key));
-					SavePrefsSettings (PrefsSettingKey.StoreUserPass, EncryptIssue.DesEncrypt (password, GS.LocalStorageMD5Key));
+					SavePrefsSettings (PrefsSettingKey.StoreUserName, EncryptTool.DesEncrypt (name, GS.LocalStorageMD5Key));
+					SavePrefsSettings (PrefsSettingKey.StoreUserPass, EncryptTool.DesEncrypt (password, GS.LocalStorageMD5Key));
 				}
 				LocalUserInfo.updateInfo (name, password, saveLoginInfo);
 			}

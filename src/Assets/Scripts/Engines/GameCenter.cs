@@ -24,7 +24,7 @@ public partial class GameCenter : MonoBehaviour {
     }
 	public static string onIosTransctionGetEnvironment(string transctionData){
 		string result = string.Empty;
-		string originalJSON = Zalretec.EncryptIssue.Base64Decrypt(transctionData);	
+		string originalJSON = Zalretec.EncryptTool.Base64Decrypt(transctionData);	
 		Debug.Log("[GAMECENTER] Transction Recipe Data JSON : "+originalJSON);
 		bool keyMark = false;
 		int index = 0;

@@ -46,7 +46,7 @@ public class GameControlHttpHelper : MonoBehaviour
 				//快速注册中发送 验证码
 				//输入手机号  确保混淆系统登陆
 				//生成自定义唯一名
-				md5 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, string.Empty, GameCenter.NowBranchSetting.GetServerSetting("Mid"),  GameCenter.NowBranchSetting.GetServerSetting("Sid"), GameCenter.SystemConnectionStatus.storeUDID, GameCenter.NowBranchSetting.GetServerSetting("MobileRegisterKey"));
+				md5 = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, string.Empty, GameCenter.NowBranchSetting.GetServerSetting("Mid"),  GameCenter.NowBranchSetting.GetServerSetting("Sid"), GameCenter.SystemConnectionStatus.storeUDID, GameCenter.NowBranchSetting.GetServerSetting("MobileRegisterKey"));
 				
 				//辰龙请求  url模板
 				/*
@@ -75,7 +75,7 @@ public class GameControlHttpHelper : MonoBehaviour
 				
 				//正常注册中发送 验证码
 				//输入正常注册信息
-				md5 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.SystemConnectionStatus.storeUserInfo.userIdCard, GameCenter.SystemConnectionStatus.storeUserInfo.userEmail, GameCenter.NowBranchSetting.GetServerSetting("MobileRegisterKey"));
+				md5 = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.SystemConnectionStatus.storeUserInfo.userIdCard, GameCenter.SystemConnectionStatus.storeUserInfo.userEmail, GameCenter.NowBranchSetting.GetServerSetting("MobileRegisterKey"));
 			
 				//辰龙请求  url模板
 				/*
@@ -101,8 +101,8 @@ public class GameControlHttpHelper : MonoBehaviour
 				isPost = true;
 			
 				//快速注册
-				userPassBase64 = Zalretec.EncryptIssue.Base64Encrypt (GameCenter.SystemConnectionStatus.storeUserInfo.userPass, 0);
-				md5 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, userPassBase64, GameCenter.NowBranchSetting.GetServerSetting("Mid"), GameCenter.NowBranchSetting.GetServerSetting("Sid"),  GameCenter.SystemConnectionStatus.storeUDID, GameCenter.NowBranchSetting.GetServerSetting("MobileRegisterKey"));
+				userPassBase64 = Zalretec.EncryptTool.Base64Encrypt (GameCenter.SystemConnectionStatus.storeUserInfo.userPass, 0);
+				md5 = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, userPassBase64, GameCenter.NowBranchSetting.GetServerSetting("Mid"), GameCenter.NowBranchSetting.GetServerSetting("Sid"),  GameCenter.SystemConnectionStatus.storeUDID, GameCenter.NowBranchSetting.GetServerSetting("MobileRegisterKey"));
 			
 				//辰龙请求  url模板	
 				/*
@@ -132,8 +132,8 @@ public class GameControlHttpHelper : MonoBehaviour
 				isPost = true;
 			
 				//正常注册
-				userPassBase64 = Zalretec.EncryptIssue.Base64Encrypt (GameCenter.SystemConnectionStatus.storeUserInfo.userPass, 0);
-				md5 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.SystemConnectionStatus.storeUserInfo.userIdCard, GameCenter.SystemConnectionStatus.storeUserInfo.userEmail, GameCenter.NowBranchSetting.GetServerSetting("Mid"), GameCenter.NowBranchSetting.GetServerSetting("Sid"),  GameCenter.SystemConnectionStatus.storeUDID, GameCenter.NowBranchSetting.GetServerSetting("MobileRegisterKey"));
+				userPassBase64 = Zalretec.EncryptTool.Base64Encrypt (GameCenter.SystemConnectionStatus.storeUserInfo.userPass, 0);
+				md5 = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.SystemConnectionStatus.storeUserInfo.userIdCard, GameCenter.SystemConnectionStatus.storeUserInfo.userEmail, GameCenter.NowBranchSetting.GetServerSetting("Mid"), GameCenter.NowBranchSetting.GetServerSetting("Sid"),  GameCenter.SystemConnectionStatus.storeUDID, GameCenter.NowBranchSetting.GetServerSetting("MobileRegisterKey"));
 			
 				//辰龙请求  url模板	
 				/*
@@ -263,7 +263,7 @@ public class GameControlHttpHelper : MonoBehaviour
 				phone=
 				md5=
 				*/
-				md5 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
+				md5 = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
 				
 				address.Append (GameCenter.NowBranchSetting.GetServerSetting("MobileLoginUrl"))
 					.Append ("?type=1")//1表示 登录模式
@@ -316,9 +316,9 @@ public class GameControlHttpHelper : MonoBehaviour
 				pwd=
 				m=
 				*/
-				string newPass = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);//加密MD5
-				string oldPass = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeOldUserPass);
-				md5 = Zalretec.EncryptIssue.Md5Sum ("3", GameCenter.SystemConnectionStatus.storeUserInfo.userName, newPass, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
+				string newPass = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);//加密MD5
+				string oldPass = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeOldUserPass);
+				md5 = Zalretec.EncryptTool.Md5Sum ("3", GameCenter.SystemConnectionStatus.storeUserInfo.userName, newPass, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
 				form.AddField("type", "3");
 				form.AddField("account", GameCenter.SystemConnectionStatus.storeUserInfo.userName);
 				form.AddField("param", newPass);
@@ -341,9 +341,9 @@ public class GameControlHttpHelper : MonoBehaviour
 				pwd=
 				m=
 				*/
-				string newPass = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);//加密MD5
-				string oldPass = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeOldUserPass);
-				md5 = Zalretec.EncryptIssue.Md5Sum ("2", GameCenter.SystemConnectionStatus.storeUserInfo.userName, newPass, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
+				string newPass = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeNewUserPass);//加密MD5
+				string oldPass = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeOldUserPass);
+				md5 = Zalretec.EncryptTool.Md5Sum ("2", GameCenter.SystemConnectionStatus.storeUserInfo.userName, newPass, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
 				form.AddField("type", "2");
 				form.AddField("account", GameCenter.SystemConnectionStatus.storeUserInfo.userName);
 				form.AddField("param", newPass);
@@ -359,10 +359,10 @@ public class GameControlHttpHelper : MonoBehaviour
 				isPost = true;
 				
 				//辰龙IOS购买结果验证
-				userPassBase64 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPass);
-				md5 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userName, userPassBase64, GameCenter.SystemConnectionStatus.storeTransctionId, GameCenter.SystemConnectionStatus.storeTransctionData, GameCenter.SystemConnectionStatus.storePayOrder, GameCenter.NowBranchSetting.GetServerSetting("MobileIosRechargeKey"));
+				userPassBase64 = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPass);
+				md5 = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userName, userPassBase64, GameCenter.SystemConnectionStatus.storeTransctionId, GameCenter.SystemConnectionStatus.storeTransctionData, GameCenter.SystemConnectionStatus.storePayOrder, GameCenter.NowBranchSetting.GetServerSetting("MobileIosRechargeKey"));
 				
-				string newSign = Zalretec.EncryptIssue.Md5Sum (GameCenter.NowBranchSetting.GetServerSetting("MobileIosRechargeKey"),
+				string newSign = Zalretec.EncryptTool.Md5Sum (GameCenter.NowBranchSetting.GetServerSetting("MobileIosRechargeKey"),
 						GameCenter.NowBranchSetting.GetServerSetting("Mid"),
 						GameCenter.SystemConnectionStatus.storePsId,
 						GameCenter.SystemConnectionStatus.storeGameId,
@@ -409,7 +409,7 @@ public class GameControlHttpHelper : MonoBehaviour
 				isPost = true;
 				
 
-				md5 = Zalretec.EncryptIssue.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPuid, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
+				md5 = Zalretec.EncryptTool.Md5Sum (GameCenter.SystemConnectionStatus.storeUserInfo.userPuid, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
 				//辰龙请求  url模板
 				/*
 				userid=
@@ -432,7 +432,7 @@ public class GameControlHttpHelper : MonoBehaviour
 				phone=手机号
 				md5=生成MD5
 				*/
-				md5 = Zalretec.EncryptIssue.Md5Sum(GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
+				md5 = Zalretec.EncryptTool.Md5Sum(GameCenter.SystemConnectionStatus.storeUserInfo.userPhoneNumber, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
 				address.Append (GameCenter.NowBranchSetting.GetServerSetting("MobileLoginUrl"))
 						.Append ("?")
 							.Append ("type=3")
@@ -457,8 +457,8 @@ public class GameControlHttpHelper : MonoBehaviour
 				code=手机验证码
 				m=生成MD5
 				*/
-				string pwd = Zalretec.EncryptIssue.Md5Sum(GameCenter.SystemConnectionStatus.storeNewUserPass);
-				md5 = Zalretec.EncryptIssue.Md5Sum(GameCenter.SystemConnectionStatus.storeUserInfo.userPuid, pwd, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
+				string pwd = Zalretec.EncryptTool.Md5Sum(GameCenter.SystemConnectionStatus.storeNewUserPass);
+				md5 = Zalretec.EncryptTool.Md5Sum(GameCenter.SystemConnectionStatus.storeUserInfo.userPuid, pwd, GameCenter.NowBranchSetting.GetServerSetting("MobileLoginKey"));
 				form.AddField("account", GameCenter.SystemConnectionStatus.storeUserInfo.userName);
 				form.AddField("userID", GameCenter.SystemConnectionStatus.storeUserInfo.userPuid);
 				form.AddField("pwd", pwd);
@@ -477,7 +477,7 @@ public class GameControlHttpHelper : MonoBehaviour
 				StringBuilder clcs = new StringBuilder();
 				clcs.Append (GameCenter.SystemConnectionStatus.storeScanClientId).Append ("|").Append (GameCenter.NowUser.gameid).Append ("|").Append ((int)(System.DateTime.Now - new DateTime (1970, 1, 1, 0, 0, 0, 0)).TotalSeconds);
 				Debug.Log (clcs.ToString ());
-				string scanSendKey = Zalretec.EncryptIssue.DES3Encrypt(clcs.ToString(), GameCenter.NowBranchSetting.GetServerSetting("ScanDirectKey"));
+				string scanSendKey = Zalretec.EncryptTool.DES3Encrypt(clcs.ToString(), GameCenter.NowBranchSetting.GetServerSetting("ScanDirectKey"));
 				form.AddField ("key", scanSendKey);
 				
 				address.Append (GameCenter.NowBranchSetting.GetServerSetting("ScanDirectUrl"));
@@ -487,7 +487,7 @@ public class GameControlHttpHelper : MonoBehaviour
 			{
 				isPost = true;
 				
-				md5 = Zalretec.EncryptIssue.Md5Sum (
+				md5 = Zalretec.EncryptTool.Md5Sum (
 					GameCenter.NowBranchSetting.GetServerSetting("MobileIosRechargeKey"),
 					GameCenter.NowBranchSetting.GetServerSetting("Mid"),
 					GameCenter.SystemConnectionStatus.storePsId,
@@ -515,7 +515,7 @@ public class GameControlHttpHelper : MonoBehaviour
 			{
 				isPost = true;
 				
-				md5 = Zalretec.EncryptIssue.Md5Sum (
+				md5 = Zalretec.EncryptTool.Md5Sum (
 					GameCenter.NowBranchSetting.GetServerSetting("MobileIosRechargeKey"),
 					GameCenter.NowBranchSetting.GetServerSetting("Mid"),
 					GameCenter.SystemConnectionStatus.storePsId,
@@ -543,7 +543,7 @@ public class GameControlHttpHelper : MonoBehaviour
 				
 				string device = "1";
 				
-				md5 = Zalretec.EncryptIssue.Md5Sum (
+				md5 = Zalretec.EncryptTool.Md5Sum (
 					GameCenter.NowBranchSetting.GetServerSetting("MobileIosRechargeKey"),
 					GameCenter.NowBranchSetting.GetServerSetting("Mid"),
 					GameCenter.SystemConnectionStatus.storePsId,
@@ -613,7 +613,7 @@ public class GameControlHttpHelper : MonoBehaviour
 			}
 			case ConnectionHTTPType.SollaRenGetPayOrder:
 			{
-				md5 = Zalretec.EncryptIssue.Md5Sum(
+				md5 = Zalretec.EncryptTool.Md5Sum(
 					GameCenter.SystemConnectionStatus.storeGameId,
 					"0",
 					GameCenter.NowBranchSetting.nowVersionString,
@@ -916,7 +916,7 @@ public class GameControlHttpHelper : MonoBehaviour
 							ucs = System.Text.Encoding.Convert (Encoding.UTF8, Encoding.GetEncoding (936), ucs);
 							string meta_option_1 = Encoding.GetEncoding (936).GetString (ucs);
 							
-							GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.meta_option = WWW.EscapeURL (Zalretec.EncryptIssue.Base64Encrypt (meta_option_1, 936));
+							GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.meta_option = WWW.EscapeURL (Zalretec.EncryptTool.Base64Encrypt (meta_option_1, 936));
 							
 							string heepayOrder = JsonUtility.ToJson (GameCenter.SystemConnectionStatus.storeHeepayOrderInfo);
 							Debug.Log ("[GAMECONTROL] Union Goods Heepay Pay Order :" + heepayOrder);

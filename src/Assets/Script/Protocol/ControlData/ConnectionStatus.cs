@@ -740,7 +740,7 @@ public class ConnectionStatus
                 case CommandLineArgsKey.UserSign:
                     if (GameCenter.IsNowBranch(BranchIdentifier.EvroTix))
                     {
-                        commandLineArgs.userSign = Zalretec.EncryptIssue.Base64Decrypt(value);
+                        commandLineArgs.userSign = Zalretec.EncryptTool.Base64Decrypt(value);
                     }
                     else
                     {

@@ -94,7 +94,7 @@ public class GameCenterHttpWorker {
                             byte[] bytes = System.Text.Encoding.UTF8.GetBytes(optJson);
                             bytes = System.Text.Encoding.Convert(System.Text.Encoding.UTF8, System.Text.Encoding.GetEncoding(936), bytes);
                             string u8ToGbk = System.Text.Encoding.GetEncoding(936).GetString(bytes);
-                            GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.meta_option = WWW.EscapeURL(Zalretec.EncryptIssue.Base64Encrypt(u8ToGbk, 936));
+                            GameCenter.SystemConnectionStatus.storeHeepayOrderInfo.meta_option = WWW.EscapeURL(Zalretec.EncryptTool.Base64Encrypt(u8ToGbk, 936));
 
                             string hpPayInfo = JsonUtility.ToJson(GameCenter.SystemConnectionStatus.storeHeepayOrderInfo);
                             Debug.Log("[GAMECENTER] [HTTPWORKER] Union Goods Heepay Pay Order :" + hpPayInfo);

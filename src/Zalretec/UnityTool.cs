@@ -1,7 +1,7 @@
 using UnityEngine;
 
 namespace Zalretec{
-	public class UnityIssue {
+	public class UnityTool {
 		public static Transform[] GetFirstChildren(Transform parent, bool hasInactive = false){
 			Transform[] children = parent.GetComponentsInChildren<Transform> (hasInactive);
 

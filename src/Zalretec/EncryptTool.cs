@@ -8,7 +8,7 @@ namespace Zalretec{
 	/// <summary>
 	/// 加密工具
 	/// </summary>
-	public class EncryptIssue {
+	public class EncryptTool {
 		/// <summary>
 		/// Des加密
 		/// </summary>

@@ -6,7 +6,7 @@ using System.Runtime.Serialization;
 
 namespace Zalretec{
 	//深度克隆
-	public class CloneIssue {
+	public class CloneTool {
 		[ThreadStatic] private static ObjectIDGenerator idGen;
 		[ThreadStatic] private static Dictionary<long, object> cloned;
 

@@ -15,7 +15,7 @@ namespace Zalretec
 	/// <summary>
 	/// 網路測試工具
 	/// </summary>
-	public class NetIssue
+	public class NetTool
 	{		
 		private class MyWebClient: WebClient
 		{
