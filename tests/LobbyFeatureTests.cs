@@ -6,11 +6,11 @@ using UnityEngine.StandIn;
 using Xunit;
 using Object = UnityEngine.Object;
 
-// Jobs 32-39 of the Lobby (jobs.md section 2 C): daily dial, seven-day promotion, promo events, event box, settings,
+// The Lobby's other features: daily dial, seven-day promotion, promo events, event box, settings,
 // QR scan, WeChat official account, stored SDK auth.
 public class LobbyFeatureTests
 {
-	#region 32 daily dial
+	#region daily dial
 	// EvroTix switches the dial off after reading the version XML (GameCenterHttpWorker, GetOnlineVersion); here the lobby
 	// shows it, as the packages that show the dial keep it
 	static void ShowTheDial()
@@ -56,7 +56,7 @@ public class LobbyFeatureTests
 	}
 	#endregion
 
-	#region 33 seven-day sign-in and newbie missions
+	#region seven-day sign-in and newbie missions
 	/// <summary>The seven-day promotion shown, once the server has sent its days and missions.</summary>
 	static UINewbeePromotion Promotion()
 	{
@@ -99,7 +99,7 @@ public class LobbyFeatureTests
 	}
 	#endregion
 
-	#region 34 promo events
+	#region promo events
 	/// <summary>The promo events window's view of the event of this id, chosen as its button's toggle chooses it.</summary>
 	static UIEventView ShowEvent(string id)
 	{
@@ -135,7 +135,7 @@ public class LobbyFeatureTests
 	}
 	#endregion
 
-	#region 35 event box
+	#region event box
 	[Fact]
 	public void AnEventBoxIsOpenedForDiamondsAndItsItemsAreAdded()
 	{
@@ -174,7 +174,7 @@ public class LobbyFeatureTests
 	}
 	#endregion
 
-	#region 36 settings
+	#region settings
 	[Fact]
 	public void TheMusicIsSwitchedOffInTheSettingsAndTheChoiceIsStored()
 	{
@@ -217,7 +217,7 @@ public class LobbyFeatureTests
 	}
 	#endregion
 
-	#region 37 QR scan
+	#region QR scan
 	[Fact]
 	public void AScannedPcCodeLogsThatPcInAfterTheUserConfirms()
 	{
@@ -249,7 +249,7 @@ public class LobbyFeatureTests
 	}
 	#endregion
 
-	#region 38 WeChat official account
+	#region WeChat official account
 	[Fact]
 	public void TheWeChatBindingCodeIsFetchedAndTakenToWeChat()
 	{
@@ -266,7 +266,7 @@ public class LobbyFeatureTests
 	}
 	#endregion
 
-	#region 39 cancel stored SDK auth
+	#region cancel stored SDK auth
 	[Fact]
 	public void AStoredWeChatAuthReportedByTheNativeSideCanBeCancelled()
 	{

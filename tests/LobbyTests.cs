@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The lobby's features (jobs.md 2, group C, jobs 23-31), through the lobby's windows against the server stand-in.
+// The lobby's features, through the lobby's windows against the server stand-in.
 public class LobbyTests
 {
 	/// <summary>Buys the diamond goods of this index in the shop, confirmed; gives the order sent.</summary>
@@ -31,7 +31,7 @@ public class LobbyTests
 		return Scenes.LobbyWindows.windowMail;
 	}
 
-	#region 23 shop and recharge, 24 VIP prizes
+	#region shop and recharge, VIP prizes
 	[Fact]
 	public void ShopShowsDiamondGoodsAndABuyPlacesAnOrderThatStaysUnpaid()
 	{
@@ -105,7 +105,7 @@ public class LobbyTests
 	}
 	#endregion
 
-	#region 25 mart, 26 item exchange shop, 27 gift code
+	#region mart, item exchange shop, gift code
 	[Fact]
 	public void MartPricesPrizesInTorpedoesAndRefusesAnExchangeWithoutThem()
 	{
@@ -190,7 +190,7 @@ public class LobbyTests
 	}
 	#endregion
 
-	#region 28 mail
+	#region mail
 	[Fact]
 	public void MailIsReadThenItsCoinClaimedAndTheMailLeavesTheBox()
 	{
@@ -268,7 +268,7 @@ public class LobbyTests
 	}
 	#endregion
 
-	#region 29 bag, profile, password, phone
+	#region bag, profile, password, phone
 	[Fact]
 	public void BagSellsAnItemForItsSaleValue()
 	{
@@ -410,7 +410,7 @@ public class LobbyTests
 	}
 	#endregion
 
-	#region 30 friends, 31 rank
+	#region friends, rank
 	[Fact]
 	public void FriendRequestIsShownAndAccepted()
 	{

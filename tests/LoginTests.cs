@@ -5,7 +5,7 @@ using UnityEngine.StandIn;
 using Xunit;
 using Zalretec;
 
-// Group A of jobs.md: account and login, on the active branch, EvroTix PC. There every login request is the launcher's
+// Account and login, on the active branch, EvroTix PC. There every login request is the launcher's
 // login_pc (GameCenterLoginWorker's LoginUser state), so the Login scene's buttons (UILogin) log in again as the
 // launcher's user, each keeping its own kind of login (visitor, account, SMS, WeChat ...). The buttons are reached as a
 // player reaches them: the start falls back to the login interface when the game server is down.

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The PK match (jobs.md 44-46) played in the PK room from the lobby: firing and kills, a PK skill, the time running out,
+// The PK match played in the PK room from the lobby: firing and kills, a PK skill, the time running out,
 // the rank panel with the prizes, the jackpot turntable and its slot run (won or missed), play again and back to the lobby;
 // the PvP fast match to its end.
 public class PKTests

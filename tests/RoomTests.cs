@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
-// Group B of the jobs: the lobby's start-up and playing a room, through the program's own code against the server stand-in.
+// The lobby's start-up and playing a room, through the program's own code against the server stand-in.
 public class RoomTests
 {
 	/// <summary>From the Lobby into a room of this type by its lobby tile, until the game is on.</summary>
@@ -72,7 +72,7 @@ public class RoomTests
 		Host.Until(() => GameCenter.NowUser.coin == keep, "the coins did not go into the safe box");
 	}
 
-	#region 10 lobby start-up
+	#region lobby start-up
 	[Fact]
 	public void TheLobbyStartsUpShowsThePlayerAndPollsRoomCountsMailAndThePrizePool()
 	{
@@ -95,7 +95,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 11 enter a room, 12 leave it
+	#region enter a room, leave it
 	[Fact]
 	public void ARoomTileTakesThePlayerIntoTheRoomWhereTheServersFishSwim()
 	{
@@ -157,7 +157,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 13 fire, hit fish, collect coins
+	#region fire, hit fish, collect coins
 	[Fact]
 	public void ShotsCostTheGunValueAndAFishKilledByAHitPaysItsValue()
 	{
@@ -188,7 +188,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 14 lock fish, gun value
+	#region lock fish, gun value
 	[Fact]
 	public void TheLockSkillLocksAFishAndTheShotsFollowIt()
 	{
@@ -231,7 +231,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 15 skills
+	#region skills
 	[Fact]
 	public void SkillsTurnOnAndOffAndTheServerChargesThem()
 	{
@@ -281,7 +281,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 16 torpedo
+	#region torpedo
 	[Fact]
 	public void ATorpedoChosenOnTheSkillBarKillsTheFishItHitsAndIsSpent()
 	{
@@ -335,7 +335,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 17 battery upgrade, 18 battery type, 19 weapon skins
+	#region battery upgrade, battery type, weapon skins
 	[Fact]
 	public void UpgradingTheBatteryUnlocksTheNextGunValueForDiamonds()
 	{
@@ -408,7 +408,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 20 in-room timed rewards
+	#region in-room timed rewards
 	[Fact]
 	public void TheOnlinePrizeIsCollectedWhenItsTimeHasRun()
 	{
@@ -469,7 +469,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 21 lucky draw
+	#region lucky draw
 	[Fact]
 	public void TheLuckyDrawCountsThePrizeFishKilledAndADrawPaysIntoTheItemsAndIsAnnounced()
 	{
@@ -524,7 +524,7 @@ public class RoomTests
 	}
 	#endregion
 
-	#region 22 chat, world speaker
+	#region chat, world speaker
 	[Fact]
 	public void ChatShowsOverTheGunAndTheWorldSpeakerRollsForDiamonds()
 	{

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 
-// The separate-scene jobs (jobs.md 2.D, 40-47): the bank, the fish pound, the aquarium, the slot machine, PK, PvP,
+// The separate scenes: the bank, the fish pound, the aquarium, the slot machine, PK, PvP,
 // the PK jackpot and the new-player guide, each from the lobby into its scene and back, against the server stand-in;
 // then the two scenes that nothing loads, opened by themselves: the PK demo and the special-message tool.
 public class SceneTests
