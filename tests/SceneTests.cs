@@ -111,6 +111,12 @@ public class SceneTests
 		Player.Run(0.5f);
 		Assert.Equal(sent, Host.Count("safe_pwd_modify"));
 		Assert.True(bank.passHolder.activeSelf);
+		GameCenter.ALERT.OnAction();
+
+		// a query the server fails answers a code and no data: the bank says so and keeps the purse it showed
+		bank.onMessage("safe_coin_query", new System.Collections.Hashtable { { "result", "{\"code\":1}" } });
+		Assert.Equal(GameCenter.DD.GetText("S_OperateBankServerError"), Host.Alerted());
+		Assert.Equal("5000", bank.bankCoinLabel.text);
 	}
 
 	[Fact]

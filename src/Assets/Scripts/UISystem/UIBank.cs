@@ -200,11 +200,11 @@ public class UIBank : PostOfficeClient
         string result = PostOfficeWorker.getHashtableValue(msg, "result");
         Hashtable data = (Hashtable)MiniJSON.jsonDecode(result);
         int code = Convert.ToInt32(data["code"]);
-        selfCoin = Convert.ToInt32(((Hashtable)data["data"])["score"]);
-        selfBankCoin = Convert.ToInt32(((Hashtable)data["data"])["insurescore"]);
 
         if (code == 0)
         {
+            selfCoin = Convert.ToInt32(((Hashtable)data["data"])["score"]);
+            selfBankCoin = Convert.ToInt32(((Hashtable)data["data"])["insurescore"]);
             GameCenter.WINDOW.LoadingEnd();
             SetUserAssets();
         }
